@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class HeroNewStlye : MonoBehaviour
+{
+	public Transform[] m_tfEye;
+	public Transform m_tfBody;
+	public Transform m_tfMouth;
+	
+	public void Start()
+	{
+		// Only direct children are tinted; the body's own renderer keeps its colour.
+		foreach( Transform Link in m_tfBody )
+		{
+			if( Link.gameObject.renderer ) foreach( Material Grid in Link.gameObject.renderer.materials ) Grid.color = Color.black;
+		}
+		foreach( Transform Eye in m_tfEye ) Eye.renderer.material.color = Color.red;
+		m_tfMouth.renderer.material.color = Color.black;
+	}
+}

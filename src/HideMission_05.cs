@@ -1,0 +1,91 @@
+using UnityEngine;
+
+/// <summary>
+/// Timed round that ends on m_iTotalProps collections or on timeout, whichever comes first.
+/// </summary>
+public class HideMission_05 : MonoBehaviour 
+{
+    public bool m_bStartingGame;
+
+    public GameObject m_gtGameTime;
+
+    public float m_fGameTime = 30;
+    public int m_iTotalProps = 25;
+    public float m_fShowHideObjSpeed = 2;
+    private float m_fPI2 = Mathf.PI * 2;
+
+    private bool m_bGameOver;
+    private int m_iHowManyHadGot;
+    private GameObject m_objBrinonoInCall;
+    private object m_argBrinonoInCall;
+    private string m_strBrinonoInCall = string.Empty;
+
+	void Start () 
+    {
+        m_gtGameTime.guiText.text = m_fGameTime.ToString("n");
+    }
+
+	// Update is called once per frame
+	void Update () 
+    {
+        if (m_bStartingGame)
+        {
+            m_fGameTime -= Time.deltaTime;
+
+            if (m_fGameTime <= 0)
+            {
+                m_fGameTime = 0;
+                // Clamped to 0 first so the label never shows a negative time.
+                GameOver();
+            }
+
+            m_gtGameTime.guiText.text = m_fGameTime.ToString("n");
+        }
+	}
+
+    void OnGUI()
+    {
+    }
+
+    public void StartGame()
+    {
+        m_bStartingGame = true;
+    }
+
+    public void GameOver()
+    {
+        m_bStartingGame = false;
+        m_bGameOver = true;
+
+        // A null argument selects the parameterless SendMessage overload.
+        if (null == m_argBrinonoInCall)
+        {
+            m_objBrinonoInCall.SendMessage(m_strBrinonoInCall, SendMessageOptions.DontRequireReceiver);
+        }
+        else
+        {
+            m_objBrinonoInCall.SendMessage(m_strBrinonoInCall, m_argBrinonoInCall, SendMessageOptions.DontRequireReceiver);
+        }
+    }
+
+    public void SetCallByBrinonoIn(GameObject _Object, string _CallName, object _arg)
+    {
+        m_objBrinonoInCall = _Object;
+        m_strBrinonoInCall = _CallName;
+        m_argBrinonoInCall = _arg;
+    }
+
+    /// <summary>
+    /// Each call counts one prop whatever _tag is; 25 reports end the round with the default total.
+    /// </summary>
+    void PropsNumberAddOne(string _tag)
+    {
+        m_iHowManyHadGot++;
+
+        // Since >= is used, each report after the total calls GameOver again.
+        if (m_iHowManyHadGot >= m_iTotalProps)
+        {
+            GameOver();
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class Mission_Loading_01 : MonoBehaviour 
+{
+    public Transform[] m_tfAnima;
+
+	/// <summary>
+	/// Starts scrolling every texture, then begins loading the level at once.
+	/// </summary>
+	void Start () 
+    {
+        foreach(Transform tf in m_tfAnima)
+        {
+            PlayAnima(tf);
+        }
+
+        GameCollection.LoadLevelNow();
+	}
+
+    void PlayAnima(Transform _tf)
+    {
+        Animation AnimaTemp = _tf.gameObject.GetComponent<Animation>();
+        if (AnimaTemp == null)
+        {
+            _tf.gameObject.AddComponent("Animation");
+        }
+
+        AnimationClip Clip = new AnimationClip();
+        // Moves the offset 40 units over 600 seconds and loops afterwards.
+        AnimationCurve TexCurveZ = AnimationCurve.Linear(0, 0, 600, 40);
+        TexCurveZ.postWrapMode = WrapMode.Loop;
+
+        // The empty path animates the material on this object itself.
+        Clip.SetCurve(string.Empty, typeof(Material), "_MainTex.offset.x", TexCurveZ);
+
+        _tf.animation.AddClip(Clip, "OffsetX");
+        _tf.animation.Play("OffsetX");
+    }
+}
