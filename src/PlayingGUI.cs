@@ -504,27 +504,27 @@ public class PlayingGUI : MonoBehaviour {
 
 			GUI.Box(m_rectUIElement[3], string.Empty, m_PlayingGUISkin.customStyles[3]);
 			// Each set flag draws one piece at rects 4-8 and adds to the count shown as n/5.
-			if((enumPuzzle & GameCollection.ePuzzle.Rare1) != 0)
+			if((enumPuzzle & GameCollection.ePuzzle.e_Puzzle_Up) != 0)
 			{
 				GUI.Box(m_rectUIElement[4], string.Empty, m_PlayingGUISkin.customStyles[4]);
 				iStarCount++;
 			}
-			if((enumPuzzle & GameCollection.ePuzzle.Rare2) != 0)
+			if((enumPuzzle & GameCollection.ePuzzle.e_Puzzle_Down) != 0)
 			{
 				GUI.Box(m_rectUIElement[5], string.Empty, m_PlayingGUISkin.customStyles[5]);
 				iStarCount++;
 			}
-			if((enumPuzzle & GameCollection.ePuzzle.Rare3) != 0)
+			if((enumPuzzle & GameCollection.ePuzzle.e_Puzzle_Left) != 0)
 			{
 				GUI.Box(m_rectUIElement[6], string.Empty, m_PlayingGUISkin.customStyles[6]);
 				iStarCount++;
 			}
-			if((enumPuzzle & GameCollection.ePuzzle.Rare4) != 0)
+			if((enumPuzzle & GameCollection.ePuzzle.e_Puzzle_Right) != 0)
 			{
 				GUI.Box(m_rectUIElement[7], string.Empty, m_PlayingGUISkin.customStyles[7]);
 				iStarCount++;
 			}
-			if((enumPuzzle & GameCollection.ePuzzle.Rare5) != 0)
+			if((enumPuzzle & GameCollection.ePuzzle.e_Puzzle_Middle) != 0)
 			{
 				GUI.Box(m_rectUIElement[8], string.Empty, m_PlayingGUISkin.customStyles[8]);
 				iStarCount++;
@@ -535,19 +535,19 @@ public class PlayingGUI : MonoBehaviour {
 			GameCollection.eLetterBrinono enumLetterBrinono = GameCollection.GetBrinonoLetterNow();
 
 			GUI.Box(m_rectUIElement[9], string.Empty, m_PlayingGUISkin.customStyles[9]);
-			if((enumLetterBrinono & GameCollection.eLetterBrinono.Letter1) != 0)
+			if((enumLetterBrinono & GameCollection.eLetterBrinono.e_LetterBrinono_K) != 0)
 			{
 				GUI.Box(m_rectUIElement[10], string.Empty, m_PlayingGUISkin.customStyles[10]);
 			}
-			if((enumLetterBrinono & GameCollection.eLetterBrinono.Letter2) != 0)
+			if((enumLetterBrinono & GameCollection.eLetterBrinono.e_LetterBrinono_U) != 0)
 			{
 				GUI.Box(m_rectUIElement[11], string.Empty, m_PlayingGUISkin.customStyles[11]);
 			}
-			if((enumLetterBrinono & GameCollection.eLetterBrinono.Letter3) != 0)
+			if((enumLetterBrinono & GameCollection.eLetterBrinono.e_LetterBrinono_M) != 0)
 			{
 				GUI.Box(m_rectUIElement[12], string.Empty, m_PlayingGUISkin.customStyles[12]);
 			}
-			if((enumLetterBrinono & GameCollection.eLetterBrinono.Letter4) != 0)
+			if((enumLetterBrinono & GameCollection.eLetterBrinono.e_LetterBrinono_A) != 0)
 			{
 				GUI.Box(m_rectUIElement[13], string.Empty, m_PlayingGUISkin.customStyles[13]);
 			}
