@@ -351,9 +351,8 @@ namespace UnityEngine
 					foreach (InvokeEntry e in b.m_Invokes.ToArray())
 					{
 						if (Time.time + 1e-5f < e.m_Time || !b.m_Invokes.Contains(e)) continue;
-						if (e.m_Repeat > 0f && b.isActiveAndEnabled) e.m_Time += e.m_Repeat;
+						if (e.m_Repeat > 0f) e.m_Time += e.m_Repeat;
 						else b.m_Invokes.Remove(e);
-						if (e.m_Repeat > 0f && !b.isActiveAndEnabled) continue;
 						MethodInfo m = FindMethod(b.GetType(), e.m_Method, false);
 						if (m == null) { Debug.LogError("Trying to Invoke method: " + b.GetType().Name + "." + e.m_Method + " couldn't be called."); continue; }
 						Invoke(b, m, null, false);
@@ -539,7 +538,7 @@ namespace UnityEngine
 				{
 					if (f.IsInitOnly && !allFields) continue;
 					if (!allFields && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-					if (f.IsNotSerialized && !allFields) continue;
+					if ((f.Attributes & FieldAttributes.NotSerialized) != 0 && !allFields) continue;
 					f.SetValue(target, CopyValue(f.GetValue(source), remap));
 				}
 		}
