@@ -52,9 +52,8 @@ public class CG_MotionManager : MonoBehaviour
 					}
 				}
 			} else {
-				animation.Stop();
-
 				if( m_tempMotionStep.m_bCanArriveAnimaPlay ) {
+					animation.Stop();
 					animation.Play(m_tempMotionStep.m_clipArrive.name);
 					m_tempMotionStep.m_bCanArriveAnimaPlay = false;
 				}

@@ -90,10 +90,12 @@ public class HideMissionComplete : MonoBehaviour
     }
 
     /// <summary>
-    /// Timeline: hero-in callback after 1 s, scene hidden after 5 s.
+    /// Timeline: the overlay rises, hero-in callback after 1 s, scene hidden after 5 s.
     /// </summary>
     public void ShowHideMissionComplete()
     {
+        enabled = true;
+        m_bIn = true;
         Invoke("HeroComeOut", 1f);
         Invoke("HideAllObject", 5f);
     }

@@ -140,9 +140,8 @@ public class HideMission_01 : MonoBehaviour
                 if (m_fGameTime < 10.0f)// 单个数前面补 "0"
                     _strTimeS = "0" + _strTimeS;
 
-                // Fraction of a second times 6000, first two digits shown: 12.345 gives 2070,
-                // shown as "12:20".
-                int _iTemp = (int)( ( m_fGameTime - (int)m_fGameTime ) * 6000 );
+                // Hundredths of a second: 12.345 gives 34, shown as "12:34".
+                int _iTemp = (int)( ( m_fGameTime - (int)m_fGameTime ) * 100 );
 
 				string _strSmell;
 

@@ -68,7 +68,6 @@ public class HideMission_02 : MonoBehaviour {
     {
         m_bStartingGame = false;
         m_bGameOver = true;
-        // Cancels a pending StopEffect from ShowHideProp so it cannot fire after the round ends.
         CancelInvoke();
 
         // The callback is optional here; without SetCallByBrinonoIn nothing is sent.
@@ -99,10 +98,6 @@ public class HideMission_02 : MonoBehaviour {
 
             // Z is forced to 0 so the hidden object ends on the same plane as the props.
             iTween.MoveTo(m_gHideObj, iTween.Hash("position", v3Pos, "time", m_fShowHideObjSpeed, "easetype",iTween.EaseType.spring));
-
-            // Fires half a second before the spring move ends; with a speed at or below 0.5 it
-            // runs at once.
-            Invoke("StopEffect", m_fShowHideObjSpeed - 0.5f);
         }
     }
 

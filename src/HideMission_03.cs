@@ -109,8 +109,9 @@ public class HideMission_03 : MonoBehaviour {
         m_bStartingGame = false;
         m_bGameOver = true;
 
-        // Unlike HideMission_02, the target is not null-checked, so SetCallByBrinonoIn must be called
-        // before the round can end.
+        // The callback is optional, as in HideMission_02; nothing sets it in the game.
+        if (null == m_objBrinonoInCall)
+            return;
         if (null == m_argBrinonoInCall)
         {
             m_objBrinonoInCall.SendMessage(m_strBrinonoInCall, SendMessageOptions.DontRequireReceiver);

@@ -50,7 +50,9 @@ public class HideMission_04 : MonoBehaviour {
         m_bStartingGame = false;
         m_bGameOver = true;
 
-        // SetCallByBrinonoIn must run first, since m_objBrinonoInCall is used without a null check.
+        // The callback is optional; nothing sets it in the game.
+        if (null == m_objBrinonoInCall)
+            return;
         if (null == m_argBrinonoInCall)
         {
             m_objBrinonoInCall.SendMessage(m_strBrinonoInCall, SendMessageOptions.DontRequireReceiver);

@@ -57,6 +57,9 @@ public class HideMission_05 : MonoBehaviour
         m_bStartingGame = false;
         m_bGameOver = true;
 
+        // The callback is optional; nothing sets it in the game.
+        if (null == m_objBrinonoInCall)
+            return;
         // A null argument selects the parameterless SendMessage overload.
         if (null == m_argBrinonoInCall)
         {

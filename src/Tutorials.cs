@@ -98,6 +98,6 @@ public class Tutorials : MonoBehaviour {
 		CancelInvoke("applyPressed");
 		CancelInvoke("loopPress");
 		// applyBlink runs as a coroutine started by name, not through Invoke.
-		CancelInvoke("applyBlink");
+		StopCoroutine("applyBlink");
 	}
 }
