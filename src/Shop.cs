@@ -195,7 +195,6 @@ public class Shop : MonoBehaviour {
 		m_magPlayerProp[3] = GameCollection.s_iOil9;
 		m_magPlayerProp[4] = GameCollection.s_iBamboo;
 		m_magPlayerProp[5] = GameCollection.s_iExternSlot;
-		m_magPlayerProp[0] = new MagicNum(0);
 		// If the key is already owned, every state of its button shows the onHover picture so it
 		// looks owned.
 		if(m_magPlayerProp[0].Decrypt()>=1)
@@ -542,18 +541,19 @@ public class Shop : MonoBehaviour {
 	/// </summary>
 	private void SaveToFile()
 	{
-		if(m_magPlayerProp[0].Decrypt() >= 0)
+		if(m_magPlayerProp[0].Decrypt() > 0)
 		{
 			GameCollection.BuyKey();
 			m_magPlayerProp[0] = new MagicNum(0);
 		}
-		// The owned counts are written back to GameCollection before the game is saved, so the
+		// The owned counts and the gold left are written back to GameCollection before the game is saved, so the
 		// save includes this purchase.
 		GameCollection.s_iOil3 = m_magPlayerProp[1];
 		GameCollection.s_iOil5 = m_magPlayerProp[2];
 		GameCollection.s_iOil9 = m_magPlayerProp[3];
 		GameCollection.s_iBamboo = m_magPlayerProp[4];
 		GameCollection.s_iExternSlot = m_magPlayerProp[5];		
+		GameCollection.s_iGold = m_magPlayerGold;
 		GameInfoSaveLoad.SaveData();
 	}
 }
