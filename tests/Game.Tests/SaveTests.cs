@@ -279,6 +279,7 @@ public class SaveTests : GameTest
 		Assert.Equal(new[] { "ShortLoading" }, Engine.LevelsLoaded);
 		Assert.Equal(next, GameCollection.s_strLoadLevelName);
 		Assert.False(SelectMissionUI.s_bShowGameMode);
+		Assert.Empty(Engine.Errors);
 	}
 
 	static GameObject MissionStep(int big, int little, float x, GameObject particle)
