@@ -69,11 +69,11 @@ public class SaveTests : GameTest
 	}
 
 	[Theory]
-	[InlineData("Gold", "12AB")]
-	[InlineData("Gold", "ZZZZZZZZZZZZZZZZ")]
-	[InlineData("Gold", null)]
-	[InlineData("UserName", "")]
-	public void BrokenSlotFileIsResetToDefaultsAndSaved(string key, string value)
+	[InlineData("Gold", "12AB", null)]
+	[InlineData("Gold", "ZZZZZZZZZZZZZZZZ", null)]
+	[InlineData("Gold", null, null)]
+	[InlineData("UserName", null, "garbage")]
+	public void BrokenSlotFileIsResetToDefaultsAndSaved(string key, string value, string line)
 	{
 		GameCollection.InitMissionDate(2, "Ann");
 		GameCollection.s_iGold.Encrypt(42);
@@ -81,7 +81,7 @@ public class SaveTests : GameTest
 		GameInfoSaveLoad.SaveData();
 		// A value cut short or not hex, a line missing, a line with no '='.
 		string[] lines = File.ReadAllLines(SlotFile(2))
-			.Select(l => !l.StartsWith(key + "=") ? l : value == null ? null : key == "UserName" ? "garbage" : key + "=" + value)
+			.Select(l => !l.StartsWith(key + "=") ? l : line ?? (value == null ? null : key + "=" + value))
 			.Where(l => l != null).ToArray();
 		File.WriteAllLines(SlotFile(2), lines);
 
