@@ -310,6 +310,7 @@ public class StartGameGUI : MonoBehaviour
         m_btnPlayer[1].normal = m_btnPlayer[1].focused;
         m_btnPlayer[m_iSelectedPlayerID].normal = m_btnPlayer[m_iSelectedPlayerID].active;
         m_bShowPlayInfo = false;
+        m_LoadSaveData[m_iSelectedPlayerID].bInit = false;
 
         EnabledStartBtn(false);
 
@@ -359,8 +360,7 @@ public class StartGameGUI : MonoBehaviour
         LoadGameDataBySlot(m_iSelectedPlayerID, m_sPlayerName[m_iSelectedPlayerID]); 
         m_sPlayerName[m_iSelectedPlayerID] = m_LoadSaveData[m_iSelectedPlayerID].strUserName;
         m_iPlayerLife[m_iSelectedPlayerID] = m_LoadSaveData[m_iSelectedPlayerID].iBamboo;
-        // Unlike the load in Start, this value is not multiplied by 100.
-        m_iGamePercent[m_iSelectedPlayerID] = (int)m_LoadSaveData[m_iSelectedPlayerID].fGamePercent;
+        m_iGamePercent[m_iSelectedPlayerID] = (int)(m_LoadSaveData[m_iSelectedPlayerID].fGamePercent * 100);
     }
 
     private void SetStartGameBgPos(Vector2 _v2)

@@ -49,6 +49,9 @@ namespace UnityEngine
 		static Color s_Color = Color.white;
 		static bool s_MouseUsed, s_Fresh = true;
 		static MonoBehaviour s_Script;
+		// The button the mouse went down on (its script and its order among that script's buttons): only it can be clicked.
+		static MonoBehaviour s_HotScript;
+		static int s_HotButton = -1, s_ButtonIndex;
 		static int? s_DragWindow;
 		static Vector2 s_DragGrab;
 		static int s_WindowId;
@@ -77,6 +80,7 @@ namespace UnityEngine
 			s_Current = new List<DrawnControl>();
 			s_MouseUsed = false;
 			s_Fresh = true;
+			if (Input.GetMouseButtonDown(0)) { s_HotScript = null; s_HotButton = -1; }
 		}
 
 		static void EndFrame()
@@ -92,6 +96,7 @@ namespace UnityEngine
 			s_MouseUsed = false;
 			s_Fresh = true;
 			s_DragWindow = null;
+			s_HotScript = null;
 			Sync();
 		}
 
@@ -101,6 +106,7 @@ namespace UnityEngine
 			if (!s_Fresh && s_Script == Engine.s_CurrentGUI) return;
 			s_Fresh = false;
 			s_Script = Engine.s_CurrentGUI;
+			s_ButtonIndex = 0;
 			s_Skin = null;
 			s_Color = Color.white;
 			s_Groups.Clear();
@@ -184,7 +190,10 @@ namespace UnityEngine
 			Sync();
 			Rect r = ToScreen(position);
 			Record("Button", r, content?.text, style, content?.image);
-			return Take(r) && Input.GetMouseButtonUp(0);
+			int id = s_ButtonIndex++;
+			if (!Take(r)) return false;
+			if (Input.GetMouseButtonDown(0)) { s_HotScript = s_Script; s_HotButton = id; }
+			return Input.GetMouseButtonUp(0) && ReferenceEquals(s_HotScript, s_Script) && s_HotButton == id;
 		}
 
 		public static bool RepeatButton(Rect position, string text) { return RepeatButton(position, new GUIContent(text), skin.button); }

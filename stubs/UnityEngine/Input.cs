@@ -1,5 +1,6 @@
 // Engine stand-in: UnityEngine.Input. Keys, buttons, axes, mouse, touches and acceleration are set by the host or a test
-// for the next frame; "down" and "up" compare with the frame before (Unity is not on these machines).
+// for the next frame; "down" and "up" compare with the frame before; while no touches are set, a held mouse button 0 is
+// touch 0, as a finger on the phone (Unity is not on these machines).
 using System;
 using System.Collections.Generic;
 
@@ -33,6 +34,7 @@ namespace UnityEngine
 		static readonly HashSet<string> s_Keys = new HashSet<string>(), s_KeysBefore = new HashSet<string>();
 		static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
 		static Touch[] s_Touches = new Touch[0];
+		static Vector3 s_MouseBefore;
 
 		public static Vector3 mousePosition { get; private set; }
 		public static Vector3 acceleration { get; private set; }
@@ -54,11 +56,12 @@ namespace UnityEngine
 		{
 			s_KeysBefore.Clear();
 			s_KeysBefore.UnionWith(s_Keys);
+			s_MouseBefore = mousePosition;
 		}
 		internal static void Reset()
 		{
 			s_Keys.Clear(); s_KeysBefore.Clear(); s_Axes.Clear(); s_Touches = new Touch[0];
-			mousePosition = Vector3.zero; acceleration = Vector3.zero;
+			mousePosition = Vector3.zero; acceleration = Vector3.zero; s_MouseBefore = Vector3.zero;
 		}
 
 		static string KeyName(KeyCode key)
@@ -118,8 +121,16 @@ namespace UnityEngine
 		}
 		public static float GetAxis(string name) { return GetAxisRaw(name); }
 
-		public static int touchCount { get { return s_Touches.Length; } }
-		public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
-		public static Touch GetTouch(int index) { return s_Touches[index]; }
+		public static int touchCount { get { return Touches().Length; } }
+		public static Touch[] touches { get { return (Touch[])Touches().Clone(); } }
+		public static Touch GetTouch(int index) { return Touches()[index]; }
+
+		static Touch[] Touches()
+		{
+			if (s_Touches.Length > 0 || !(GetMouseButton(0) || GetMouseButtonUp(0))) return s_Touches;
+			TouchPhase phase = GetMouseButtonDown(0) ? TouchPhase.Began : GetMouseButtonUp(0) ? TouchPhase.Ended : mousePosition != s_MouseBefore ? TouchPhase.Moved : TouchPhase.Stationary;
+			Vector2 delta = phase == TouchPhase.Began ? Vector2.zero : (Vector2)(mousePosition - s_MouseBefore);
+			return new[] { new Touch { position = mousePosition, deltaPosition = delta, deltaTime = Time.deltaTime, tapCount = 1, phase = phase } };
+		}
 	}
 }
