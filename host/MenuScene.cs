@@ -36,6 +36,10 @@ public static class MenuScene
 		start.m_btnHadUse = new Texture2D[2];
 		menu.GetComponent<OperationHelp>().m_PicHelp = new Texture2D[3];
 		menu.GetComponent<ConfirmGUI>().m_picConfirmText = new Texture2D[3];
+		// The sliders sit on the settings panel, in the panel's own coordinates.
+		SettingGUI setting = menu.GetComponent<SettingGUI>();
+		setting.m_rSound = new Rect(10, 10, 108, 20);
+		setting.m_rMusic = new Rect(10, 34, 108, 20);
 		foreach (Component c in menu.GetComponents<MonoBehaviour>()) FillPlaceholders(c);
 		menu.SetActive(true);
 		return menu;
@@ -84,8 +88,8 @@ public static class MenuScene
 	static GUISkin Skin(string name)
 	{
 		var skin = new GUISkin { name = name };
-		foreach (PropertyInfo p in typeof(GUISkin).GetProperties())
-			if (p.PropertyType == typeof(GUIStyle) && p.CanWrite) p.SetValue(skin, Style((GUIStyle)p.GetValue(skin), name + "." + p.Name));
+		foreach (FieldInfo f in typeof(GUISkin).GetFields())
+			if (f.FieldType == typeof(GUIStyle)) f.SetValue(skin, Style((GUIStyle)f.GetValue(skin), name + "." + f.Name));
 		return skin;
 	}
 }
