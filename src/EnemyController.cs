@@ -110,8 +110,8 @@ public class EnemyController : MonoBehaviour {
 		
 		m_EnemyState = EnemyState.e_EnemyStateMove;
 		
-		// The message also reaches EnemyHealth.ReInstanll on this object, which restores health
-		// and clears the death flags.
+		// Health and the death flags are restored by EnemyHealth.ReInstanll, which the respawn in
+		// Update reaches by sending ReInstanll to every script on this object.
 		SendMessage ("DidWalk",SendMessageOptions.DontRequireReceiver);
 
 		m_Controller.enabled = true;
@@ -153,7 +153,7 @@ public class EnemyController : MonoBehaviour {
 				if((Mathf.Abs (transform.position.x - m_player.position.x) > m_v2RebirthDisForPlayer.x)
 				   	|| Mathf.Abs (transform.position.y - m_player.position.y) > m_v2RebirthDisForPlayer.y )
 				{
-					ReInstanll ();
+					SendMessage ("ReInstanll");
 				}
 			}
 			return;
@@ -172,9 +172,8 @@ public class EnemyController : MonoBehaviour {
 			{
 				var newGlobalPlatformPoint = m_ActivePlatform.TransformPoint( m_ActiveLocalPlatformPoint );
 				var moveDistance = (newGlobalPlatformPoint - m_ActiveGlobalPlatformPoint);
-				// Platform displacement is multiplied by the facing sign, so with direction -1 the
-				// enemy is carried opposite to the platform's motion.
-				transform.position = transform.position + moveDistance * m_iDirection;
+				// The enemy is carried by the platform's displacement, whichever way it faces.
+				transform.position = transform.position + moveDistance;
 				m_LastPlatformVelocity = (newGlobalPlatformPoint - m_ActiveGlobalPlatformPoint) / Time.deltaTime;
 			}
 			else

@@ -135,7 +135,9 @@ public class Enemy_FireWizard : MonoBehaviour
         BoxCollider collider = GetComponent<BoxCollider>();
         if (collider)
         {
-            // Moving form uses a wide 28-unit trigger so blows reach it from a distance.
+            // Moving form uses a wide 28-unit trigger so blows reach it from a distance; a hit
+            // survivor gets it back here.
+            collider.enabled = true;
             collider.isTrigger = true;
             collider.center = m_v3BeBlowCenter;
             collider.size = m_v3BeBlowSize;

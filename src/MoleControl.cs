@@ -78,8 +78,8 @@ public class MoleControl : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Despite the name this hides the body rather than restoring colour; setActiveEnter does not
-	/// turn renderers back on.
+	/// Despite the name this hides the body rather than restoring colour; setActiveEnter shows it
+	/// again.
 	/// </summary>
 	void resetColor ()
 	{
@@ -103,6 +103,8 @@ public class MoleControl : MonoBehaviour {
 		selfTf.rotation = initRot;
 		this.enabled = true;
 		selfTf.FindChild("EnemyAttack").GetComponent<BoxCollider>().enabled = true;
+		foreach(Renderer r in GetComponentsInChildren<Renderer>())
+			r.enabled = true;
 	}
 	
 	void setActive (bool isEnabled) {
