@@ -7,6 +7,6 @@ public class MonsterStone : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// The stone is recognised by this tag, which replaces whatever tag was set in the editor.
-		gameObject.tag = "SuperEnemy";
+		gameObject.tag = "SupperEnemy";
 	}
 }

@@ -51,6 +51,14 @@ public class EnemyTests : GameTest
 		Node("EnemyAttack", go.transform, go.transform.position, a => { Box(a, attackSize, true); a.AddComponent<EnemyAttack>(); });
 	}
 
+	/// <summary>A prefab: kept under an inactive holder, so it never wakes, as an asset would not.</summary>
+	static GameObject Prefab(string name, Action<GameObject> setup)
+	{
+		var holder = new GameObject("Prefabs");
+		holder.SetActive(false);
+		return Build(name, setup, holder.transform);
+	}
+
 	static Renderer Body(GameObject enemy) { return enemy.transform.Find("Body").GetComponent<Renderer>(); }
 
 	static Camera MainCamera(Vector3 pos)
@@ -270,7 +278,7 @@ public class EnemyTests : GameTest
 		Ground(0f, 0f);
 		DeathPath();
 		Probe hero = Hero(new Vector3(25f, 1f, 0f));
-		GameObject ball = Node("MudheadBall", null, new Vector3(0f, -100f, 0f), go => { go.AddComponent<CharacterController>(); go.AddComponent<MudheadBallControl>(); });
+		GameObject ball = Prefab("MudheadBall", go => { go.AddComponent<CharacterController>(); go.AddComponent<MudheadBallControl>(); });
 		GameObject mud = Grunt<MudheadControl>(0f, 10f, "act_mudheadInit", "act_mudheadShow", "act_mudheadMove", "act_mudheadAttack", "act_mudheadDizzy", "act_mudheadDie", "rot");
 		Node("FirePoint", mud.transform, new Vector3(0f, 2f, 0f));
 		MudheadControl control = mud.GetComponent<MudheadControl>();
@@ -360,7 +368,7 @@ public class EnemyTests : GameTest
 	public void E2_SmallDevilFliesBetweenItsPointsAndItsFireballsHurtTheHeroAndEnd()
 	{
 		Probe hero = Hero(new Vector3(12f, 5f, 0f));
-		GameObject ball = Node("Fireball", null, new Vector3(0f, -100f, 0f), go => { go.AddComponent<CharacterController>(); go.AddComponent<FireBallControl>(); });
+		GameObject ball = Prefab("Fireball", go => { go.AddComponent<CharacterController>(); go.AddComponent<FireBallControl>(); });
 		GameObject devil = Build("SmallDevil", go =>
 		{
 			go.transform.position = new Vector3(0f, 5f, 0f);
@@ -523,6 +531,226 @@ public class EnemyTests : GameTest
 		Frames(3);
 		Assert.Equal(Enemy_shader.EnemyState.e_EnemyStatSleep, shader.GetComponent<Enemy_shader>().GetEnemyState());
 		Assert.Equal(0f, shader.transform.position.x, 1);
+		Assert.Empty(Engine.Errors);
+	}
+
+	// ---------------- E3 ----------------
+
+	static T[] Clones<T>(GameObject prefab) where T : Component
+	{
+		return Array.FindAll(GameObject.FindObjectsOfType<T>(), c => c.gameObject != prefab);
+	}
+
+	static bool PlaysWithin(Animation anim, string clip, float seconds)
+	{
+		for (int i = 0; i < seconds * 30f; i++)
+		{
+			Engine.Step();
+			if (anim.IsPlaying(clip)) return true;
+		}
+		return false;
+	}
+
+	[Fact]
+	public void E3_BitersAttackOnTheirCycleAndAHitChomperStaysDead()
+	{
+		Probe hero = Hero(new Vector3(5f, 1f, 5f));
+		GameObject chomper = Build("Chomper", go =>
+		{
+			go.transform.position = new Vector3(0f, 1f, 0f);
+			Clips(go, 0.5f, "Attack", "Standby", "dead");
+			Node("Mouth", go.transform, go.transform.position, m => { m.AddComponent<SphereCollider>().isTrigger = true; m.AddComponent<EnemyAttack>(); });
+			Area(go);
+			go.AddComponent<ChomperController>();
+		});
+		GameObject plant = Build("Maneatfl", go => { Clips(go, 0.5f, "Attack", "Standby"); go.AddComponent<Maneatfl>(); });
+		Assert.True(PlaysWithin(chomper.GetComponent<Animation>(), "Attack", 5f));
+		Assert.True(PlaysWithin(plant.GetComponent<Animation>(), "Attack", 5f));
+		Assert.Equal("SupperEnemy", plant.tag);
+
+		chomper.SendMessage("BeHurt", 1);
+		Assert.False(chomper.transform.Find("Mouth").GetComponent<SphereCollider>().enabled);
+		Leave(hero, hero.transform.position);
+		Assert.False(chomper.GetComponent<ChomperController>().enabled);
+		Assert.True(chomper.GetComponent<Animation>().IsPlaying("dead"));
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void E3_HitPumpkinGivesItsRewardOnceAndItRisesToRest()
+	{
+		GameObject reward = Prefab("Chest", go => go.AddComponent<PuzzleIndex>());
+		GameObject pumpkin = Build("Pumpkin", go =>
+		{
+			Clips(go, 0.5f, "Play", "Standby");
+			Node("propStartPos", go.transform, new Vector3(0f, 2f, 0f));
+			PumpkinAttacked p = go.AddComponent<PumpkinAttacked>();
+			p.m_gPorpsPre = reward;
+			p.puzzleIndex = 3;
+			p.m_fPos_Z = -1f;
+		});
+		pumpkin.SendMessage("BeAttack");
+		Assert.False(pumpkin.GetComponent<BoxCollider>().enabled);
+		Seconds(1.5f);
+		PuzzleIndex[] given = Clones<PuzzleIndex>(reward);
+		Assert.Single(given);
+		Assert.Equal(3, given[0].index);
+		Assert.Equal(new Vector3(0f, 4f, -1f), given[0].transform.position);
+
+		pumpkin.SendMessage("ReInstanll");
+		Assert.True(pumpkin.GetComponent<BoxCollider>().enabled);
+		pumpkin.SendMessage("BeAttack");
+		Seconds(1f);
+		Assert.Single(Clones<PuzzleIndex>(reward));
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void E3_OwlHintsLouderNearerAnUncollectedPuzzlePieceAndIdlesOnceItIsCollected()
+	{
+		var hud = new GameObject("GameUI");
+		hud.SetActive(false);
+		GameUI gameUI = hud.AddComponent<GameUI>();
+		GameObject piece = Node("Puzzle", null, new Vector3(10f, 0f, 0f));
+		OwlControl owl = Build("Owl", go =>
+		{
+			Clips(go, 0.5f, "act_owlClose01", "act_owlIdle");
+			OwlControl o = go.AddComponent<OwlControl>();
+			o.audioSourceClose01 = Node("Close01", go.transform, Vector3.zero, a => a.AddComponent<AudioSource>()).GetComponent<AudioSource>();
+			o.audioSourceClose02 = Node("Close02", go.transform, Vector3.zero, a => a.AddComponent<AudioSource>()).GetComponent<AudioSource>();
+			o.puzzleTfs = new[] { piece.transform };
+			o.m_gameUI = gameUI;
+		}).GetComponent<OwlControl>();
+		Frames(2);
+		Assert.True(owl.audioSourceClose01.enabled);
+		Assert.False(owl.audioSourceClose02.enabled);
+		Assert.True(owl.animation.IsPlaying("act_owlClose01"));
+		piece.transform.position = new Vector3(3f, 0f, 0f);
+		Frames(1);
+		Assert.True(owl.audioSourceClose02.enabled);
+		Assert.False(owl.audioSourceClose01.enabled);
+
+		gameUI.puzzles[0] = true;
+		Frames(1);
+		Assert.False(owl.audioSourceClose02.enabled);
+		Assert.True(owl.animation.IsPlaying("act_owlIdle"));
+	}
+
+	[Fact]
+	public void E3_GunFiresBulletsThatWindUpFlyAndHurtTheHeroEndingOnContact()
+	{
+		Probe hero = Hero(new Vector3(15f, 1f, 0f));
+		GameObject bullet = Prefab("Bullet", go =>
+		{
+			go.AddComponent<CharacterController>();
+			Clips(go, 0.3f, "ready01", "ready02", "Fly", "FlyLoop");
+			Node("EnemyAttack", go.transform, go.transform.position, a => { Box(a, new Vector3(3f, 2f, 2f), true); a.AddComponent<EnemyAttack>(); });
+			go.AddComponent<bulletControl>();
+		});
+		GameObject gun = Build("Biggun", go =>
+		{
+			go.transform.position = new Vector3(0f, 1f, 0f);
+			Clips(go, 0.5f, "biggun_left", "biggun_right");
+			Node("FirePoint1", go.transform, new Vector3(2f, 1f, 0f));
+			Node("FirePoint2", go.transform, new Vector3(-2f, 1f, 0f));
+			Area(go);
+			BiggunControl b = go.AddComponent<BiggunControl>();
+			b.bulletPrefab = bullet;
+			b.bulletSpeed = 6f;
+		});
+		Seconds(1.5f);
+		Assert.Empty(Clones<bulletControl>(bullet));
+		Seconds(0.7f);
+		bulletControl first = Assert.Single(Clones<bulletControl>(bullet));
+		Seconds(2.2f);
+		Assert.False(first);
+		Assert.True(hero.m_iInjury > 0);
+		Assert.Contains(Clones<bulletControl>(bullet), b => b.transform.position.x < -2f);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void E3_MonsterStoneHurtsTheCrouchingHero()
+	{
+		GameObject hero = Build("Hero", go =>
+		{
+			go.tag = "Player";
+			go.transform.position = new Vector3(0f, 1f, 0f);
+			go.AddComponent<playerController>();
+			Node("Grovel", go.transform, go.transform.position, g => { Box(g, new Vector3(2f, 1f, 2f), true); g.AddComponent<HeroGrovelCollider>(); });
+		});
+		int life = GameCollection.GetLifeCount();
+		Frames(2);
+		Build("Stone", go => { go.transform.position = new Vector3(1f, 1f, 0f); go.AddComponent<MonsterStone>(); });
+		Frames(3);
+		Assert.Equal(life - 1, GameCollection.GetLifeCount());
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void E3_WalkerLeavingTheScreenRemovesItselfUntilItsRespawn()
+	{
+		Ground(0f, 0f);
+		Hero(new Vector3(100f, 1f, 0f));
+		Camera cam = MainCamera(new Vector3(0f, 0f, -50f));
+		EnemyController enemy = Walker(0f, 0f, go => go.transform.Find("Body").gameObject.AddComponent<DestroyObj>());
+		Frames(3);
+		Assert.Equal(EnemyController.EnemyState.e_EnemyStateMove, enemy.GetEnemyState());
+		cam.transform.position = new Vector3(500f, 0f, -50f);
+		Frames(1);
+		Assert.Equal(EnemyController.EnemyState.e_EnemyStateRebirth, enemy.GetEnemyState());
+		Assert.False(Body(enemy.gameObject).enabled);
+	}
+
+	[Fact]
+	public void E3_HeldMonsterFollowsTheHandAndFliesWhenThrown()
+	{
+		Ground(0f, 0f);
+		GameObject hero = Build("Hero", go =>
+		{
+			go.tag = "Player";
+			go.transform.position = new Vector3(0f, 1f, 0f);
+			go.AddComponent<playerController>();
+			Transform t = go.transform;
+			foreach (string n in "nurbsCircle2/nurbsCircle1/master/root_con_grp/root_con/back/chest/clavicle_l/clavicleTip_l/arm_l/elbow_l/hand_l".Split('/'))
+				t = Node(n, t, new Vector3(1f, 4f, 0f)).transform;
+		});
+		GameObject monster = Build("Mutong", go =>
+		{
+			go.tag = "Enemy";
+			go.transform.position = new Vector3(6f, 1f, 0f);
+			go.AddComponent<CharacterController>();
+			Node("Catch", go.transform, go.transform.position, c => c.AddComponent<BeCatched>());
+		});
+		Frames(1);
+		GameObject catcher = monster.transform.Find("Catch").gameObject;
+		catcher.SendMessage("BeCatchedCheck", hero.transform);
+		hero.transform.position = new Vector3(3f, 1f, 0f);
+		Frames(2);
+		Assert.Equal(new Vector3(4f, 4f, 0f), monster.transform.position);
+		Assert.Equal("Untagged", catcher.tag);
+
+		catcher.SendMessage("BeThrowCheck", Vector3.right);
+		Seconds(1.5f);
+		Assert.True(monster.transform.position.x > 14f);
+		Assert.InRange(monster.transform.position.y, 0.9f, 1.6f);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void E3_BirdsAreSpawnedByTheirCreatorDriftAndExpire()
+	{
+		GameObject bird = Prefab("Bird", go => go.AddComponent<BirdControl>());
+		Build("BirdCreater", go => { go.transform.position = new Vector3(0f, 10f, 0f); go.AddComponent<BirdCreater>().birdPrefab = new[] { bird }; });
+		Seconds(2.1f);
+		BirdControl first = Assert.Single(Clones<BirdControl>(bird));
+		Assert.InRange(first.transform.position.y, 9.5f, 10.5f);
+		Assert.InRange(first.transform.localScale.x, 0.8f, 1.2f);
+		float x = first.transform.position.x;
+		Seconds(1f);
+		Assert.InRange(first.transform.position.x - x, 0.9f, 1.1f);
+		Seconds(4.1f);
+		Assert.False(first);
 		Assert.Empty(Engine.Errors);
 	}
 }
