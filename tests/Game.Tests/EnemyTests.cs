@@ -161,6 +161,31 @@ public class EnemyTests : GameTest
 	}
 
 	[Fact]
+	public void E1_DizzyHaltsTheWalkerAHitCountsOnceAndWithoutRebirthItStaysDown()
+	{
+		Ground(0f, 0f);
+		Probe hero = Hero(new Vector3(100f, 1f, 0f));
+		EnemyController enemy = Walker(0f, 0f);
+		Frames(3);
+		enemy.Dizzy();
+		float x = enemy.transform.position.x;
+		Seconds(1.5f);
+		Assert.Equal(x, enemy.transform.position.x);
+		Seconds(1f);
+		Assert.Equal(EnemyController.EnemyState.e_EnemyStateMove, enemy.GetEnemyState());
+		Assert.True(enemy.transform.position.x > x + 2f);
+
+		enemy.SendMessage("BeHurt", 1);
+		enemy.SendMessage("BeHurt", 1);
+		Assert.Equal(0, enemy.GetComponent<EnemyHealth>().m_iCurrentHealth);
+		Seconds(1.2f);
+		hero.transform.position = new Vector3(1000f, 1f, 0f);
+		Seconds(0.5f);
+		Assert.Equal(EnemyController.EnemyState.e_EnemyStateRebirth, enemy.GetEnemyState());
+		Assert.False(Body(enemy.gameObject).enabled);
+	}
+
+	[Fact]
 	public void E1_LeftFacingWalkerIsCarriedWithItsMovingPlatform()
 	{
 		GameObject platform = Ground(0f, 0f, 40f);
@@ -415,6 +440,7 @@ public class EnemyTests : GameTest
 		Assert.Equal(0f, mole.transform.position.x, 0);
 		Assert.True(mole.transform.Find("EnemyAttack").GetComponent<BoxCollider>().enabled);
 		Assert.True(Body(mole).enabled);
+		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
@@ -469,8 +495,10 @@ public class EnemyTests : GameTest
 		GameObject wizard = Wizard(2);
 		Frames(2);
 		BoxCollider box = wizard.GetComponent<BoxCollider>();
+		EnemyAttack attack = wizard.GetComponentInChildren<EnemyAttack>();
 		Assert.Equal("BeBlow", wizard.tag);
 		Assert.True(box.isTrigger);
+		Assert.Equal(0x888, attack.GetAttackMask());
 		wizard.SendMessage("BeHurt", 1);
 		Frames(1);
 		Assert.True(box.enabled);
@@ -478,6 +506,7 @@ public class EnemyTests : GameTest
 		wizard.SendMessage("BeBlow", true);
 		Assert.Equal("Enemy", wizard.tag);
 		Assert.False(box.isTrigger);
+		Assert.Equal(0x110, attack.GetAttackMask());
 		wizard.SendMessage("BeHurt", 1);
 		Assert.False(box.enabled);
 		Seconds(0.5f);
@@ -634,6 +663,7 @@ public class EnemyTests : GameTest
 		Frames(1);
 		Assert.False(owl.audioSourceClose02.enabled);
 		Assert.True(owl.animation.IsPlaying("act_owlIdle"));
+		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
