@@ -105,9 +105,9 @@ public class LevelSelectCheck : MonoBehaviour
 			keyLabel.text = "x" + keyLabel.text;
 			
 			// Field 2 is the highest unlocked flat index; maps unlocked = index/6+1, e.g. 7 gives
-			// 2.
+			// 2, at most the three maps.
 			int MapIndex = int.Parse(archiveManager.GetXMLData(2));
-			LevelNum = MapIndex / 6 + 1;
+			LevelNum = Mathf.Min(MapIndex / 6 + 1, 3);
 			
 			// Unlocked buttons: root active with children hidden; locked ones the reverse.
 			for(int i = 0; i < MapIndex + 1;i++)
@@ -185,7 +185,7 @@ public class LevelSelectCheck : MonoBehaviour
 		}
 		archiveManager.SetXmlData(2,levelInitNum.ToString());
 		
-		LevelNum = levelInitNum / 6 + 1;
+		LevelNum = Mathf.Min(levelInitNum / 6 + 1, 3);
 		
 		if(m_gLevelButtons[levelInitNum])
 		{

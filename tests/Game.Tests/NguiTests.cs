@@ -1,0 +1,352 @@
+using System.IO;
+using System.Runtime.InteropServices;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The NGUI generation: archive slots, level select, bank, settings, HUD, clear window and readouts (jobs N1 to N8).</summary>
+public class NguiTests : GameTest
+{
+	// ---- scene helpers ----
+
+	static TextMesh Text(string name, GameObject parent, string text = "")
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent != null ? parent.transform : null;
+		TextMesh t = go.AddComponent<TextMesh>();
+		t.text = text;
+		return t;
+	}
+
+	static GameObject Child(string name, GameObject parent)
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	static GameObject Layer(string name, params string[] children)
+	{
+		var go = new GameObject(name);
+		foreach (string c in children) Child(c, go);
+		return go;
+	}
+
+	// A save slot as the archive screen leaves it, with some fields set (index, value).
+	static ArchiveManager Slot(int index, string name, params (int field, string value)[] fields)
+	{
+		ArchiveManager am = new GameObject("Slot" + index).AddComponent<ArchiveManager>();
+		am.setIndex(index);
+		am.CreateFile(name, index);
+		foreach (var f in fields) am.SetXmlData(f.field, f.value);
+		return am;
+	}
+
+	static string Field(int index, int field)
+	{
+		ArchiveManager am = new GameObject("Reader").AddComponent<ArchiveManager>();
+		am.setIndex(index);
+		return am.GetXMLData(field);
+	}
+
+	static void Send(Component target, string message, object arg = null)
+	{
+		if (arg == null) target.SendMessage(message);
+		else target.SendMessage(message, arg);
+	}
+
+	// The level select scene: three maps of six buttons 60 apart (map m at x = 1000 m), a lock collider behind each button,
+	// an orthographic camera looking along +z, markers, labels and the tips layer.
+	static LevelSelectCheck LevelSelectScene(bool cameraOn)
+	{
+		var cam = new GameObject("LevelCamera");
+		Camera c = cam.AddComponent<Camera>();
+		c.orthographic = true;
+		c.orthographicSize = 100f;
+		cam.transform.position = new Vector3(0, 0, -100);
+		cam.SetActive(cameraOn);
+		GameObject go = Build("LevelSelect", g =>
+		{
+			g.AddComponent<ArchiveManager>();
+			g.AddComponent<BoxCollider>().size = new Vector3(2000, 400, 1);
+			LevelSelectCheck l = g.AddComponent<LevelSelectCheck>();
+			l.camera = c;
+			for (int m = 0; m < 3; m++)
+			{
+				l.cameraTfs[m] = new GameObject("CameraPoint" + m).transform;
+				l.cameraTfs[m].position = new Vector3(m * 1000, 0, -100);
+				for (int n = 1; n <= 6; n++)
+				{
+					var b = new GameObject("Level" + (m + 1) + "-" + n) { tag = "LevelButton" };
+					b.transform.position = new Vector3(m * 1000 + (n - 1) * 60 - 150, 0, 0);
+					b.AddComponent<BoxCollider>().size = new Vector3(20, 20, 2);
+					Child("Lock", b);
+					l.m_gLevelButtons[m * 6 + n - 1] = b;
+					var lockBox = new GameObject("Locked" + (m + 1) + "-" + n) { tag = "LockedLevelButton", layer = 13 };
+					lockBox.transform.position = b.transform.position + new Vector3(0, 0, 10);
+					lockBox.AddComponent<BoxCollider>().size = new Vector3(20, 20, 2);
+				}
+				l.m_gTipObjects[m] = new GameObject("Level" + (m + 1) + "-1Marker");
+				l.m_gTipObjects[m].transform.position = l.m_gLevelButtons[m * 6].transform.position + new Vector3(0, 16, 0);
+			}
+			l.levelLogo = Child("Logo", g).AddComponent<UISprite>();
+			l.LevelLogos = new[] { new GameObject("Map1").AddComponent<UIAtlas>(), new GameObject("Map2").AddComponent<UIAtlas>(), new GameObject("Map3").AddComponent<UIAtlas>() };
+			l.selectNameLabel = Text("SelectName", g, "Level1-1");
+			l.lifeLabel = Text("Life", g);
+			l.goldLabel = Text("Gold", g);
+			l.keyLabel = Text("Key", g);
+			l.puzzleLabel = Text("Puzzle", g);
+			l.m_gTipsLayer = Layer("Tips", "LockedLevel", "LockedMap");
+			l.tipsLabel01 = l.m_gTipsLayer.transform.Find("LockedLevel").gameObject;
+			l.tipsLabel02 = l.m_gTipsLayer.transform.Find("LockedMap").gameObject;
+			l.m_gTipsLayer.SetActiveRecursively(false);
+			l.m_gNextMapTips = new GameObject("NextMap");
+			l.m_gNextMapTips.SetActive(false);
+			l.audioClipTips = new AudioClip { name = "audioClipTips", length = 0.5f };
+		});
+		return go.GetComponent<LevelSelectCheck>();
+	}
+
+	static void Tap(Camera cam, Vector3 world)
+	{
+		Vector3 p = cam.WorldToScreenPoint(world);
+		Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(p.x, p.y), phase = TouchPhase.Began, tapCount = 1 });
+		Frames(1);
+		Input.SetTouches();
+		Frames(1);
+	}
+
+	// ---- N1 ArchiveManager ----
+
+	[Fact]
+	public void ArchiveSlotIsCreatedReadWrittenAndDeletedApartFromTheOther()
+	{
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		ArchiveManager first = new GameObject("First").AddComponent<ArchiveManager>();
+		first.setIndex(0);
+		Assert.False(first.isCreate());
+		Assert.Equal("", first.GetXMLData(0));
+		Assert.True(first.CreateFile("Ann", 0));
+		Assert.True(File.Exists(Path.Combine(PersistentFolder, "AgainArchive0.xml")));
+		Assert.Equal(new string('0', 18), PlayerPrefs.GetString("CalPuzzle0"));
+		first.SetXmlData(5, "120");
+
+		ArchiveManager second = Slot(1, "Bob");
+		Assert.Equal("Ann", Field(0, 0));
+		Assert.Equal("120", Field(0, 5));
+		Assert.Equal("3", Field(0, 4));
+		Assert.Equal(180, Field(0, 6).Length);
+		Assert.Equal("Bob", Field(1, 0));
+		Assert.Equal("0", Field(1, 5));
+
+		first.EraseXmlData();
+		Assert.False(first.isCreate());
+		Assert.False(File.Exists(Path.Combine(PersistentFolder, "AgainArchive0.xml")));
+		Assert.Equal("", Field(0, 0));
+		Assert.Equal("Bob", Field(1, 0));
+		Assert.Empty(Engine.Errors);
+	}
+
+	// ---- N2 archive screen ----
+
+	[Fact]
+	public void NamingASlotCreatesItShowsItsStatsEntersWithTheIntroOnceAndErasesAfterConfirmation()
+	{
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		var slots = new ArchiveControl[3];
+		for (int i = 0; i < 3; i++)
+		{
+			int n = i;
+			slots[i] = Build("Archive" + i, g =>
+			{
+				g.AddComponent<ArchiveManager>();
+				g.AddComponent<UIInput>();
+				g.AddComponent<UICheckbox>();
+				ArchiveControl a = g.AddComponent<ArchiveControl>();
+				a.ArchiveNum = n;
+				a.btnNameEN = "New Game";
+				a.btnName = Text("Name", g);
+				a.bananaNum = Text("Banana", g);
+				a.goldNum = Text("Gold", g);
+				a.balloonNum = Text("Balloon", g);
+				a.gameProcess = Text("Progress", g);
+			}).GetComponent<ArchiveControl>();
+		}
+		for (int i = 0; i < 3; i++) slots[i].m_gArchives = new[] { slots[(i + 1) % 3], slots[(i + 2) % 3] };
+		GameObject inputLayer = Layer("InputLayer", "Keyboard");
+		inputLayer.SetActiveRecursively(false);
+		InputSelected inputButton = Build("InputButton", g => g.AddComponent<InputSelected>().InputLayer = inputLayer).GetComponent<InputSelected>();
+		UIInput slotInput = slots[1].GetComponent<UIInput>();
+		slotInput.label = new GameObject("TypedLabel").AddComponent<UILabel>();
+		slotInput.eventReceiver = slots[1].gameObject;
+		InputFinish ok = Build("OK", g => g.AddComponent<InputFinish>().input = slotInput).GetComponent<InputFinish>();
+		GameObject confirm = Layer("EraseTips", "Yes", "No");
+		EraseArchive erase = Build("Erase", g =>
+		{
+			EraseArchive e = g.AddComponent<EraseArchive>();
+			e.m_gTipsLayer = confirm;
+			e.m_gArchives = slots;
+		}).GetComponent<EraseArchive>();
+		GameObject menuCamera = new GameObject("MenuCamera");
+		LevelSelectCheck levels = LevelSelectScene(false);
+		GameObject cgCamera = new GameObject("CGCamera");
+		cgCamera.SetActive(false);
+		CGControl cg = Build("CG", g =>
+		{
+			CGControl c = g.AddComponent<CGControl>();
+			c.m_gTextures = new GameObject[5];
+			for (int i = 0; i < 5; i++) { c.m_gTextures[i] = Child("Panel" + i, g); c.m_gTextures[i].SetActive(false); }
+			c.m_CGLayerTfs = new[] { Child("Layer0", g), Child("Layer1", g), Child("Layer2", g) };
+			c.m_V3TargetPoints = new[] { Child("Target0", g).transform, Child("Target1", g).transform, Child("Target2", g).transform };
+			ChangeCamera skip = Child("Skip", g).AddComponent<ChangeCamera>();
+			skip.cameras = new GameObject[0];
+			skip.curCamera = cgCamera;
+			skip.targetCamera = levels.camera.gameObject;
+			c.skipBtn = skip;
+		}).GetComponent<CGControl>();
+		EnterSelLevel enter = Build("Enter", g =>
+		{
+			g.AddComponent<UIInput>();
+			EnterSelLevel e = g.AddComponent<EnterSelLevel>();
+			e.defaultArchive = slots[0];
+			e.curCamera = menuCamera;
+			e.targetCamera = cgCamera;
+			e.levelControl = levels;
+			e.CGController = cg;
+			e.archives = slots;
+		}).GetComponent<EnterSelLevel>();
+		Frames(2);
+		Assert.Equal("New Game", slots[1].btnName.text);
+		Assert.False(confirm.activeSelf);
+
+		Send(inputButton, "OnClick");
+		Assert.True(inputLayer.transform.Find("Keyboard").gameObject.activeInHierarchy);
+		Send(slots[1], "OnClick");
+		Assert.Equal("|", slots[1].btnName.text);
+		slots[1].btnName.text = "Ann|";
+		Send(ok, "OnClick");
+		Frames(1);
+		Assert.True(slots[1].isCreated);
+		Assert.True(File.Exists(Path.Combine(PersistentFolder, "AgainArchive1.xml")));
+		Assert.False(File.Exists(Path.Combine(PersistentFolder, "AgainArchive0.xml")));
+		Assert.Equal("Ann", Field(1, 0));
+		Assert.Equal("Ann", slots[1].btnName.text);
+		Assert.Equal(1, PlayerPrefs.GetInt("SelectedArchive"));
+		Assert.Equal(new[] { "0", "0", "3", "0.00%" }, new[] { slots[1].bananaNum.text, slots[1].goldNum.text, slots[1].balloonNum.text, slots[1].gameProcess.text });
+
+		Send(enter, "OnClick");
+		Assert.False(menuCamera.activeSelf);
+		Assert.True(cgCamera.activeSelf);
+		Assert.Equal("x0", levels.keyLabel.text);
+		Assert.Equal("1", Field(1, 13));
+		Seconds(0.6f);
+		Assert.True(cg.m_gTextures[0].activeSelf);
+		Seconds(8f);
+		Assert.True(levels.camera.gameObject.activeSelf);
+
+		// The intro plays once per slot: the second entry goes straight to the map.
+		cgCamera.SetActive(true);
+		levels.camera.gameObject.SetActive(false);
+		Send(enter, "OnClick");
+		Assert.False(cg.m_gTextures[0].activeSelf);
+		Assert.False(cgCamera.activeSelf);
+		Assert.True(levels.camera.gameObject.activeSelf);
+
+		Send(erase, "OnClick");
+		Assert.True(confirm.transform.Find("Yes").gameObject.activeInHierarchy);
+		Send(erase, "OnCancel");
+		Assert.True(File.Exists(Path.Combine(PersistentFolder, "AgainArchive1.xml")));
+		Send(erase, "OnClick");
+		Send(erase, "OnOK");
+		Assert.False(confirm.activeSelf);
+		Assert.False(File.Exists(Path.Combine(PersistentFolder, "AgainArchive1.xml")));
+		Assert.False(slots[1].isCreated);
+		Assert.False(PlayerPrefs.HasKey("SelectedArchive"));
+		Frames(1);
+		Assert.Equal("New Game", slots[1].btnName.text);
+		Assert.Empty(Engine.Errors);
+	}
+
+	// ---- N3 level select ----
+
+	[Fact]
+	public void LevelSelectWalksToATappedLevelShowsLockTipsUnlocksWithAKeyAndGoLoadsTheMission()
+	{
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		Slot(0, "Ann", (2, "2"), (9, "1"), (5, "40"));
+		PlayerPrefs.SetInt("SelectedArchive", 0);
+		LevelSelectCheck levels = LevelSelectScene(true);
+		GameObject go = Build("Go", g =>
+		{
+			g.AddComponent<BoxCollider>();
+			g.AddComponent<LeveSelect>().levelNameLabel = levels.selectNameLabel;
+		});
+		Frames(1);
+		Assert.Equal("40", levels.goldLabel.text);
+		Assert.Equal("x1", levels.keyLabel.text);
+		Assert.True(levels.m_gLevelButtons[2].activeSelf);
+		Assert.False(levels.m_gLevelButtons[3].activeSelf);
+		Assert.False(levels.m_gLevelButtons[2].transform.Find("Lock").gameObject.activeSelf);
+		Assert.True(levels.m_gLevelButtons[3].transform.Find("Lock").gameObject.activeSelf);
+
+		Tap(levels.camera, levels.m_gLevelButtons[2].transform.position);
+		Assert.Equal("Level1-3", levels.selectNameLabel.text);
+		Seconds(2.1f);
+		Vector3 marker = levels.m_gTipObjects[0].transform.position;
+		Assert.Equal(levels.m_gLevelButtons[2].transform.position.x, marker.x, 2);
+		Assert.InRange(marker.y, 15f, 17f);
+
+		// A locked level shows its tip; dragging past the only open map shows the locked-map tip.
+		Tap(levels.camera, levels.m_gLevelButtons[4].transform.position);
+		Assert.True(levels.m_gTipsLayer.activeSelf);
+		Assert.True(levels.tipsLabel01.activeSelf);
+		Assert.False(levels.tipsLabel02.activeSelf);
+		Assert.Equal("Level1-3", levels.selectNameLabel.text);
+		levels.m_gTipsLayer.SetActiveRecursively(false);
+		Send(levels, "OnDrag", new Vector2(-120, 0));
+		Assert.True(levels.tipsLabel02.activeSelf);
+		Assert.False(levels.tipsLabel01.activeSelf);
+
+		Send(levels, "UnLockNextLevel");
+		Assert.Equal("3", Field(0, 2));
+		Assert.Equal("0", Field(0, 9));
+		Assert.Equal("x0", levels.keyLabel.text);
+		Assert.True(levels.m_gLevelButtons[3].activeSelf);
+
+		Send(go.GetComponent<LeveSelect>(), "OnClick");
+		Frames(1);
+		Assert.Equal("Level1-3", Globe.loadName);
+		Assert.Equal("Level1-3", PlayerPrefs.GetString("LastLevel"));
+		Assert.Equal(new[] { "LoadingMission" }, Engine.LevelsLoaded);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void LevelSelectReturnsToTheLastLevelAndDragsStopAtTheThirdMapWhenAllAreOpen()
+	{
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		Slot(0, "Ann", (2, "18"));
+		PlayerPrefs.SetInt("SelectedArchive", 0);
+		PlayerPrefs.SetString("LastLevel", "Level2-6");
+		LevelSelectCheck levels = LevelSelectScene(true);
+		Frames(1);
+		Assert.False(PlayerPrefs.HasKey("LastLevel"));
+		Assert.Equal("Level2-6", levels.selectNameLabel.text);
+		Assert.True(levels.m_gNextMapTips.activeSelf);
+		Assert.Same(levels.LevelLogos[1], levels.levelLogo.atlas);
+		Assert.Equal(levels.m_gLevelButtons[11].transform.position.x, levels.m_gTipObjects[1].transform.position.x, 2);
+
+		for (int i = 0; i < 3; i++)
+		{
+			Send(levels, "OnDrag", new Vector2(-120, 0));
+			Seconds(1.2f);
+		}
+		Assert.Equal(2000f, levels.camera.transform.position.x, 1);
+		Assert.Equal("Level3-1", levels.selectNameLabel.text);
+		Assert.Same(levels.LevelLogos[2], levels.levelLogo.atlas);
+		Assert.False(levels.m_gTipsLayer.activeSelf);
+		Send(levels, "OnDrag", new Vector2(120, 0));
+		Seconds(1.2f);
+		Assert.Equal(1000f, levels.camera.transform.position.x, 1);
+		Assert.Empty(Engine.Errors);
+	}
+}
