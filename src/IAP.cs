@@ -86,7 +86,7 @@ public class IAP : MonoBehaviour
 		}
 		else if(selectGood == 4) 
 		{
-			// A key costs 30 gold; goods 4 maps to buyCallBack case 3 after the decrement.
+			// HP costs 30 gold; goods 4 maps to buyCallBack case 3 after the decrement.
 			if(ArchiveManager.getGoldNum() >= 30)
 			{
 				selectGood--;
@@ -101,8 +101,7 @@ public class IAP : MonoBehaviour
 			else 
 			{
 				NGUITools.PlaySound(audioClipTips);
-				// The English fail text is always used here regardless of curLauguage.
-				tipsLabel.text = failTipsEN;
+				tipsLabel.text = curLauguage == 0 ? failTipsEN : failTipsCH;
 				m_gTipsLayer.SetActiveRecursively(true);
 			}
 		}
@@ -121,8 +120,7 @@ public class IAP : MonoBehaviour
 			else 
 			{
 				NGUITools.PlaySound(audioClipTips);
-				// The Chinese fail text is always used here regardless of curLauguage.
-				tipsLabel.text = failTipsCH;
+				tipsLabel.text = curLauguage == 0 ? failTipsEN : failTipsCH;
 				m_gTipsLayer.SetActiveRecursively(true);
 			}
 		}

@@ -349,4 +349,172 @@ public class NguiTests : GameTest
 		Assert.Equal(1000f, levels.camera.transform.position.x, 1);
 		Assert.Empty(Engine.Errors);
 	}
+
+	// ---- N4 bank ----
+
+	[DllImport("__Internal")]
+	static extern int StoreCalls();
+
+	// The bank: the goods carousel (icons 100 apart) and the buy button beside it sharing its count and gold labels.
+	static (selectGoods goods, IAP buy) BankScene()
+	{
+		TextMesh count = Text("GoodsNum", null), gold = Text("GoldNum", null);
+		selectGoods goods = Build("Goods", g =>
+		{
+			g.AddComponent<ArchiveManager>();
+			selectGoods s = g.AddComponent<selectGoods>();
+			s.shopLayer = Layer("Shop", "Panel");
+			for (int i = 0; i < 4; i++)
+			{
+				s.m_gGoodsIcons[i] = Child("Icon" + i, g);
+				s.m_gGoodsIcons[i].transform.position = new Vector3(i * 100, 0, 0);
+				s.m_gSmallIcon[i] = Child("Small" + i, g);
+			}
+			s.goodsName = Text("Name", g);
+			s.goodInfo = Text("Info", g);
+			s.priceText = Text("Price", g);
+			s.m_priceSprite = Child("PriceSprite", g).AddComponent<UISprite>();
+			s.priceAtlas = new[] { new GameObject("Dollar").AddComponent<UIAtlas>(), new GameObject("Coin").AddComponent<UIAtlas>() };
+			s.tipsLayer = Layer("GoldTips", "Label");
+			s.goodsNumLabel = count;
+			s.goldNumLabel = gold;
+		}).GetComponent<selectGoods>();
+		IAP buy = Build("Buy", g =>
+		{
+			g.AddComponent<ArchiveManager>();
+			IAP b = g.AddComponent<IAP>();
+			b.m_gTipsLayer = Layer("BuyTips", "Window");
+			b.tipsLabel = Text("Tip", b.m_gTipsLayer.transform.GetChild(0).gameObject);
+			b.succesTipsEN = new[] { "got it", "key bought", "owl bought", "balloon bought" };
+			b.succesTipsCH = new[] { "CH got it", "CH key bought", "CH owl bought", "CH balloon bought" };
+			b.failTipsEN = "not enough gold";
+			b.failTipsCH = "CH not enough gold";
+			b.goodsNumLabel = count;
+			b.goldNumLabel = gold;
+			b.keyNumLabel = Text("Keys", null);
+			b.audioClipTips = new AudioClip { name = "audioClipTips", length = 0.5f };
+		}).GetComponent<IAP>();
+		return (goods, buy);
+	}
+
+	[Fact]
+	public void BankCarouselMovesOneGoodPerDragAndBuysHpAndKeyWithGold()
+	{
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		Slot(0, "Ann", (5, "400"));
+		PlayerPrefs.SetInt("SelectedArchive", 0);
+		ArchiveManager.setGoldNum(400);
+		(selectGoods goods, IAP buy) = BankScene();
+		Frames(1);
+		Assert.Equal(4, PlayerPrefs.GetInt("SelectGood"));
+		Send(goods, "InitGoods");
+		Assert.Equal("HP", goods.goodsName.text);
+		Assert.Equal("400", goods.goldNumLabel.text);
+		Assert.Equal("400", Field(0, 5));
+
+		Send(goods, "OnDrag", new Vector2(-80, 0));
+		Send(goods, "OnDrag", new Vector2(-80, 0));
+		Seconds(0.5f);
+		Assert.Equal(1, goods.getCurGood());
+		Assert.Equal(5, PlayerPrefs.GetInt("SelectGood"));
+		Assert.Equal(new[] { "Key", "300", "0" }, new[] { goods.goodsName.text, goods.priceText.text, goods.goodsNumLabel.text });
+		Assert.Equal(0f, goods.m_gGoodsIcons[1].transform.position.x, 2);
+		Assert.Equal(-100f, goods.m_gGoodsIcons[0].transform.position.x, 2);
+		Assert.True(goods.m_gSmallIcon[1].activeSelf);
+		Assert.False(goods.m_gSmallIcon[0].activeSelf);
+
+		Send(buy, "OnClick");
+		Assert.Equal("1", Field(0, 9));
+		Assert.Equal("100", Field(0, 5));
+		Assert.Equal(1, ArchiveManager.getKeyNum());
+		Assert.Equal("x1", buy.keyNumLabel.text);
+		Assert.Equal("key bought", buy.tipsLabel.text);
+
+		Send(goods, "OnDrag", new Vector2(80, 0));
+		Seconds(0.5f);
+		Assert.Equal(4, PlayerPrefs.GetInt("SelectGood"));
+		Send(buy, "OnClick");
+		Assert.Equal("1", Field(0, 8));
+		Assert.Equal("70", Field(0, 5));
+		Assert.Equal("70", buy.goldNumLabel.text);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Theory]
+	[InlineData(0, 1, "not enough gold")]
+	[InlineData(1, 0, "CH not enough gold")]
+	public void TooLittleGoldShowsTheTipInTheChosenLanguage(int lauguage, int good, string tip)
+	{
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		PlayerPrefs.SetInt("Lauguage", lauguage);
+		Slot(0, "Ann", (5, "20"));
+		PlayerPrefs.SetInt("SelectedArchive", 0);
+		ArchiveManager.setGoldNum(20);
+		(selectGoods goods, IAP buy) = BankScene();
+		Frames(1);
+		Send(goods, "InitGoods");
+		if (good == 1) Send(goods, "OnDrag", new Vector2(-80, 0));
+		Send(buy, "OnClick");
+		Assert.Equal(tip, buy.tipsLabel.text);
+		Assert.True(buy.tipsLabel.gameObject.activeInHierarchy);
+		Assert.Equal("20", Field(0, 5));
+		Assert.Equal(new[] { "0", "0" }, new[] { Field(0, 8), Field(0, 9) });
+	}
+
+	[Fact]
+	public void StoreGoodsAndRestoreReachTheStoreOnlyOnIPhoneAndGrantNothing()
+	{
+		Application.platform = RuntimePlatform.Android;
+		Slot(0, "Ann", (5, "50"));
+		PlayerPrefs.SetInt("SelectedArchive", 0);
+		ArchiveManager.setGoldNum(50);
+		(selectGoods goods, IAP buy) = BankScene();
+		var bags = new SelectCoinBag[3];
+		for (int i = 0; i < 3; i++)
+		{
+			int n = i;
+			bags[i] = Build("CoinBag" + i, g => { g.AddComponent<UICheckbox>(); g.AddComponent<SelectCoinBag>().goodsIndex = n + 1; }).GetComponent<SelectCoinBag>();
+		}
+		for (int i = 0; i < 3; i++) bags[i].coinbags = new[] { bags[(i + 1) % 3], bags[(i + 2) % 3] };
+		ExitBank bank = Build("Bank", g =>
+		{
+			g.AddComponent<ArchiveManager>();
+			ExitBank e = g.AddComponent<ExitBank>();
+			e.selectgoods = goods;
+			e.goldNumLabel01 = Text("Gold01", null);
+			e.goldNumLabel02 = Text("Gold02", null);
+			e.coinbags = bags;
+		}).GetComponent<ExitBank>();
+		RestoreCallBack restore = Build("Restore", g => g.AddComponent<RestoreCallBack>()).GetComponent<RestoreCallBack>();
+		Frames(1);
+		Send(goods, "InitGoods");
+		Assert.False(bank.gameObject.activeSelf);
+		bank.gameObject.SetActive(true);
+		Send(bank, "enterBank");
+		Assert.Equal(-1, PlayerPrefs.GetInt("SelectGood"));
+		Assert.Equal("50", bank.goldNumLabel02.text);
+
+		int calls = StoreCalls();
+		Send(bags[1], "OnClick");
+		Assert.Equal(2, PlayerPrefs.GetInt("SelectGood"));
+		Assert.False(bags[0].GetComponent<UICheckbox>().isChecked);
+		Send(buy, "OnClick");
+		Assert.Equal(calls, StoreCalls());
+
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		Send(buy, "OnClick");
+		Assert.Equal(calls + 1, StoreCalls());
+		Send(restore, "OnClick");
+		Assert.Equal(calls + 2, StoreCalls());
+		Assert.Equal("50", Field(0, 5));
+		Assert.Equal(new[] { "0", "0", "0", "0" }, new[] { Field(0, 8), Field(0, 9), Field(0, 10), Field(0, 11) });
+		Assert.False(buy.tipsLabel.gameObject.activeInHierarchy);
+
+		Send(bags[1], "OnClick");
+		Assert.Equal(-1, PlayerPrefs.GetInt("SelectGood"));
+		Send(goods, "OnDrag", new Vector2(-80, 0));
+		Send(bank, "exitBank");
+		Assert.Equal(5, PlayerPrefs.GetInt("SelectGood"));
+		Assert.Empty(Engine.Errors);
+	}
 }
