@@ -517,4 +517,202 @@ public class NguiTests : GameTest
 		Assert.Equal(5, PlayerPrefs.GetInt("SelectGood"));
 		Assert.Empty(Engine.Errors);
 	}
+
+	// ---- N5 settings, pause, scene buttons, tips, panel, camera, checkpoints, credits ----
+
+	// The touch controls object the settings and pause buttons look up by name.
+	static PlayerTouchKeys2 TouchControls()
+	{
+		return Build("ControlIos", g =>
+		{
+			PlayerTouchKeys2 k = g.AddComponent<PlayerTouchKeys2>();
+			GameObject Pad(string name) { GameObject p = Child(name, g); p.AddComponent<GUITexture>(); p.AddComponent<PlayerTouchPad>(); return p; }
+			k.m_ObjectDirectLeft = Pad("Left");
+			k.m_ObjectDirectRight = Pad("Right");
+			k.m_ObjectJump = Pad("Jump");
+			k.m_ObjectAssist = Pad("Assist");
+		}).GetComponent<PlayerTouchKeys2>();
+	}
+
+	[Fact]
+	public void SettingButtonsTogglePrefsAndShowTheirState()
+	{
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		PlayerPrefs.SetInt("Music", 0);
+		var music = new[] { Build("Music1", g => g.AddComponent<AudioSource>()).GetComponent<AudioSource>(), Build("Music2", g => g.AddComponent<AudioSource>()).GetComponent<AudioSource>() };
+		SoundSetting musicButton = Build("MusicButton", g =>
+		{
+			g.AddComponent<UICheckbox>();
+			SoundSetting m = g.AddComponent<SoundSetting>();
+			m.type = SoundSetting.SoundType.Music;
+			m.audiosourceBG = music;
+		}).GetComponent<SoundSetting>();
+		SoundSetting soundButton = Build("SoundButton", g => g.AddComponent<SoundSetting>().audiosourceBG = new AudioSource[1]).GetComponent<SoundSetting>();
+		LauguageSetting lauguage = Build("LauguageButton", g =>
+		{
+			LauguageSetting l = g.AddComponent<LauguageSetting>();
+			l.btnName = Text("Label", g);
+			l.btnNameEN = "English";
+			l.btnNameCH = "CH";
+			l.LogoSp = new[] { Child("LogoEN", g), Child("LogoCH", g) };
+		}).GetComponent<LauguageSetting>();
+		TextMesh local = Build("Title", g => { g.AddComponent<TextMesh>(); LocalLauguage l = g.AddComponent<LocalLauguage>(); l.btnNameEN = "Settings"; l.btnNameCH = "CH Settings"; }).GetComponent<TextMesh>();
+		PlayerTouchKeys2 controls = TouchControls();
+		ControlMode mode = Build("ModeButton", g => g.AddComponent<ControlMode>().btnName = Text("Label", g)).GetComponent<ControlMode>();
+		Frames(1);
+		Assert.True(musicButton.GetComponent<UICheckbox>().isChecked);
+		Assert.False(music[0].enabled || music[1].enabled);
+		Assert.Equal(new[] { "English", "Settings", "Manul Mode" }, new[] { lauguage.btnName.text, local.text, mode.btnName.text });
+
+		Send(musicButton, "OnClick");
+		Assert.Equal(1, PlayerPrefs.GetInt("Music"));
+		Assert.True(music[0].enabled && music[1].enabled);
+		Send(soundButton, "OnClick");
+		Assert.Equal(0, PlayerPrefs.GetInt("Sound"));
+		Send(soundButton, "OnClick");
+		Assert.Equal(1, PlayerPrefs.GetInt("Sound"));
+
+		Send(lauguage, "OnClick");
+		Send(mode, "OnClick");
+		Frames(1);
+		Assert.Equal(1, PlayerPrefs.GetInt("Lauguage"));
+		Assert.True(lauguage.LogoSp[1].activeSelf);
+		Assert.False(lauguage.LogoSp[0].activeSelf);
+		Assert.Equal(1, PlayerPrefs.GetInt("ControlMode"));
+		Assert.True(controls.m_touchDirectLeft.isAccelMove);
+		Assert.Equal(new[] { "CH", "CH Settings", "" }, new[] { lauguage.btnName.text, local.text, mode.btnName.text });
+		Send(lauguage, "OnClick");
+		Send(mode, "OnClick");
+		Frames(1);
+		Assert.Equal(0, PlayerPrefs.GetInt("Lauguage"));
+		Assert.Equal(0, PlayerPrefs.GetInt("ControlMode"));
+		Assert.Equal(new[] { "English", "Settings", "Manul Mode" }, new[] { lauguage.btnName.text, local.text, mode.btnName.text });
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void PauseResumesThroughGameStateAndSceneButtonsLoadTheirScene()
+	{
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		PlayerPrefs.SetFloat("savePointX", 12f);
+		PlayerPrefs.SetFloat("savePointCarY", 3f);
+		PlayerTouchKeys2 controls = TouchControls();
+		AudioSource bg = Build("BGMusic", g => g.AddComponent<AudioSource>().clip = new AudioClip { name = "bg", length = 60f }).GetComponent<AudioSource>();
+		GameObject pauseLayer = Layer("PauseLayer", "Resume");
+		PauseMenu pause = Build("Pause", g => { PauseMenu p = g.AddComponent<PauseMenu>(); p.pauseLayer = pauseLayer; p.BGMusic = bg; }).GetComponent<PauseMenu>();
+		PauseMenu resume = Build("Resume", g => { PauseMenu p = g.AddComponent<PauseMenu>(); p.isPauseBtn = false; p.pauseLayer = pauseLayer; p.BGMusic = bg; }).GetComponent<PauseMenu>();
+		GameObject backLayer = Layer("BackLayer", "Sure");
+		BackMenu back = Build("Back", g => g.AddComponent<BackMenu>().pauseLayer = backLayer).GetComponent<BackMenu>();
+		Build("NewGame", g => g.AddComponent<NewGame>());
+		ButtonCallBack go = Build("Go", g => { ButtonCallBack b = g.AddComponent<ButtonCallBack>(); b.sceneName = "LoadingMission"; b.loadname = "Level2-1"; }).GetComponent<ButtonCallBack>();
+		Frames(1);
+		Assert.False(PlayerPrefs.HasKey("savePointX") || PlayerPrefs.HasKey("savePointCarY"));
+		Assert.False(backLayer.activeSelf);
+		Assert.True(bg.isPlaying);
+
+		Send(pause, "OnClick");
+		Assert.True(GameState.isPause());
+		Assert.True(pauseLayer.transform.Find("Resume").gameObject.activeInHierarchy);
+		Assert.False(controls.gameObject.activeSelf);
+		Assert.False(bg.isPlaying);
+		Send(resume, "OnClick");
+		Assert.False(GameState.isPause());
+		Assert.False(pauseLayer.activeSelf);
+		Assert.True(controls.m_ObjectJump.activeInHierarchy);
+		Assert.True(bg.isPlaying);
+		Send(back, "OnClick");
+		Assert.True(GameState.isPause());
+		Assert.True(backLayer.transform.Find("Sure").gameObject.activeInHierarchy);
+
+		PlayerPrefs.SetInt("Music", 0);
+		Send(pause, "OnClick");
+		Send(resume, "OnClick");
+		Assert.False(bg.isPlaying);
+
+		Send(go, "OnClick");
+		Frames(1);
+		Assert.Equal("Level2-1", Globe.loadName);
+		Assert.Equal(new[] { "LoadingMission" }, Engine.LevelsLoaded);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void TipsLayerShowsAndHidesSettingsPanelSlidesAndCreditsScrollAndDrag()
+	{
+		GameObject tips = Layer("Tips", "Window");
+		ButtonEvent tipsButton = Build("TipsButton", g => g.AddComponent<ButtonEvent>().tipsLayer = tips).GetComponent<ButtonEvent>();
+		GameObject panel = new GameObject("Panel");
+		panel.transform.localPosition = new Vector3(105, 0, 0);
+		ShowSettingLayer gear = Build("Gear", g => g.AddComponent<ShowSettingLayer>().target = panel).GetComponent<ShowSettingLayer>();
+		Stuff credits = Build("Credits", g =>
+		{
+			g.AddComponent<BoxCollider>();
+			Stuff s = g.AddComponent<Stuff>();
+			s.s_bIsAutoMove = true;
+			s.maxY = 20;
+			s.listsTf = Child("List", g).transform;
+		}).GetComponent<Stuff>();
+		Frames(1);
+		Assert.True(tips.activeSelf);
+		Assert.False(tips.transform.Find("Window").gameObject.activeSelf);
+		Assert.True(credits.gameObject.activeSelf);
+		Assert.False(credits.listsTf.gameObject.activeSelf);
+
+		Send(tipsButton, "showLayer");
+		Assert.True(tips.transform.Find("Window").gameObject.activeInHierarchy);
+		Send(tipsButton, "OnOK");
+		Assert.True(tips.activeSelf);
+		Assert.False(tips.transform.Find("Window").gameObject.activeSelf);
+
+		Send(gear, "OnClick");
+		Seconds(0.3f);
+		Assert.Equal(Vector3.zero, panel.transform.localPosition);
+		Assert.Equal(0.5f, gear.transform.localScale.x);
+		Send(gear, "OnClick");
+		Seconds(0.3f);
+		Assert.Equal(105f, panel.transform.localPosition.x, 3);
+		Assert.Equal(-0.5f, gear.transform.localScale.x);
+
+		Send(credits, "ShowLayer");
+		Frames(10);
+		Assert.True(credits.listsTf.gameObject.activeInHierarchy);
+		Assert.Equal(10f, credits.listsTf.localPosition.y, 3);
+		Seconds(1f);
+		Assert.Equal(20f, credits.listsTf.localPosition.y, 3);
+		Send(credits, "OnDrag", new Vector2(0, -10));
+		Frames(2);
+		Assert.Equal(5f, credits.listsTf.localPosition.y, 3);
+		Send(credits, "OnDrag", new Vector2(0, -10));
+		Frames(1);
+		Assert.Equal(0f, credits.listsTf.localPosition.y, 3);
+		Send(credits, "HideLayer");
+		Assert.False(credits.listsTf.gameObject.activeSelf);
+		Assert.False(credits.GetComponent<BoxCollider>().enabled);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Theory]
+	[InlineData(0, 3, false)]
+	[InlineData(1, 0, false)]
+	[InlineData(2, 1, true)]
+	[InlineData(3, 2, true)]
+	public void MenuCameraFollowsTheMenuIndexAndClearsTheSlotOnlyForAFreshMenu(int menuIndex, int camera, bool keepsSlot)
+	{
+		GameState.setMenuIndex(menuIndex);
+		PlayerPrefs.SetInt("SelectedArchive", 2);
+		PlayerPrefs.SetString("LastLevel", "Level1-2");
+		var cameras = new GameObject[4];
+		for (int i = 0; i < 4; i++) cameras[i] = new GameObject("Camera" + i);
+		ChangeCamera change = Build("Cameras", g => g.AddComponent<ChangeCamera>().cameras = cameras).GetComponent<ChangeCamera>();
+		for (int i = 0; i < 4; i++) Assert.Equal(i == camera, cameras[i].activeSelf);
+		Assert.Equal(keepsSlot, PlayerPrefs.HasKey("SelectedArchive"));
+		Assert.Equal(keepsSlot, PlayerPrefs.HasKey("LastLevel"));
+		Assert.Equal(1, GameState.getMenuIndex());
+
+		change.curCamera = cameras[camera];
+		change.targetCamera = cameras[(camera + 1) % 4];
+		Send(change, "OnClick");
+		Assert.False(cameras[camera].activeSelf);
+		Assert.True(cameras[(camera + 1) % 4].activeSelf);
+	}
 }
