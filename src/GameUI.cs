@@ -92,8 +92,8 @@ public class GameUI : MonoBehaviour {
         
         archiveManager = GetComponent<ArchiveManager>();
 		// The save slot must be set before any GetXMLData call reads from the archive.
-		int index = PlayerPrefs.GetInt("SelectedArchive");
-		archiveManager.setIndex(index);
+		archiveIndex = PlayerPrefs.GetInt("SelectedArchive");
+		archiveManager.setIndex(archiveIndex);
         if (PlayerPrefs.GetInt("Lauguage") == 0)
         {
             curLauguage = 0;

@@ -715,4 +715,221 @@ public class NguiTests : GameTest
 		Assert.False(cameras[camera].activeSelf);
 		Assert.True(cameras[(camera + 1) % 4].activeSelf);
 	}
+
+	// ---- N6 HUD, N7 clear window ----
+
+	static GameObject Animated(string name, GameObject parent, params string[] clips)
+	{
+		GameObject go = parent != null ? Child(name, parent) : new GameObject(name);
+		Animation a = go.AddComponent<Animation>();
+		foreach (string c in clips) a.AddClip(new AnimationClip { name = c, length = 1f }, c);
+		return go;
+	}
+
+	// The clear window beside the HUD, with its puzzle collection layer of 18 lights.
+	static LevelClear ClearScene()
+	{
+		return Build("LevelClear", g =>
+		{
+			Animated("Anim", null);
+			g.AddComponent<Animation>().AddClip(new AnimationClip { name = "Window-up", length = 0.5f }, "Window-up");
+			LevelClear c = g.AddComponent<LevelClear>();
+			c.levelName = Text("LevelName", g);
+			c.goldLabel = Text("Gold", g);
+			c.puzzleLabel = Text("Puzzle", g);
+			c.m_gGoldCal = Child("GoldRow", g);
+			c.m_gPuzzleCal = Child("PuzzleRow", g);
+			c.targetPoint = new[] { Child("GoldTarget", g).transform, Child("PuzzleTarget", g).transform };
+			c.levelLogo = Child("Logo", g).AddComponent<UISprite>();
+			c.LevelLogos = new[] { new GameObject("Map1").AddComponent<UIAtlas>(), new GameObject("Map2").AddComponent<UIAtlas>(), new GameObject("Map3").AddComponent<UIAtlas>() };
+			GameObject layer = new GameObject("PuzzleLayer");
+			PuzzleCollection p = layer.AddComponent<PuzzleCollection>();
+			p.lights = new GameObject[18];
+			for (int i = 0; i < 18; i++) p.lights[i] = Child("Light" + i, layer);
+			p.stonegate = Animated("StoneGate", layer, "Take 001");
+			c.puzzleCalLayer = p;
+		}).GetComponent<LevelClear>();
+	}
+
+	// The level's HUD object "GameGUI": hearts, counters, prop buttons, tips, fail and death layers, the owl.
+	static GameUI HudScene(LevelClear clear)
+	{
+		return Build("GameGUI", g =>
+		{
+			g.AddComponent<ArchiveManager>();
+			g.AddComponent<AudioSource>().clip = new AudioClip { name = "bg", length = 60f };
+			GameUI u = g.AddComponent<GameUI>();
+			for (int i = 0; i < 3; i++) u.blood[i] = Child("Heart" + i, g);
+			for (int i = 0; i < 4; i++)
+			{
+				u.icon[i] = Child("Icon" + i, g);
+				u.rewardNum[i] = Text("Count" + i, g);
+				u.rewardNum[i].gameObject.AddComponent<MeshRenderer>();
+			}
+			u.propTipsTextEN = new[] { "no HP", "no owl", "no balloon" };
+			u.propTipsTextCH = new[] { "CH no HP", "CH no owl", "CH no balloon" };
+			u.m_gPropTips = Layer("PropTips", "Window");
+			u.propTipsLabel = Text("Tip", u.m_gPropTips.transform.GetChild(0).gameObject);
+			u.clearLayer = clear;
+			u.failLayer = Animated("FailLayer", null, "Window-up");
+			u.failLayer.AddComponent<FailLayerControl>().player = Animated("Hero", u.failLayer, "act_herostand0000", "act_heroCry");
+			u.deadAnimateSp = Animated("Dead", null, "DeadAnimate");
+			u.m_BalloonPropTf = Animated("BalloonProp", g, "propTipAnimate").transform;
+			u.m_gHPProp = Animated("HPProp", g, "propTipAnimate").transform;
+			u.m_gOwlProp = Animated("OwlProp", g, "propTipAnimate").transform;
+			Child("Background", u.m_gHPProp.gameObject);
+			Child("Background", u.m_gOwlProp.gameObject);
+			u.m_gOwl = new GameObject("Owl");
+			u.BalloonPropLabel = Text("BalloonNum", g);
+			u.HPPropLabel = Text("HPNum", g);
+			u.owlPropLable = Text("OwlNum", g);
+			u.m_gGameTimeLabel = Text("Time", g);
+		}).GetComponent<GameUI>();
+	}
+
+	static GameObject Pickup(string tag, Vector3 at)
+	{
+		return Build(tag, g =>
+		{
+			g.tag = tag;
+			g.transform.position = at;
+			g.AddComponent<BoxCollider>().isTrigger = true;
+			if (tag == "Puzzle") g.AddComponent<PuzzleIndex>().index = 3;
+		});
+	}
+
+	static string Counts(GameUI hud)
+	{
+		return string.Join(",", System.Array.ConvertAll(hud.rewardNum, t => t.text));
+	}
+
+	[Fact]
+	public void HudFollowsPickupsInjuriesAndPropsThenClearWritesTheArchiveAndOpensLevelClear()
+	{
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		Application.LoadLevel("Level1-2");
+		Frames(1);
+		char[] puzzles = new string('0', 180).ToCharArray();
+		puzzles[10] = '1';
+		Slot(1, "Ann", (5, "10"), (3, "5"), (4, "2"), (8, "1"), (10, "1"), (2, "1"), (6, new string(puzzles)));
+		PlayerPrefs.SetInt("SelectedArchive", 1);
+		LevelClear clear = ClearScene();
+		GameUI hud = HudScene(clear);
+		Build("Hero", g => { g.AddComponent<BoxCollider>(); g.AddComponent<HeroCollection>(); g.transform.position = new Vector3(0, 0, 50); });
+		Frames(1);
+		hud.startGame();
+		Assert.Equal("10,5,1,2", Counts(hud));
+		Assert.Equal(new[] { "x1", "x1" }, new[] { hud.HPPropLabel.text, hud.owlPropLable.text });
+
+		Pickup("Gold", new Vector3(0, 0, 50));
+		Pickup("Candy", new Vector3(0, 0, 50));
+		Pickup("Puzzle", new Vector3(0, 0, 50));
+		Seconds(1.5f);
+		Assert.Equal("11,6,2,2", Counts(hud));
+		Assert.Equal(11, ArchiveManager.getGoldNum());
+
+		Assert.Equal(2, hud.subBlood(1));
+		Seconds(0.3f);
+		Assert.Equal(Vector3.zero, hud.blood[2].transform.localScale);
+		Assert.True(hud.m_gHPProp.animation.IsPlaying("propTipAnimate"));
+		Send(hud, "useHPProp");
+		Seconds(0.3f);
+		Assert.Equal(Vector3.one, hud.blood[2].transform.localScale);
+		Assert.Equal("x0", hud.HPPropLabel.text);
+		Assert.Equal("0", Field(1, 8));
+		Send(hud, "useHPProp");
+		Assert.True(GameState.isPause());
+		Assert.Equal("no HP", hud.propTipsLabel.text);
+		Assert.True(hud.propTipsLabel.gameObject.activeInHierarchy);
+		Send(hud, "hideTipsLayer");
+		Assert.False(GameState.isPause());
+		Assert.False(hud.m_gPropTips.activeSelf);
+		Send(hud, "useOwlProp");
+		Assert.True(hud.m_gOwl.activeSelf);
+		Assert.Equal("0", Field(1, 10));
+		Send(hud, "useOwlProp");
+		Assert.Equal("no owl", hud.propTipsLabel.text);
+		Send(hud, "hideTipsLayer");
+
+		hud.showClearLayer();
+		Assert.False(hud.gameObject.activeSelf);
+		Assert.True(clear.gameObject.activeSelf);
+		Assert.Equal(new[] { "11", "2/7", "  Clear Level1-2" }, new[] { clear.goldLabel.text, clear.puzzleLabel.text, clear.levelName.text });
+		Assert.Equal(new[] { "2", "11", "6", "2" }, new[] { Field(1, 2), Field(1, 5), Field(1, 3), Field(1, 4) });
+		Assert.Equal("1010000000", Field(1, 6).Substring(10, 10));
+		Assert.Equal(180, Field(1, 6).Length);
+		Assert.Equal("MainMenu", Globe.loadName);
+		Assert.Equal(3, GameState.getMenuIndex());
+		Seconds(5.2f);
+		Assert.Equal(new[] { "Level1-2", "LoadingBackMission" }, Engine.LevelsLoaded);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Theory]
+	[InlineData("2", "0", false, "Level1-2", "1", "0")]
+	[InlineData("0", "1", true, "Level1-2", "0", "0")]
+	[InlineData("0", "0", true, "LoadingBackMission", "3", "0")]
+	public void DeathReloadsWithABalloonOrTheBalloonPropElseShowsTheFailScreen(string balloons, string props, bool useProp, string level, string balloonsAfter, string propsAfter)
+	{
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		Application.LoadLevel("Level1-2");
+		Frames(1);
+		Slot(0, "Ann", (4, balloons), (11, props));
+		PlayerPrefs.SetInt("SelectedArchive", 0);
+		GameUI hud = HudScene(null);
+		Frames(1);
+		hud.startGame();
+		hud.showDeadAnimate();
+		Assert.True(hud.deadAnimateSp.animation.IsPlaying("DeadAnimate"));
+		if (useProp)
+		{
+			Assert.Equal("x" + props, hud.BalloonPropLabel.text);
+			Send(hud, "useBalloonProp");
+		}
+		Seconds(2f);
+		if (level == "LoadingBackMission")
+		{
+			Assert.Equal("no balloon", hud.propTipsLabel.text);
+			Assert.True(hud.failLayer.activeSelf);
+			Assert.True(hud.failLayer.animation.IsPlaying("Window-up"));
+			Seconds(3f);
+		}
+		Assert.Equal(level, Engine.LevelsLoaded[Engine.LevelsLoaded.Count - 1]);
+		Assert.Equal(2, Engine.LevelsLoaded.Count);
+		Assert.Equal(new[] { balloonsAfter, propsAfter }, new[] { Field(0, 4), Field(0, 11) });
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Theory]
+	[InlineData("111111111111111101", "Level3-7")]
+	[InlineData("000000000000000000", "LoadingBackMission")]
+	public void AFullClearLightsItsPuzzlePieceAndAllEighteenOpenTheChallengeLevel(string collected, string level)
+	{
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		Application.LoadLevel("Level1-2");
+		Frames(1);
+		char[] puzzles = new string('0', 180).ToCharArray();
+		for (int i = 10; i < 17; i++) puzzles[i] = '1';
+		Slot(2, "Ann", (6, new string(puzzles)));
+		PlayerPrefs.SetInt("SelectedArchive", 2);
+		PlayerPrefs.SetString("CalPuzzle2", collected);
+		LevelClear clear = ClearScene();
+		GameUI hud = HudScene(clear);
+		Frames(1);
+		hud.startGame();
+		hud.showClearLayer();
+		Assert.Equal("7/7", clear.puzzleLabel.text);
+		Seconds(1.1f);
+		PuzzleCollection layer = clear.puzzleCalLayer;
+		Assert.True(layer.gameObject.activeSelf);
+		Assert.Equal(collected[0] == '1', layer.lights[0].activeSelf);
+		Assert.False(layer.lights[16].activeSelf);
+		Seconds(5f);
+		Assert.True(layer.lights[16].activeSelf);
+		Assert.Equal('1', PlayerPrefs.GetString("CalPuzzle2")[16]);
+		Assert.Equal(level == "Level3-7", layer.stonegate.animation.IsPlaying("Take 001"));
+		Seconds(2.1f);
+		Assert.Equal(level, Engine.LevelsLoaded[Engine.LevelsLoaded.Count - 1]);
+		Assert.Empty(Engine.Errors);
+	}
 }
