@@ -932,4 +932,50 @@ public class NguiTests : GameTest
 		Assert.Equal(level, Engine.LevelsLoaded[Engine.LevelsLoaded.Count - 1]);
 		Assert.Empty(Engine.Errors);
 	}
+
+	// ---- N8 readouts and equip scripts ----
+
+	[Fact]
+	public void ReadoutsCountFramesAndTouchesAndEquipScriptsFillInvEquipment()
+	{
+		GUIText fps = Build("FPS", g => g.AddComponent<FPS>()).GetComponent<GUIText>();
+		UILabel ngui = Build("NGUIFPS", g => { g.AddComponent<UILabel>(); g.AddComponent<NGUIFPS>(); }).GetComponent<UILabel>();
+		Build("APM", g => g.AddComponent<APM_SHOW>());
+		var hero = new GameObject("Hero");
+		hero.SetActive(false);
+		hero.AddComponent<HeroController>();
+		var pad = new GameObject("Pad");
+		pad.SetActive(false);
+		pad.AddComponent<PlayerTouchPad>();
+		Build("Info", g => { InfoBroad i = g.AddComponent<InfoBroad>(); i.m_ObjShow = hero; i.m_ObjPad = pad; i.m_rectInfoBroadSize = new Rect(0, 100, 300, 200); });
+		Build("Items", g =>
+		{
+			InvDatabase db = g.AddComponent<InvDatabase>();
+			db.items.Add(new InvBaseItem { id16 = 5, name = "Sword", slot = InvBaseItem.Slot.Weapon });
+			db.items.Add(new InvBaseItem { id16 = 6, name = "Shield", slot = InvBaseItem.Slot.Shield });
+		});
+		GameObject equipped = Build("Equipped", g => g.AddComponent<EquipItems>().itemIDs = new[] { 5, 6, 99 });
+		InvEquipment random = new GameObject("Random").AddComponent<InvEquipment>();
+		EquipRandomItem button = Build("RandomButton", g => g.AddComponent<EquipRandomItem>().equipment = random).GetComponent<EquipRandomItem>();
+		for (int i = 0; i < 2; i++)
+		{
+			Input.SetTouches(new Touch { fingerId = 0, phase = TouchPhase.Began });
+			Frames(1);
+			Input.SetTouches();
+			Frames(1);
+		}
+		Seconds(0.6f);
+		Assert.Equal("30.00", fps.text);
+		Assert.Equal("30.00", ngui.text);
+		Assert.Contains(GUI.LastFrame, c => c.Text != null && c.Text.StartsWith("Click:2 "));
+		Assert.Contains(GUI.LastFrame, c => c.Text != null && c.Text.StartsWith("Framerate:") && Mathf.Abs(float.Parse(c.Text.Substring(10)) - 30f) < 0.1f);
+
+		InvEquipment eq = equipped.GetComponent<InvEquipment>();
+		Assert.Equal("Sword", eq.GetItem(InvBaseItem.Slot.Weapon).baseItem.name);
+		Assert.Equal("Shield", eq.GetItem(InvBaseItem.Slot.Shield).baseItem.name);
+		Assert.Null(equipped.GetComponent<EquipItems>());
+		Send(button, "OnClick");
+		Assert.Single(random.equippedItems, it => it != null);
+		Assert.Empty(Engine.Errors);
+	}
 }
