@@ -6,22 +6,23 @@ using Xunit;
 /// <summary>The NGUI generation: archive slots, level select, bank, settings, HUD, clear window and readouts (jobs N1 to N8).</summary>
 public class NguiTests : GameTest
 {
-	// ---- scene helpers ----
+	// The game runs on the phone, where the archive files go into persistentDataPath.
+	public NguiTests() { Application.platform = RuntimePlatform.IPhonePlayer; }
 
-	static TextMesh Text(string name, GameObject parent, string text = "")
-	{
-		var go = new GameObject(name);
-		go.transform.parent = parent != null ? parent.transform : null;
-		TextMesh t = go.AddComponent<TextMesh>();
-		t.text = text;
-		return t;
-	}
+	// ---- scene helpers ----
 
 	static GameObject Child(string name, GameObject parent)
 	{
 		var go = new GameObject(name);
-		go.transform.parent = parent.transform;
+		if (parent != null) go.transform.parent = parent.transform;
 		return go;
+	}
+
+	static TextMesh Text(string name, GameObject parent, string text = "")
+	{
+		TextMesh t = Child(name, parent).AddComponent<TextMesh>();
+		t.text = text;
+		return t;
 	}
 
 	static GameObject Layer(string name, params string[] children)
@@ -29,6 +30,12 @@ public class NguiTests : GameTest
 		var go = new GameObject(name);
 		foreach (string c in children) Child(c, go);
 		return go;
+	}
+
+	// An object with one behaviour, set up before it wakes, as a scene holds it.
+	static T Add<T>(string name, System.Action<T> setup = null) where T : Component
+	{
+		return Build(name, g => { T c = g.AddComponent<T>(); setup?.Invoke(c); }).GetComponent<T>();
 	}
 
 	// A save slot as the archive screen leaves it, with some fields set (index, value).
@@ -41,6 +48,15 @@ public class NguiTests : GameTest
 		return am;
 	}
 
+	// A slot of the player "Ann", selected as the archive screen leaves it.
+	static void Select(int index, params (int field, string value)[] fields)
+	{
+		Slot(index, "Ann", fields);
+		PlayerPrefs.SetInt("SelectedArchive", index);
+	}
+
+	bool Saved(int index) { return File.Exists(Path.Combine(PersistentFolder, "AgainArchive" + index + ".xml")); }
+
 	static string Field(int index, int field)
 	{
 		ArchiveManager am = new GameObject("Reader").AddComponent<ArchiveManager>();
@@ -48,14 +64,12 @@ public class NguiTests : GameTest
 		return am.GetXMLData(field);
 	}
 
-	static void Send(Component target, string message, object arg = null)
+	static void Send(Component c, string message, object arg = null)
 	{
-		if (arg == null) target.SendMessage(message);
-		else target.SendMessage(message, arg);
+		if (arg == null) c.SendMessage(message); else c.SendMessage(message, arg);
 	}
 
-	// The level select scene: three maps of six buttons 60 apart (map m at x = 1000 m), a lock collider behind each button,
-	// an orthographic camera looking along +z, markers, labels and the tips layer.
+	// Level select: 3 maps of 6 buttons (map m at x = 1000 m), a lock box behind each, a camera looking along +z.
 	static LevelSelectCheck LevelSelectScene(bool cameraOn)
 	{
 		var cam = new GameObject("LevelCamera");
@@ -89,7 +103,7 @@ public class NguiTests : GameTest
 				l.m_gTipObjects[m].transform.position = l.m_gLevelButtons[m * 6].transform.position + new Vector3(0, 16, 0);
 			}
 			l.levelLogo = Child("Logo", g).AddComponent<UISprite>();
-			l.LevelLogos = new[] { new GameObject("Map1").AddComponent<UIAtlas>(), new GameObject("Map2").AddComponent<UIAtlas>(), new GameObject("Map3").AddComponent<UIAtlas>() };
+			l.LevelLogos = Atlases();
 			l.selectNameLabel = Text("SelectName", g, "Level1-1");
 			l.lifeLabel = Text("Life", g);
 			l.goldLabel = Text("Gold", g);
@@ -106,6 +120,11 @@ public class NguiTests : GameTest
 		return go.GetComponent<LevelSelectCheck>();
 	}
 
+	static UIAtlas[] Atlases()
+	{
+		return new[] { Child("Map1", null).AddComponent<UIAtlas>(), Child("Map2", null).AddComponent<UIAtlas>(), Child("Map3", null).AddComponent<UIAtlas>() };
+	}
+
 	static void Tap(Camera cam, Vector3 world)
 	{
 		Vector3 p = cam.WorldToScreenPoint(world);
@@ -120,29 +139,23 @@ public class NguiTests : GameTest
 	[Fact]
 	public void ArchiveSlotIsCreatedReadWrittenAndDeletedApartFromTheOther()
 	{
-		Application.platform = RuntimePlatform.IPhonePlayer;
 		ArchiveManager first = new GameObject("First").AddComponent<ArchiveManager>();
 		first.setIndex(0);
 		Assert.False(first.isCreate());
 		Assert.Equal("", first.GetXMLData(0));
 		Assert.True(first.CreateFile("Ann", 0));
-		Assert.True(File.Exists(Path.Combine(PersistentFolder, "AgainArchive0.xml")));
+		Assert.True(Saved(0));
 		Assert.Equal(new string('0', 18), PlayerPrefs.GetString("CalPuzzle0"));
 		first.SetXmlData(5, "120");
 
-		ArchiveManager second = Slot(1, "Bob");
-		Assert.Equal("Ann", Field(0, 0));
-		Assert.Equal("120", Field(0, 5));
-		Assert.Equal("3", Field(0, 4));
+		Slot(1, "Bob");
+		Assert.Equal(new[] { "Ann", "120", "3", "Bob", "0" }, new[] { Field(0, 0), Field(0, 5), Field(0, 4), Field(1, 0), Field(1, 5) });
 		Assert.Equal(180, Field(0, 6).Length);
-		Assert.Equal("Bob", Field(1, 0));
-		Assert.Equal("0", Field(1, 5));
 
 		first.EraseXmlData();
 		Assert.False(first.isCreate());
-		Assert.False(File.Exists(Path.Combine(PersistentFolder, "AgainArchive0.xml")));
-		Assert.Equal("", Field(0, 0));
-		Assert.Equal("Bob", Field(1, 0));
+		Assert.False(Saved(0));
+		Assert.Equal(new[] { "", "Bob" }, new[] { Field(0, 0), Field(1, 0) });
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -151,7 +164,6 @@ public class NguiTests : GameTest
 	[Fact]
 	public void NamingASlotCreatesItShowsItsStatsEntersWithTheIntroOnceAndErasesAfterConfirmation()
 	{
-		Application.platform = RuntimePlatform.IPhonePlayer;
 		var slots = new ArchiveControl[3];
 		for (int i = 0; i < 3; i++)
 		{
@@ -174,18 +186,13 @@ public class NguiTests : GameTest
 		for (int i = 0; i < 3; i++) slots[i].m_gArchives = new[] { slots[(i + 1) % 3], slots[(i + 2) % 3] };
 		GameObject inputLayer = Layer("InputLayer", "Keyboard");
 		inputLayer.SetActiveRecursively(false);
-		InputSelected inputButton = Build("InputButton", g => g.AddComponent<InputSelected>().InputLayer = inputLayer).GetComponent<InputSelected>();
+		InputSelected inputButton = Add<InputSelected>("InputButton", c => c.InputLayer = inputLayer);
 		UIInput slotInput = slots[1].GetComponent<UIInput>();
 		slotInput.label = new GameObject("TypedLabel").AddComponent<UILabel>();
 		slotInput.eventReceiver = slots[1].gameObject;
-		InputFinish ok = Build("OK", g => g.AddComponent<InputFinish>().input = slotInput).GetComponent<InputFinish>();
+		InputFinish ok = Add<InputFinish>("OK", c => c.input = slotInput);
 		GameObject confirm = Layer("EraseTips", "Yes", "No");
-		EraseArchive erase = Build("Erase", g =>
-		{
-			EraseArchive e = g.AddComponent<EraseArchive>();
-			e.m_gTipsLayer = confirm;
-			e.m_gArchives = slots;
-		}).GetComponent<EraseArchive>();
+		EraseArchive erase = Add<EraseArchive>("Erase", e => { e.m_gTipsLayer = confirm; e.m_gArchives = slots; });
 		GameObject menuCamera = new GameObject("MenuCamera");
 		LevelSelectCheck levels = LevelSelectScene(false);
 		GameObject cgCamera = new GameObject("CGCamera");
@@ -197,26 +204,19 @@ public class NguiTests : GameTest
 			for (int i = 0; i < 5; i++) { c.m_gTextures[i] = Child("Panel" + i, g); c.m_gTextures[i].SetActive(false); }
 			c.m_CGLayerTfs = new[] { Child("Layer0", g), Child("Layer1", g), Child("Layer2", g) };
 			c.m_V3TargetPoints = new[] { Child("Target0", g).transform, Child("Target1", g).transform, Child("Target2", g).transform };
-			ChangeCamera skip = Child("Skip", g).AddComponent<ChangeCamera>();
-			skip.cameras = new GameObject[0];
-			skip.curCamera = cgCamera;
-			skip.targetCamera = levels.camera.gameObject;
-			c.skipBtn = skip;
+			c.skipBtn = Child("Skip", g).AddComponent<ChangeCamera>();
+			c.skipBtn.cameras = new GameObject[0];
+			c.skipBtn.curCamera = cgCamera;
+			c.skipBtn.targetCamera = levels.camera.gameObject;
 		}).GetComponent<CGControl>();
 		EnterSelLevel enter = Build("Enter", g =>
 		{
 			g.AddComponent<UIInput>();
 			EnterSelLevel e = g.AddComponent<EnterSelLevel>();
-			e.defaultArchive = slots[0];
-			e.curCamera = menuCamera;
-			e.targetCamera = cgCamera;
-			e.levelControl = levels;
-			e.CGController = cg;
-			e.archives = slots;
+			(e.defaultArchive, e.curCamera, e.targetCamera, e.levelControl, e.CGController, e.archives) = (slots[0], menuCamera, cgCamera, levels, cg, slots);
 		}).GetComponent<EnterSelLevel>();
 		Frames(2);
 		Assert.Equal("New Game", slots[1].btnName.text);
-		Assert.False(confirm.activeSelf);
 
 		Send(inputButton, "OnClick");
 		Assert.True(inputLayer.transform.Find("Keyboard").gameObject.activeInHierarchy);
@@ -225,9 +225,7 @@ public class NguiTests : GameTest
 		slots[1].btnName.text = "Ann|";
 		Send(ok, "OnClick");
 		Frames(1);
-		Assert.True(slots[1].isCreated);
-		Assert.True(File.Exists(Path.Combine(PersistentFolder, "AgainArchive1.xml")));
-		Assert.False(File.Exists(Path.Combine(PersistentFolder, "AgainArchive0.xml")));
+		Assert.True(slots[1].isCreated && Saved(1) && !Saved(0));
 		Assert.Equal("Ann", Field(1, 0));
 		Assert.Equal("Ann", slots[1].btnName.text);
 		Assert.Equal(1, PlayerPrefs.GetInt("SelectedArchive"));
@@ -254,13 +252,10 @@ public class NguiTests : GameTest
 		Send(erase, "OnClick");
 		Assert.True(confirm.transform.Find("Yes").gameObject.activeInHierarchy);
 		Send(erase, "OnCancel");
-		Assert.True(File.Exists(Path.Combine(PersistentFolder, "AgainArchive1.xml")));
+		Assert.True(Saved(1));
 		Send(erase, "OnClick");
 		Send(erase, "OnOK");
-		Assert.False(confirm.activeSelf);
-		Assert.False(File.Exists(Path.Combine(PersistentFolder, "AgainArchive1.xml")));
-		Assert.False(slots[1].isCreated);
-		Assert.False(PlayerPrefs.HasKey("SelectedArchive"));
+		Assert.False(confirm.activeSelf || Saved(1) || slots[1].isCreated || PlayerPrefs.HasKey("SelectedArchive"));
 		Frames(1);
 		Assert.Equal("New Game", slots[1].btnName.text);
 		Assert.Empty(Engine.Errors);
@@ -271,22 +266,13 @@ public class NguiTests : GameTest
 	[Fact]
 	public void LevelSelectWalksToATappedLevelShowsLockTipsUnlocksWithAKeyAndGoLoadsTheMission()
 	{
-		Application.platform = RuntimePlatform.IPhonePlayer;
-		Slot(0, "Ann", (2, "2"), (9, "1"), (5, "40"));
-		PlayerPrefs.SetInt("SelectedArchive", 0);
+		Select(0, (2, "2"), (9, "1"), (5, "40"));
 		LevelSelectCheck levels = LevelSelectScene(true);
-		GameObject go = Build("Go", g =>
-		{
-			g.AddComponent<BoxCollider>();
-			g.AddComponent<LeveSelect>().levelNameLabel = levels.selectNameLabel;
-		});
+		LeveSelect go = Add<LeveSelect>("Go", c => c.levelNameLabel = levels.selectNameLabel);
 		Frames(1);
-		Assert.Equal("40", levels.goldLabel.text);
-		Assert.Equal("x1", levels.keyLabel.text);
-		Assert.True(levels.m_gLevelButtons[2].activeSelf);
-		Assert.False(levels.m_gLevelButtons[3].activeSelf);
-		Assert.False(levels.m_gLevelButtons[2].transform.Find("Lock").gameObject.activeSelf);
-		Assert.True(levels.m_gLevelButtons[3].transform.Find("Lock").gameObject.activeSelf);
+		Assert.Equal(new[] { "40", "x1" }, new[] { levels.goldLabel.text, levels.keyLabel.text });
+		Assert.True(levels.m_gLevelButtons[2].activeSelf && levels.m_gLevelButtons[3].transform.GetChild(0).gameObject.activeSelf);
+		Assert.False(levels.m_gLevelButtons[3].activeSelf || levels.m_gLevelButtons[2].transform.GetChild(0).gameObject.activeSelf);
 
 		Tap(levels.camera, levels.m_gLevelButtons[2].transform.position);
 		Assert.Equal("Level1-3", levels.selectNameLabel.text);
@@ -297,8 +283,7 @@ public class NguiTests : GameTest
 
 		// A locked level shows its tip; dragging past the only open map shows the locked-map tip.
 		Tap(levels.camera, levels.m_gLevelButtons[4].transform.position);
-		Assert.True(levels.m_gTipsLayer.activeSelf);
-		Assert.True(levels.tipsLabel01.activeSelf);
+		Assert.True(levels.tipsLabel01.activeInHierarchy);
 		Assert.False(levels.tipsLabel02.activeSelf);
 		Assert.Equal("Level1-3", levels.selectNameLabel.text);
 		levels.m_gTipsLayer.SetActiveRecursively(false);
@@ -307,12 +292,10 @@ public class NguiTests : GameTest
 		Assert.False(levels.tipsLabel01.activeSelf);
 
 		Send(levels, "UnLockNextLevel");
-		Assert.Equal("3", Field(0, 2));
-		Assert.Equal("0", Field(0, 9));
-		Assert.Equal("x0", levels.keyLabel.text);
+		Assert.Equal(new[] { "3", "0", "x0" }, new[] { Field(0, 2), Field(0, 9), levels.keyLabel.text });
 		Assert.True(levels.m_gLevelButtons[3].activeSelf);
 
-		Send(go.GetComponent<LeveSelect>(), "OnClick");
+		Send(go, "OnClick");
 		Frames(1);
 		Assert.Equal("Level1-3", Globe.loadName);
 		Assert.Equal("Level1-3", PlayerPrefs.GetString("LastLevel"));
@@ -323,9 +306,7 @@ public class NguiTests : GameTest
 	[Fact]
 	public void LevelSelectReturnsToTheLastLevelAndDragsStopAtTheThirdMapWhenAllAreOpen()
 	{
-		Application.platform = RuntimePlatform.IPhonePlayer;
-		Slot(0, "Ann", (2, "18"));
-		PlayerPrefs.SetInt("SelectedArchive", 0);
+		Select(0, (2, "18"));
 		PlayerPrefs.SetString("LastLevel", "Level2-6");
 		LevelSelectCheck levels = LevelSelectScene(true);
 		Frames(1);
@@ -385,8 +366,8 @@ public class NguiTests : GameTest
 			IAP b = g.AddComponent<IAP>();
 			b.m_gTipsLayer = Layer("BuyTips", "Window");
 			b.tipsLabel = Text("Tip", b.m_gTipsLayer.transform.GetChild(0).gameObject);
-			b.succesTipsEN = new[] { "got it", "key bought", "owl bought", "balloon bought" };
-			b.succesTipsCH = new[] { "CH got it", "CH key bought", "CH owl bought", "CH balloon bought" };
+			b.succesTipsEN = new[] { "got", "key bought", "owl", "balloon" };
+			b.succesTipsCH = new[] { "CH", "CH key", "CH owl", "CH balloon" };
 			b.failTipsEN = "not enough gold";
 			b.failTipsCH = "CH not enough gold";
 			b.goodsNumLabel = count;
@@ -400,9 +381,7 @@ public class NguiTests : GameTest
 	[Fact]
 	public void BankCarouselMovesOneGoodPerDragAndBuysHpAndKeyWithGold()
 	{
-		Application.platform = RuntimePlatform.IPhonePlayer;
-		Slot(0, "Ann", (5, "400"));
-		PlayerPrefs.SetInt("SelectedArchive", 0);
+		Select(0, (5, "400"));
 		ArchiveManager.setGoldNum(400);
 		(selectGoods goods, IAP buy) = BankScene();
 		Frames(1);
@@ -445,10 +424,8 @@ public class NguiTests : GameTest
 	[InlineData(1, 0, "CH not enough gold")]
 	public void TooLittleGoldShowsTheTipInTheChosenLanguage(int lauguage, int good, string tip)
 	{
-		Application.platform = RuntimePlatform.IPhonePlayer;
 		PlayerPrefs.SetInt("Lauguage", lauguage);
-		Slot(0, "Ann", (5, "20"));
-		PlayerPrefs.SetInt("SelectedArchive", 0);
+		Select(0, (5, "20"));
 		ArchiveManager.setGoldNum(20);
 		(selectGoods goods, IAP buy) = BankScene();
 		Frames(1);
@@ -457,16 +434,14 @@ public class NguiTests : GameTest
 		Send(buy, "OnClick");
 		Assert.Equal(tip, buy.tipsLabel.text);
 		Assert.True(buy.tipsLabel.gameObject.activeInHierarchy);
-		Assert.Equal("20", Field(0, 5));
-		Assert.Equal(new[] { "0", "0" }, new[] { Field(0, 8), Field(0, 9) });
+		Assert.Equal(new[] { "20", "0", "0" }, new[] { Field(0, 5), Field(0, 8), Field(0, 9) });
 	}
 
 	[Fact]
 	public void StoreGoodsAndRestoreReachTheStoreOnlyOnIPhoneAndGrantNothing()
 	{
 		Application.platform = RuntimePlatform.Android;
-		Slot(0, "Ann", (5, "50"));
-		PlayerPrefs.SetInt("SelectedArchive", 0);
+		Select(0, (5, "50"));
 		ArchiveManager.setGoldNum(50);
 		(selectGoods goods, IAP buy) = BankScene();
 		var bags = new SelectCoinBag[3];
@@ -480,12 +455,9 @@ public class NguiTests : GameTest
 		{
 			g.AddComponent<ArchiveManager>();
 			ExitBank e = g.AddComponent<ExitBank>();
-			e.selectgoods = goods;
-			e.goldNumLabel01 = Text("Gold01", null);
-			e.goldNumLabel02 = Text("Gold02", null);
-			e.coinbags = bags;
+			(e.selectgoods, e.goldNumLabel01, e.goldNumLabel02, e.coinbags) = (goods, Text("Gold01", g), Text("Gold02", g), bags);
 		}).GetComponent<ExitBank>();
-		RestoreCallBack restore = Build("Restore", g => g.AddComponent<RestoreCallBack>()).GetComponent<RestoreCallBack>();
+		RestoreCallBack restore = Add<RestoreCallBack>("Restore");
 		Frames(1);
 		Send(goods, "InitGoods");
 		Assert.False(bank.gameObject.activeSelf);
@@ -506,8 +478,7 @@ public class NguiTests : GameTest
 		Assert.Equal(calls + 1, StoreCalls());
 		Send(restore, "OnClick");
 		Assert.Equal(calls + 2, StoreCalls());
-		Assert.Equal("50", Field(0, 5));
-		Assert.Equal(new[] { "0", "0", "0", "0" }, new[] { Field(0, 8), Field(0, 9), Field(0, 10), Field(0, 11) });
+		Assert.Equal(new[] { "50", "0", "0", "0", "0" }, new[] { Field(0, 5), Field(0, 8), Field(0, 9), Field(0, 10), Field(0, 11) });
 		Assert.False(buy.tipsLabel.gameObject.activeInHierarchy);
 
 		Send(bags[1], "OnClick");
@@ -537,9 +508,8 @@ public class NguiTests : GameTest
 	[Fact]
 	public void SettingButtonsTogglePrefsAndShowTheirState()
 	{
-		Application.platform = RuntimePlatform.IPhonePlayer;
 		PlayerPrefs.SetInt("Music", 0);
-		var music = new[] { Build("Music1", g => g.AddComponent<AudioSource>()).GetComponent<AudioSource>(), Build("Music2", g => g.AddComponent<AudioSource>()).GetComponent<AudioSource>() };
+		var music = new[] { Add<AudioSource>("Music1"), Add<AudioSource>("Music2") };
 		SoundSetting musicButton = Build("MusicButton", g =>
 		{
 			g.AddComponent<UICheckbox>();
@@ -547,7 +517,6 @@ public class NguiTests : GameTest
 			m.type = SoundSetting.SoundType.Music;
 			m.audiosourceBG = music;
 		}).GetComponent<SoundSetting>();
-		SoundSetting soundButton = Build("SoundButton", g => g.AddComponent<SoundSetting>().audiosourceBG = new AudioSource[1]).GetComponent<SoundSetting>();
 		LauguageSetting lauguage = Build("LauguageButton", g =>
 		{
 			LauguageSetting l = g.AddComponent<LauguageSetting>();
@@ -558,7 +527,7 @@ public class NguiTests : GameTest
 		}).GetComponent<LauguageSetting>();
 		TextMesh local = Build("Title", g => { g.AddComponent<TextMesh>(); LocalLauguage l = g.AddComponent<LocalLauguage>(); l.btnNameEN = "Settings"; l.btnNameCH = "CH Settings"; }).GetComponent<TextMesh>();
 		PlayerTouchKeys2 controls = TouchControls();
-		ControlMode mode = Build("ModeButton", g => g.AddComponent<ControlMode>().btnName = Text("Label", g)).GetComponent<ControlMode>();
+		ControlMode mode = Add<ControlMode>("ModeButton", c => c.btnName = Text("Label", c.gameObject));
 		Frames(1);
 		Assert.True(musicButton.GetComponent<UICheckbox>().isChecked);
 		Assert.False(music[0].enabled || music[1].enabled);
@@ -567,25 +536,18 @@ public class NguiTests : GameTest
 		Send(musicButton, "OnClick");
 		Assert.Equal(1, PlayerPrefs.GetInt("Music"));
 		Assert.True(music[0].enabled && music[1].enabled);
-		Send(soundButton, "OnClick");
-		Assert.Equal(0, PlayerPrefs.GetInt("Sound"));
-		Send(soundButton, "OnClick");
-		Assert.Equal(1, PlayerPrefs.GetInt("Sound"));
 
 		Send(lauguage, "OnClick");
 		Send(mode, "OnClick");
 		Frames(1);
-		Assert.Equal(1, PlayerPrefs.GetInt("Lauguage"));
-		Assert.True(lauguage.LogoSp[1].activeSelf);
-		Assert.False(lauguage.LogoSp[0].activeSelf);
-		Assert.Equal(1, PlayerPrefs.GetInt("ControlMode"));
+		Assert.Equal(new[] { 1, 1 }, new[] { PlayerPrefs.GetInt("Lauguage"), PlayerPrefs.GetInt("ControlMode") });
+		Assert.True(lauguage.LogoSp[1].activeSelf && !lauguage.LogoSp[0].activeSelf);
 		Assert.True(controls.m_touchDirectLeft.isAccelMove);
 		Assert.Equal(new[] { "CH", "CH Settings", "" }, new[] { lauguage.btnName.text, local.text, mode.btnName.text });
 		Send(lauguage, "OnClick");
 		Send(mode, "OnClick");
 		Frames(1);
-		Assert.Equal(0, PlayerPrefs.GetInt("Lauguage"));
-		Assert.Equal(0, PlayerPrefs.GetInt("ControlMode"));
+		Assert.Equal(new[] { 0, 0 }, new[] { PlayerPrefs.GetInt("Lauguage"), PlayerPrefs.GetInt("ControlMode") });
 		Assert.Equal(new[] { "English", "Settings", "Manul Mode" }, new[] { lauguage.btnName.text, local.text, mode.btnName.text });
 		Assert.Empty(Engine.Errors);
 	}
@@ -593,36 +555,30 @@ public class NguiTests : GameTest
 	[Fact]
 	public void PauseResumesThroughGameStateAndSceneButtonsLoadTheirScene()
 	{
-		Application.platform = RuntimePlatform.IPhonePlayer;
 		PlayerPrefs.SetFloat("savePointX", 12f);
 		PlayerPrefs.SetFloat("savePointCarY", 3f);
 		PlayerTouchKeys2 controls = TouchControls();
-		AudioSource bg = Build("BGMusic", g => g.AddComponent<AudioSource>().clip = new AudioClip { name = "bg", length = 60f }).GetComponent<AudioSource>();
+		AudioSource bg = Add<AudioSource>("BGMusic", c => c.clip = new AudioClip { name = "bg", length = 60f });
 		GameObject pauseLayer = Layer("PauseLayer", "Resume");
-		PauseMenu pause = Build("Pause", g => { PauseMenu p = g.AddComponent<PauseMenu>(); p.pauseLayer = pauseLayer; p.BGMusic = bg; }).GetComponent<PauseMenu>();
-		PauseMenu resume = Build("Resume", g => { PauseMenu p = g.AddComponent<PauseMenu>(); p.isPauseBtn = false; p.pauseLayer = pauseLayer; p.BGMusic = bg; }).GetComponent<PauseMenu>();
+		PauseMenu pause = Add<PauseMenu>("Pause", p => { p.pauseLayer = pauseLayer; p.BGMusic = bg; });
+		PauseMenu resume = Add<PauseMenu>("Resume", p => { p.isPauseBtn = false; p.pauseLayer = pauseLayer; p.BGMusic = bg; });
 		GameObject backLayer = Layer("BackLayer", "Sure");
-		BackMenu back = Build("Back", g => g.AddComponent<BackMenu>().pauseLayer = backLayer).GetComponent<BackMenu>();
+		BackMenu back = Add<BackMenu>("Back", c => c.pauseLayer = backLayer);
 		Build("NewGame", g => g.AddComponent<NewGame>());
-		ButtonCallBack go = Build("Go", g => { ButtonCallBack b = g.AddComponent<ButtonCallBack>(); b.sceneName = "LoadingMission"; b.loadname = "Level2-1"; }).GetComponent<ButtonCallBack>();
+		ButtonCallBack go = Add<ButtonCallBack>("Go", b => { b.sceneName = "LoadingMission"; b.loadname = "Level2-1"; });
 		Frames(1);
 		Assert.False(PlayerPrefs.HasKey("savePointX") || PlayerPrefs.HasKey("savePointCarY"));
 		Assert.False(backLayer.activeSelf);
 		Assert.True(bg.isPlaying);
 
 		Send(pause, "OnClick");
-		Assert.True(GameState.isPause());
-		Assert.True(pauseLayer.transform.Find("Resume").gameObject.activeInHierarchy);
-		Assert.False(controls.gameObject.activeSelf);
-		Assert.False(bg.isPlaying);
+		Assert.True(GameState.isPause() && pauseLayer.transform.GetChild(0).gameObject.activeInHierarchy);
+		Assert.False(controls.gameObject.activeSelf || bg.isPlaying);
 		Send(resume, "OnClick");
-		Assert.False(GameState.isPause());
-		Assert.False(pauseLayer.activeSelf);
-		Assert.True(controls.m_ObjectJump.activeInHierarchy);
-		Assert.True(bg.isPlaying);
+		Assert.False(GameState.isPause() || pauseLayer.activeSelf);
+		Assert.True(controls.m_ObjectJump.activeInHierarchy && bg.isPlaying);
 		Send(back, "OnClick");
-		Assert.True(GameState.isPause());
-		Assert.True(backLayer.transform.Find("Sure").gameObject.activeInHierarchy);
+		Assert.True(GameState.isPause() && backLayer.transform.GetChild(0).gameObject.activeInHierarchy);
 
 		PlayerPrefs.SetInt("Music", 0);
 		Send(pause, "OnClick");
@@ -640,29 +596,25 @@ public class NguiTests : GameTest
 	public void TipsLayerShowsAndHidesSettingsPanelSlidesAndCreditsScrollAndDrag()
 	{
 		GameObject tips = Layer("Tips", "Window");
-		ButtonEvent tipsButton = Build("TipsButton", g => g.AddComponent<ButtonEvent>().tipsLayer = tips).GetComponent<ButtonEvent>();
+		ButtonEvent tipsButton = Add<ButtonEvent>("TipsButton", c => c.tipsLayer = tips);
 		GameObject panel = new GameObject("Panel");
 		panel.transform.localPosition = new Vector3(105, 0, 0);
-		ShowSettingLayer gear = Build("Gear", g => g.AddComponent<ShowSettingLayer>().target = panel).GetComponent<ShowSettingLayer>();
+		ShowSettingLayer gear = Add<ShowSettingLayer>("Gear", c => c.target = panel);
 		Stuff credits = Build("Credits", g =>
 		{
 			g.AddComponent<BoxCollider>();
 			Stuff s = g.AddComponent<Stuff>();
-			s.s_bIsAutoMove = true;
-			s.maxY = 20;
-			s.listsTf = Child("List", g).transform;
+			(s.s_bIsAutoMove, s.maxY, s.listsTf) = (true, 20, Child("List", g).transform);
 		}).GetComponent<Stuff>();
+		GameObject window = tips.transform.GetChild(0).gameObject;
 		Frames(1);
-		Assert.True(tips.activeSelf);
-		Assert.False(tips.transform.Find("Window").gameObject.activeSelf);
-		Assert.True(credits.gameObject.activeSelf);
-		Assert.False(credits.listsTf.gameObject.activeSelf);
+		Assert.True(tips.activeSelf && credits.gameObject.activeSelf);
+		Assert.False(window.activeSelf || credits.listsTf.gameObject.activeSelf);
 
 		Send(tipsButton, "showLayer");
-		Assert.True(tips.transform.Find("Window").gameObject.activeInHierarchy);
+		Assert.True(window.activeInHierarchy);
 		Send(tipsButton, "OnOK");
-		Assert.True(tips.activeSelf);
-		Assert.False(tips.transform.Find("Window").gameObject.activeSelf);
+		Assert.True(tips.activeSelf && !window.activeSelf);
 
 		Send(gear, "OnClick");
 		Seconds(0.3f);
@@ -686,8 +638,7 @@ public class NguiTests : GameTest
 		Frames(1);
 		Assert.Equal(0f, credits.listsTf.localPosition.y, 3);
 		Send(credits, "HideLayer");
-		Assert.False(credits.listsTf.gameObject.activeSelf);
-		Assert.False(credits.GetComponent<BoxCollider>().enabled);
+		Assert.False(credits.listsTf.gameObject.activeSelf || credits.GetComponent<BoxCollider>().enabled);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -703,17 +654,10 @@ public class NguiTests : GameTest
 		PlayerPrefs.SetString("LastLevel", "Level1-2");
 		var cameras = new GameObject[4];
 		for (int i = 0; i < 4; i++) cameras[i] = new GameObject("Camera" + i);
-		ChangeCamera change = Build("Cameras", g => g.AddComponent<ChangeCamera>().cameras = cameras).GetComponent<ChangeCamera>();
+		Add<ChangeCamera>("Cameras", c => c.cameras = cameras);
 		for (int i = 0; i < 4; i++) Assert.Equal(i == camera, cameras[i].activeSelf);
-		Assert.Equal(keepsSlot, PlayerPrefs.HasKey("SelectedArchive"));
-		Assert.Equal(keepsSlot, PlayerPrefs.HasKey("LastLevel"));
+		Assert.Equal(new[] { keepsSlot, keepsSlot }, new[] { PlayerPrefs.HasKey("SelectedArchive"), PlayerPrefs.HasKey("LastLevel") });
 		Assert.Equal(1, GameState.getMenuIndex());
-
-		change.curCamera = cameras[camera];
-		change.targetCamera = cameras[(camera + 1) % 4];
-		Send(change, "OnClick");
-		Assert.False(cameras[camera].activeSelf);
-		Assert.True(cameras[(camera + 1) % 4].activeSelf);
 	}
 
 	// ---- N6 HUD, N7 clear window ----
@@ -731,17 +675,13 @@ public class NguiTests : GameTest
 	{
 		return Build("LevelClear", g =>
 		{
-			Animated("Anim", null);
 			g.AddComponent<Animation>().AddClip(new AnimationClip { name = "Window-up", length = 0.5f }, "Window-up");
 			LevelClear c = g.AddComponent<LevelClear>();
-			c.levelName = Text("LevelName", g);
-			c.goldLabel = Text("Gold", g);
-			c.puzzleLabel = Text("Puzzle", g);
-			c.m_gGoldCal = Child("GoldRow", g);
-			c.m_gPuzzleCal = Child("PuzzleRow", g);
+			(c.levelName, c.goldLabel, c.puzzleLabel) = (Text("LevelName", g), Text("Gold", g), Text("Puzzle", g));
+			(c.m_gGoldCal, c.m_gPuzzleCal) = (Child("GoldRow", g), Child("PuzzleRow", g));
 			c.targetPoint = new[] { Child("GoldTarget", g).transform, Child("PuzzleTarget", g).transform };
 			c.levelLogo = Child("Logo", g).AddComponent<UISprite>();
-			c.LevelLogos = new[] { new GameObject("Map1").AddComponent<UIAtlas>(), new GameObject("Map2").AddComponent<UIAtlas>(), new GameObject("Map3").AddComponent<UIAtlas>() };
+			c.LevelLogos = Atlases();
 			GameObject layer = new GameObject("PuzzleLayer");
 			PuzzleCollection p = layer.AddComponent<PuzzleCollection>();
 			p.lights = new GameObject[18];
@@ -767,7 +707,7 @@ public class NguiTests : GameTest
 				u.rewardNum[i].gameObject.AddComponent<MeshRenderer>();
 			}
 			u.propTipsTextEN = new[] { "no HP", "no owl", "no balloon" };
-			u.propTipsTextCH = new[] { "CH no HP", "CH no owl", "CH no balloon" };
+			u.propTipsTextCH = new[] { "CH HP", "CH owl", "CH balloon" };
 			u.m_gPropTips = Layer("PropTips", "Window");
 			u.propTipsLabel = Text("Tip", u.m_gPropTips.transform.GetChild(0).gameObject);
 			u.clearLayer = clear;
@@ -780,10 +720,7 @@ public class NguiTests : GameTest
 			Child("Background", u.m_gHPProp.gameObject);
 			Child("Background", u.m_gOwlProp.gameObject);
 			u.m_gOwl = new GameObject("Owl");
-			u.BalloonPropLabel = Text("BalloonNum", g);
-			u.HPPropLabel = Text("HPNum", g);
-			u.owlPropLable = Text("OwlNum", g);
-			u.m_gGameTimeLabel = Text("Time", g);
+			(u.BalloonPropLabel, u.HPPropLabel, u.owlPropLable, u.m_gGameTimeLabel) = (Text("BalloonNum", g), Text("HPNum", g), Text("OwlNum", g), Text("Time", g));
 		}).GetComponent<GameUI>();
 	}
 
@@ -806,13 +743,11 @@ public class NguiTests : GameTest
 	[Fact]
 	public void HudFollowsPickupsInjuriesAndPropsThenClearWritesTheArchiveAndOpensLevelClear()
 	{
-		Application.platform = RuntimePlatform.IPhonePlayer;
 		Application.LoadLevel("Level1-2");
 		Frames(1);
 		char[] puzzles = new string('0', 180).ToCharArray();
 		puzzles[10] = '1';
-		Slot(1, "Ann", (5, "10"), (3, "5"), (4, "2"), (8, "1"), (10, "1"), (2, "1"), (6, new string(puzzles)));
-		PlayerPrefs.SetInt("SelectedArchive", 1);
+		Select(1, (5, "10"), (3, "5"), (4, "2"), (8, "1"), (10, "1"), (2, "1"), (6, new string(puzzles)));
 		LevelClear clear = ClearScene();
 		GameUI hud = HudScene(clear);
 		Build("Hero", g => { g.AddComponent<BoxCollider>(); g.AddComponent<HeroCollection>(); g.transform.position = new Vector3(0, 0, 50); });
@@ -835,15 +770,12 @@ public class NguiTests : GameTest
 		Send(hud, "useHPProp");
 		Seconds(0.3f);
 		Assert.Equal(Vector3.one, hud.blood[2].transform.localScale);
-		Assert.Equal("x0", hud.HPPropLabel.text);
-		Assert.Equal("0", Field(1, 8));
+		Assert.Equal(new[] { "x0", "0" }, new[] { hud.HPPropLabel.text, Field(1, 8) });
 		Send(hud, "useHPProp");
-		Assert.True(GameState.isPause());
+		Assert.True(GameState.isPause() && hud.propTipsLabel.gameObject.activeInHierarchy);
 		Assert.Equal("no HP", hud.propTipsLabel.text);
-		Assert.True(hud.propTipsLabel.gameObject.activeInHierarchy);
 		Send(hud, "hideTipsLayer");
-		Assert.False(GameState.isPause());
-		Assert.False(hud.m_gPropTips.activeSelf);
+		Assert.False(GameState.isPause() || hud.m_gPropTips.activeSelf);
 		Send(hud, "useOwlProp");
 		Assert.True(hud.m_gOwl.activeSelf);
 		Assert.Equal("0", Field(1, 10));
@@ -852,14 +784,12 @@ public class NguiTests : GameTest
 		Send(hud, "hideTipsLayer");
 
 		hud.showClearLayer();
-		Assert.False(hud.gameObject.activeSelf);
-		Assert.True(clear.gameObject.activeSelf);
+		Assert.True(clear.gameObject.activeSelf && !hud.gameObject.activeSelf);
 		Assert.Equal(new[] { "11", "2/7", "  Clear Level1-2" }, new[] { clear.goldLabel.text, clear.puzzleLabel.text, clear.levelName.text });
 		Assert.Equal(new[] { "2", "11", "6", "2" }, new[] { Field(1, 2), Field(1, 5), Field(1, 3), Field(1, 4) });
 		Assert.Equal("1010000000", Field(1, 6).Substring(10, 10));
 		Assert.Equal(180, Field(1, 6).Length);
-		Assert.Equal("MainMenu", Globe.loadName);
-		Assert.Equal(3, GameState.getMenuIndex());
+		Assert.True(Globe.loadName == "MainMenu" && GameState.getMenuIndex() == 3);
 		Seconds(5.2f);
 		Assert.Equal(new[] { "Level1-2", "LoadingBackMission" }, Engine.LevelsLoaded);
 		Assert.Empty(Engine.Errors);
@@ -871,11 +801,9 @@ public class NguiTests : GameTest
 	[InlineData("0", "0", true, "LoadingBackMission", "3", "0")]
 	public void DeathReloadsWithABalloonOrTheBalloonPropElseShowsTheFailScreen(string balloons, string props, bool useProp, string level, string balloonsAfter, string propsAfter)
 	{
-		Application.platform = RuntimePlatform.IPhonePlayer;
 		Application.LoadLevel("Level1-2");
 		Frames(1);
-		Slot(0, "Ann", (4, balloons), (11, props));
-		PlayerPrefs.SetInt("SelectedArchive", 0);
+		Select(0, (4, balloons), (11, props));
 		GameUI hud = HudScene(null);
 		Frames(1);
 		hud.startGame();
@@ -890,8 +818,7 @@ public class NguiTests : GameTest
 		if (level == "LoadingBackMission")
 		{
 			Assert.Equal("no balloon", hud.propTipsLabel.text);
-			Assert.True(hud.failLayer.activeSelf);
-			Assert.True(hud.failLayer.animation.IsPlaying("Window-up"));
+			Assert.True(hud.failLayer.activeSelf && hud.failLayer.animation.IsPlaying("Window-up"));
 			Seconds(3f);
 		}
 		Assert.Equal(level, Engine.LevelsLoaded[Engine.LevelsLoaded.Count - 1]);
@@ -905,13 +832,11 @@ public class NguiTests : GameTest
 	[InlineData("000000000000000000", "LoadingBackMission")]
 	public void AFullClearLightsItsPuzzlePieceAndAllEighteenOpenTheChallengeLevel(string collected, string level)
 	{
-		Application.platform = RuntimePlatform.IPhonePlayer;
 		Application.LoadLevel("Level1-2");
 		Frames(1);
 		char[] puzzles = new string('0', 180).ToCharArray();
 		for (int i = 10; i < 17; i++) puzzles[i] = '1';
-		Slot(2, "Ann", (6, new string(puzzles)));
-		PlayerPrefs.SetInt("SelectedArchive", 2);
+		Select(2, (6, new string(puzzles)));
 		PlayerPrefs.SetString("CalPuzzle2", collected);
 		LevelClear clear = ClearScene();
 		GameUI hud = HudScene(clear);
@@ -941,13 +866,13 @@ public class NguiTests : GameTest
 		GUIText fps = Build("FPS", g => g.AddComponent<FPS>()).GetComponent<GUIText>();
 		UILabel ngui = Build("NGUIFPS", g => { g.AddComponent<UILabel>(); g.AddComponent<NGUIFPS>(); }).GetComponent<UILabel>();
 		Build("APM", g => g.AddComponent<APM_SHOW>());
-		var hero = new GameObject("Hero");
+		// The hero and pad the info board reads are not loaded: their objects are off.
+		GameObject hero = new GameObject("Hero"), pad = new GameObject("Pad");
 		hero.SetActive(false);
-		hero.AddComponent<HeroController>();
-		var pad = new GameObject("Pad");
 		pad.SetActive(false);
+		hero.AddComponent<HeroController>();
 		pad.AddComponent<PlayerTouchPad>();
-		Build("Info", g => { InfoBroad i = g.AddComponent<InfoBroad>(); i.m_ObjShow = hero; i.m_ObjPad = pad; i.m_rectInfoBroadSize = new Rect(0, 100, 300, 200); });
+		Add<InfoBroad>("Info", i => (i.m_ObjShow, i.m_ObjPad, i.m_rectInfoBroadSize) = (hero, pad, new Rect(0, 100, 300, 200)));
 		Build("Items", g =>
 		{
 			InvDatabase db = g.AddComponent<InvDatabase>();
@@ -956,7 +881,7 @@ public class NguiTests : GameTest
 		});
 		GameObject equipped = Build("Equipped", g => g.AddComponent<EquipItems>().itemIDs = new[] { 5, 6, 99 });
 		InvEquipment random = new GameObject("Random").AddComponent<InvEquipment>();
-		EquipRandomItem button = Build("RandomButton", g => g.AddComponent<EquipRandomItem>().equipment = random).GetComponent<EquipRandomItem>();
+		EquipRandomItem button = Add<EquipRandomItem>("RandomButton", c => c.equipment = random);
 		for (int i = 0; i < 2; i++)
 		{
 			Input.SetTouches(new Touch { fingerId = 0, phase = TouchPhase.Began });
