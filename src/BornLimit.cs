@@ -40,6 +40,7 @@ public class BornLimit : MonoBehaviour {
 		// isActived is never reset, so saving happens once per checkpoint.
 		if( isActived == false && _collider.gameObject.CompareTag("Player") ) {
 			isActived = true;
+			m_fSaveTime = Time.time;
 			animation.Play("act_savePointSaving");
 			NGUITools.PlaySound(audioClipSave, volumeSave);
 		}

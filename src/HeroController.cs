@@ -440,6 +440,7 @@ public class HeroController : MonoBehaviour
 
 		this.m_fGrabUpDownDetectDistance = m_Controller.height * 1f;
 		this.m_fGrabLeftRightDetectDistance = m_Controller.radius * 2f;
+		DidBorn();
 	}
 
 	#endregion
@@ -2194,6 +2195,10 @@ public class HeroController : MonoBehaviour
 				SetTimeScale(0.1f);
 				m_bUpdateMustReturn = true;
 				StartCoroutine("HeroBlink");
+			}
+			else
+			{
+				DidDeath();
 			}
 		}
 	}

@@ -1,0 +1,343 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Records the messages the hero sends to the objects around it.</summary>
+public class HeroProbe : MonoBehaviour
+{
+	public List<string> Got = new List<string>();
+	void BeBlow(bool heroOnRight) { Got.Add("BeBlow"); }
+	void ReInstanll() { Got.Add("ReInstanll"); }
+	void Fire() { Got.Add("Fire"); }
+	void ReleaseControl() { Got.Add("ReleaseControl"); }
+	void PlayJumpAnimation() { Got.Add("PlayJumpAnimation"); }
+}
+
+/// <summary>The hero plays (H1-H6): a small level with ground, checkpoints, the control pad, the camera rig and the hero.</summary>
+public class HeroTests : GameTest
+{
+	static readonly string[] s_Clips =
+	{
+		"standby_01", "injury_01", "death_01", "move_02", "move_03", "move_04", "move_06", "move_07", "jump_02", "jump_04", "jump_05",
+		"jump_07", "grovel_01", "grovel_03", "huff_01", "huff_02", "huff_03", "attack_01", "attack_02", "rush_01", "rush_02", "catch_01",
+		"catchwall_01", "catchwall_standby_01", "catchwall_move_01", "catchwall_standby_02", "catchwall_move_02", "float_01",
+		"rebound_01", "rebound_02", "rebound_03", "barrel_out_1"
+	};
+
+	GameObject m_Hero, m_Map, m_Camera;
+	GameObject[] m_Saves;
+	HeroController m_Ctrl;
+	PlayerTouchKeys m_Keys;
+
+	static void Clips(GameObject go, float length, params string[] names)
+	{
+		Animation a = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();
+		foreach (string n in names) a.AddClip(new AnimationClip { name = n, length = length }, n);
+	}
+
+	static GameObject Box(string name, Vector3 pos, Vector3 size, string tag = null, bool trigger = false, Transform parent = null)
+	{
+		return Build(name, go =>
+		{
+			if (tag != null) go.tag = tag;
+			go.transform.position = pos;
+			BoxCollider b = go.AddComponent<BoxCollider>();
+			b.size = size;
+			b.isTrigger = trigger;
+		}, parent);
+	}
+
+	static GameObject Pad(string name, string button, bool isButton)
+	{
+		return Build(name, go =>
+		{
+			go.AddComponent<GUITexture>();
+			PlayerTouchPad p = go.AddComponent<PlayerTouchPad>();
+			p.m_strButtonKey = button;
+			p.m_bButton = isButton;
+			p.isLeft = !isButton;
+		});
+	}
+
+	static PlayerTouchKeys ControlPad()
+	{
+		GameObject direct = Pad("Direct", "", false), jump = Pad("Jump", "Jump", true), assist = Pad("Assist", "Fire2", true);
+		return Build("ControlPad", go =>
+		{
+			PlayerTouchKeys k = go.AddComponent<PlayerTouchKeys>();
+			k.m_ObjectDirect = direct;
+			k.m_ObjectJump = jump;
+			k.m_ObjectAssist = assist;
+		}).GetComponent<PlayerTouchKeys>();
+	}
+
+	/// <summary>Ground at y 0, two checkpoints (x 0 and -40, z -8 as the lane is 8 behind them), the pad, the camera rig, the hero.</summary>
+	void Level(int bamboo = 1)
+	{
+		Build("PlayingGUI", go => go.AddComponent<GameCollection>());
+		m_Keys = ControlPad();
+		m_Map = Build("Map", null);
+		Box("Ground", new Vector3(0, -5, 0), new Vector3(400, 10, 40), parent: m_Map.transform);
+		m_Saves = new GameObject[2];
+		for (int i = 0; i < 2; i++)
+			m_Saves[i] = Build("Save" + i, go =>
+			{
+				go.transform.position = new Vector3(-40 * i, 0, -8);
+				go.AddComponent<BoxCollider>().size = new Vector3(6, 10, 40);
+				Clips(go, 0.5f, "act_savePointIdle", "act_savePointSaving", "act_savePointSaved");
+				go.AddComponent<BornLimit>();
+			}, m_Map.transform);
+		m_Hero = Build("Hero", go =>
+		{
+			go.tag = "Player";
+			CharacterController cc = go.AddComponent<CharacterController>();
+			cc.radius = 1.5f;
+			cc.height = 5f;
+			cc.center = new Vector3(0, 2.5f, 0);
+			Clips(go, 0.5f, System.Array.ConvertAll(s_Clips, c => "act_brinono_" + c));
+			SaveList save = go.AddComponent<SaveList>();
+			save.m_ObjSavePoint = m_Saves;
+			save.m_iChangeViewLimit = new[] { 0, 1 };
+			HeroController h = go.AddComponent<HeroController>();
+			h.m_ObjSaveList = go;
+			h.m_tfMap = m_Map.transform;
+			Build("Body", b => b.AddComponent<MeshRenderer>(), go.transform);
+			Build("Detect", d =>
+			{
+				BoxCollider b = d.AddComponent<BoxCollider>();
+				b.size = new Vector3(16, 5, 10);
+				b.center = new Vector3(0, 2.5f, 0);
+				d.AddComponent<HeroDetectEnemy>();
+			}, go.transform);
+		});
+		m_Ctrl = m_Hero.GetComponent<HeroController>();
+		GameObject[] views = new GameObject[2];
+		for (int i = 0; i < 2; i++)
+			views[i] = Build("View" + i, go =>
+			{
+				ViewLimit v = go.AddComponent<ViewLimit>();
+				v.m_tfCameraFocus = m_Hero.transform;
+				v.m_rectArea = new Rect(-200, -20, 400, 200);
+				v.m_fCameraDefaultDistance = 50 + 20 * i;
+			});
+		m_Camera = Build("Camera", go =>
+		{
+			go.tag = "MainCamera";
+			go.transform.rotation = Quaternion.Euler(0, 180, 0);
+			go.AddComponent<Camera>();
+			go.AddComponent<CameraScrolling>().m_objViewLimitList = views;
+		});
+		// What the loaded save slot holds when a level starts.
+		GameCollection.s_eShopTool = new MagicNum(0);
+		GameCollection.s_iBamboo = new MagicNum(bamboo);
+		Frames(1);
+	}
+
+	static void Hold(KeyCode key, float seconds)
+	{
+		Input.SetKey(key, true);
+		Seconds(seconds);
+		Input.SetKey(key, false);
+		Frames(1);
+	}
+
+	static void Tap(string button, int times = 1)
+	{
+		for (int i = 0; i < times; i++)
+		{
+			Input.SetButton(button, true);
+			Frames(1);
+			Input.SetButton(button, false);
+			Frames(1);
+		}
+	}
+
+	float Top(float seconds)
+	{
+		float top = float.MinValue;
+		for (int i = 0; i < Mathf.RoundToInt(seconds * 30); i++)
+		{
+			Frames(1);
+			top = Mathf.Max(top, m_Hero.transform.position.y);
+		}
+		return top;
+	}
+
+	// ---- H1 ----
+
+	[Fact]
+	public void KeysAndTouchesBecomeThePadsDirectionJumpAndAssistWithTapCounts()
+	{
+		PlayerTouchKeys keys = ControlPad();
+		Frames(1);
+		Input.SetKey(KeyCode.RightArrow, true);
+		Input.SetKey(KeyCode.DownArrow, true);
+		Input.SetButton("Jump", true);
+		Frames(1);
+		Assert.Equal(new Vector2(1, -1), keys.m_touchDirect.m_vec2Position);
+		Assert.True(keys.m_touchJump.IsFingerNewDown());
+		Assert.False(keys.m_touchJump.IsFingerNewDown());
+		Assert.True(keys.m_touchJump.IsFingerDown());
+		Input.SetKey(KeyCode.RightArrow, false);
+		Input.SetKey(KeyCode.DownArrow, false);
+		Input.SetButton("Jump", false);
+		Tap("Fire2", 2);
+		Assert.Equal(2, keys.m_touchAssist.m_iTapCount);
+		Assert.False(keys.m_touchJump.IsFingerDown());
+		Seconds(1f);
+		Assert.Equal(0, keys.m_touchAssist.m_iTapCount);
+
+		// On a phone the pads read touches inside the rect their owner gives them.
+		Engine.Reset();
+		Application.platform = RuntimePlatform.Android;
+		keys = ControlPad();
+		Frames(1);
+		// As PlayerTouchKeys2 does: the pad's image sits at the right edge, its touch rect reaches back from it.
+		keys.m_touchDirect.transform.position = new Vector3(1, 0, 0);
+		keys.m_touchDirect.AdjustResolution(-Screen.width, 150);
+		Input.SetTouches(new Touch { fingerId = 3, position = new Vector2(40, 40), phase = TouchPhase.Began });
+		Frames(1);
+		Assert.Equal(new Vector2(-1, 0), keys.m_touchDirect.m_vec2Position);
+		Assert.True(keys.m_touchDirect.IsFingerDown());
+		Input.SetTouches(new Touch { fingerId = 3, position = new Vector2(40, 40), phase = TouchPhase.Ended, tapCount = 2 });
+		Frames(1);
+		Assert.Equal(2, keys.m_touchDirect.m_iTapCount);
+		Assert.Equal(Vector2.zero, keys.m_touchDirect.m_vec2Position);
+		Input.SetTouches();
+		Frames(1);
+		Assert.False(keys.m_touchDirect.IsFingerDown());
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void ButtonChecksCountKeysOnDesktopAndNguiPressesOnPhones()
+	{
+		ButtonCheck Check(ButtonCheck.ButtonType type) => Build(type.ToString(), go =>
+		{
+			go.AddComponent<BoxCollider>();
+			go.AddComponent<ButtonCheck>().buttonType = type;
+		}).GetComponent<ButtonCheck>();
+		UserInput input = Build("UserInput", go => go.AddComponent<UserInput>()).GetComponent<UserInput>();
+		input.m_assistBtn = Check(ButtonCheck.ButtonType.skillBtn);
+		input.m_MoveLeft = Check(ButtonCheck.ButtonType.leftBtn);
+		Frames(1);
+		Tap("Fire2", 2);
+		Assert.Equal(2, input.m_assistBtn.TapCount());
+		Input.SetKey(KeyCode.LeftArrow, true);
+		Frames(1);
+		Assert.True(input.m_MoveLeft.IsFingerDown());
+		Assert.False(input.m_assistBtn.IsFingerDown());
+		Seconds(1f);
+		Assert.Equal(0, input.m_assistBtn.TapCount());
+
+		Engine.Reset();
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		ButtonCheck skill = Check(ButtonCheck.ButtonType.skillBtn);
+		Assert.False(skill.enabled);
+		for (int i = 0; i < 3; i++)
+		{
+			skill.gameObject.SendMessage("OnPress", true);
+			Frames(1);
+			skill.gameObject.SendMessage("OnPress", false);
+			Frames(1);
+		}
+		Assert.Equal(3, skill.TapCount());
+		skill.gameObject.SendMessage("OnPress", true);
+		Assert.True(skill.IsFingerDown());
+		Seconds(1f);
+		Assert.Equal(0, skill.TapCount());
+		Assert.Empty(Engine.Errors);
+	}
+
+	// ---- H2 ----
+
+	[Fact]
+	public void WalkingMovesAndTurnsTheHeroAndShortAndHeldJumpsReachDifferentHeights()
+	{
+		Level();
+		Seconds(1f);
+		Assert.True(m_Ctrl.IsGrounded());
+		Vector3 start = m_Hero.transform.position;
+		Assert.Equal(0f, start.z);
+		// Right on the pad walks toward -x (the camera looks down -z) and turns the hero.
+		Input.SetKey(KeyCode.RightArrow, true);
+		Seconds(1f);
+		Assert.Equal(HeroController.eMotion.e_Motion_Move, m_Ctrl.m_eMotion);
+		Assert.True(m_Hero.transform.position.x < start.x - 15f);
+		Assert.True(m_Hero.transform.localScale.x < 0f);
+		Input.SetKey(KeyCode.RightArrow, false);
+		Seconds(1f);
+		Assert.Equal(HeroController.eMotion.e_Motion_Stand, m_Ctrl.m_eMotion);
+		Input.SetKey(KeyCode.LeftArrow, true);
+		Frames(2);
+		Assert.True(m_Hero.transform.localScale.x > 0f);
+		Input.SetKey(KeyCode.LeftArrow, false);
+		Seconds(1f);
+
+		float ground = m_Hero.transform.position.y;
+		Tap("Jump");
+		float low = Top(1.5f) - ground;
+		Assert.True(m_Ctrl.IsGrounded());
+		Input.SetButton("Jump", true);
+		float high = Top(1.5f) - ground;
+		Input.SetButton("Jump", false);
+		Seconds(0.5f);
+		Assert.InRange(low, m_Ctrl.m_fMinHeight, m_Ctrl.m_fMinHeight + 4f);
+		Assert.True(high > m_Ctrl.m_fMaxHeight + 5f, "held jump " + high);
+		Assert.True(m_Ctrl.IsGrounded());
+		Assert.Equal(HeroController.eJump.e_Jump_Ground, m_Ctrl.m_eJump);
+		Assert.Equal(0f, m_Hero.transform.position.z);
+		Assert.Empty(Engine.Errors);
+	}
+
+	// ---- H3 ----
+
+	[Fact]
+	public void HitsTakeLifeWithProtectionAndDeathRespawnsAtTheLastCheckpointUntilBambooRunsOut()
+	{
+		Level(bamboo: 1);
+		HeroProbe stone = Build("Stone", go => go.AddComponent<HeroProbe>(), m_Map.transform).GetComponent<HeroProbe>();
+		Box("Pit", new Vector3(100, -30, 0), new Vector3(10, 10, 40), "DeathArea", true);
+		Seconds(1f);
+		// The level starts with the hero above the first checkpoint and full life.
+		Assert.Equal(3, GameCollection.GetLifeCount());
+		Assert.InRange(m_Hero.transform.position.x, -0.1f, 0.1f);
+
+		m_Hero.SendMessage("DidInjury", 1);
+		Assert.Equal(2, GameCollection.GetLifeCount());
+		Assert.Equal(0.1f, Time.timeScale);
+		m_Hero.SendMessage("DidInjury", 1);
+		Assert.Equal(2, GameCollection.GetLifeCount());
+		Seconds(1f);
+		Assert.Equal(1f, Time.timeScale);
+		Seconds(4f);
+		m_Hero.SendMessage("DidInjury", 1);
+		Assert.Equal(1, GameCollection.GetLifeCount());
+
+		// Reaching the second checkpoint records it.
+		m_Ctrl.SetPosition(new Vector3(-40, 0.5f, 0));
+		Seconds(5f);
+		m_Ctrl.SetPosition(new Vector3(100, -30, 0));
+		Frames(2);
+		Assert.Equal(HeroController.eMotion.e_Motion_Die, m_Ctrl.m_eMotion);
+		Assert.False(CameraScrolling.s_bCameraUpdate);
+		Seconds(2f);
+		Assert.Equal(HeroController.eMotion.e_Motion_Die, m_Ctrl.m_eMotion);
+		Assert.Empty(stone.Got);
+		Seconds(1.5f);
+		Assert.Equal(0, (int)GameCollection.s_iBamboo);
+		Assert.NotEqual(HeroController.eMotion.e_Motion_Die, m_Ctrl.m_eMotion);
+		Assert.InRange(m_Hero.transform.position.x, -40.1f, -39.9f);
+		Assert.Equal(3, GameCollection.GetLifeCount());
+		Assert.Equal(new[] { "ReInstanll" }, stone.Got);
+		Assert.True(CameraScrolling.s_bCameraUpdate);
+
+		// With no bamboo left the hero stays dead.
+		Seconds(5f);
+		m_Ctrl.SetPosition(new Vector3(100, -30, 0));
+		Seconds(5f);
+		Assert.Equal(HeroController.eMotion.e_Motion_Die, m_Ctrl.m_eMotion);
+		Assert.Single(stone.Got);
+		Assert.Empty(Engine.Errors);
+	}
+}
