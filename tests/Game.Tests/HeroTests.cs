@@ -290,6 +290,137 @@ public class HeroTests : GameTest
 		Assert.Empty(Engine.Errors);
 	}
 
+	static GameObject Enemy(Vector3 pos)
+	{
+		return Build("Enemy", go =>
+		{
+			go.transform.position = pos;
+			Clips(go, 0.5f, "Standby", "Walk", "BeAttack", "Death", "Dizzy", "Attack", "BigJumpDown");
+			Build("MoveLimitPoint01", c => c.transform.position = pos + new Vector3(-5, 0, 0), go.transform);
+			Build("MoveLimitPoint02", c => c.transform.position = pos + new Vector3(5, 0, 0), go.transform);
+			Build("EnemyAttack", c => c.AddComponent<EnemyAttack>(), go.transform);
+			Build("Body", c => c.AddComponent<MeshRenderer>(), go.transform);
+			Build("AI", c => c.AddComponent<EnemyAI>(), go.transform);
+			go.AddComponent<EnemyController>().m_bCanControl = false;
+		});
+	}
+
+	[Fact]
+	public void CrouchBlowReachesABlowableDoubleTapHitsAnEnemyInRangeAndStompingBounces()
+	{
+		Level();
+		Seconds(1f);
+		// Crouching straight from a walk keeps the hero facing -x.
+		Input.SetKey(KeyCode.RightArrow, true);
+		Seconds(0.3f);
+		Input.SetKey(KeyCode.DownArrow, true);
+		Frames(1);
+		Input.SetKey(KeyCode.RightArrow, false);
+		Vector3 at = m_Hero.transform.position;
+		HeroProbe flower = Box("Flower", at + new Vector3(-3, 2.5f, 0), new Vector3(4, 5, 10), "BeBlow", true).AddComponent<HeroProbe>();
+		Input.SetKey(KeyCode.DownArrow, true);
+		Seconds(0.7f);
+		Assert.Equal(HeroController.eMotion.e_Motion_Crouch, m_Ctrl.m_eMotion);
+		Input.SetButton("Fire2", true);
+		Seconds(0.5f);
+		Assert.Equal(HeroController.eMotion.e_Motion_Blow, m_Ctrl.m_eMotion);
+		Assert.Contains("BeBlow", flower.Got);
+		Input.SetButton("Fire2", false);
+		Input.SetKey(KeyCode.DownArrow, false);
+		Object.Destroy(flower.gameObject);
+		Seconds(1f);
+		Assert.Equal(HeroController.eMotion.e_Motion_Stand, m_Ctrl.m_eMotion);
+
+		EnemyHealth near = Enemy(at + new Vector3(-6, 1, 0)).GetComponent<EnemyHealth>();
+		Frames(2);
+		Tap("Fire2", 2);
+		Assert.Equal(HeroController.eMotion.e_Motion_Attack, m_Ctrl.m_eMotion);
+		Assert.Equal(0, near.m_iCurrentHealth);
+		Seconds(2f);
+
+		EnemyHealth below = Enemy(new Vector3(60, 1, 0)).GetComponent<EnemyHealth>();
+		Frames(1);
+		m_Ctrl.SetPosition(new Vector3(60, 6, 0));
+		float top = Top(1.5f);
+		Assert.Equal(0, below.m_iCurrentHealth);
+		// Dropped from 6, it bounces far higher.
+		Assert.True(top > 9f, "bounce " + top);
+		Assert.Equal(3, GameCollection.GetLifeCount());
+		Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+	}
+
+	[Fact]
+	public void RushGrabAndClimbRidingBouncePadAndBarrelHandOver()
+	{
+		Level();
+		Seconds(1f);
+		// Jump at a layer-9 wall, grab it with assist and climb it.
+		GameObject wall = Box("Wall", new Vector3(-10, 20, 0), new Vector3(2, 40, 40));
+		wall.layer = 9;
+		Input.SetKey(KeyCode.RightArrow, true);
+		Frames(3);
+		Tap("Jump");
+		Input.SetButton("Fire2", true);
+		for (int i = 0; i < 20 && m_Ctrl.m_eMotion != HeroController.eMotion.e_Motion_Grab; i++) Frames(1);
+		Input.SetKey(KeyCode.RightArrow, false);
+		Input.SetButton("Fire2", false);
+		Assert.Equal(HeroController.eMotion.e_Motion_Grab, m_Ctrl.m_eMotion);
+		float y = m_Hero.transform.position.y;
+		Hold(KeyCode.UpArrow, 0.5f);
+		Assert.True(m_Hero.transform.position.y > y + 8f, "climbed to " + m_Hero.transform.position.y);
+		Tap("Jump");
+		Assert.Equal(HeroController.eMotion.e_Motion_Move, m_Ctrl.m_eMotion);
+		Object.Destroy(wall);
+		m_Ctrl.SetPosition(new Vector3(150, 1, 0));
+		Seconds(1f);
+
+		// Rush: assist while walking.
+		Input.SetKey(KeyCode.RightArrow, true);
+		Seconds(0.5f);
+		Input.SetButton("Fire2", true);
+		Frames(1);
+		Assert.Equal(HeroController.eMotion.e_Motion_Rush, m_Ctrl.m_eMotion);
+		float x = m_Hero.transform.position.x;
+		Seconds(0.3f);
+		Assert.True(x - m_Hero.transform.position.x > m_Ctrl.m_fWalkSpeed * 0.3f * 1.5f);
+		Seconds(0.5f);
+		Assert.Equal(HeroController.eMotion.e_Motion_Move, m_Ctrl.m_eMotion);
+		Input.SetButton("Fire2", false);
+		Input.SetKey(KeyCode.RightArrow, false);
+		Seconds(1f);
+
+		// Riding a moving platform.
+		GameObject lift = Box("Lift", new Vector3(60, 2, 0), new Vector3(10, 4, 40), "MovePlatform");
+		m_Ctrl.SetPosition(new Vector3(60, 5, 0));
+		Seconds(0.5f);
+		x = m_Hero.transform.position.x;
+		for (int i = 0; i < 20; i++)
+		{
+			lift.transform.position += new Vector3(0.2f, 0, 0);
+			Frames(1);
+		}
+		Assert.InRange(m_Hero.transform.position.x - x, 3.5f, 4.5f);
+
+		// A bounce pad throws the hero up.
+		HeroProbe pad = Box("Flower", new Vector3(120, 1, 0), new Vector3(10, 2, 40), "JumpPlatform").AddComponent<HeroProbe>();
+		m_Ctrl.SetPosition(new Vector3(120, 3, 0));
+		float top = Top(1.5f);
+		Assert.Contains("PlayJumpAnimation", pad.Got);
+		Assert.True(top > 2f + m_Ctrl.FlowerJumpHeight - 1f, "bounce " + top);
+		Seconds(1f);
+
+		// A barrel takes control of the hero, fires on jump and hands it back.
+		HeroProbe barrel = Build("Barrel", go => { go.tag = "Barrel"; go.AddComponent<HeroProbe>(); }).GetComponent<HeroProbe>();
+		m_Hero.SendMessage("GetControl", barrel.transform);
+		Assert.Equal(Vector3.zero, m_Hero.transform.localScale);
+		Tap("Jump");
+		Assert.Equal(new[] { "Fire" }, barrel.Got);
+		m_Ctrl.ReleaseControl();
+		Assert.Equal(new[] { "Fire", "ReleaseControl" }, barrel.Got);
+		Assert.Equal(Vector3.one, m_Hero.transform.localScale);
+		Assert.Empty(Engine.Errors);
+	}
+
 	// ---- H3 ----
 
 	[Fact]
