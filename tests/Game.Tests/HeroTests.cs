@@ -471,4 +471,159 @@ public class HeroTests : GameTest
 		Assert.Single(stone.Got);
 		Assert.Empty(Engine.Errors);
 	}
+
+	// ---- H4 ----
+
+	static GameObject Child(string name, Transform parent, bool renderer = true)
+	{
+		return Build(name, go => { if (renderer) go.AddComponent<MeshRenderer>(); }, parent);
+	}
+
+	static GameUI GameGUI()
+	{
+		return Build("GameGUI", go =>
+		{
+			go.AddComponent<ArchiveManager>();
+			GameUI ui = go.AddComponent<GameUI>();
+			for (int i = 0; i < 3; i++) ui.blood[i] = Child("Heart" + i, go.transform);
+			for (int i = 0; i < 4; i++)
+			{
+				ui.icon[i] = Child("Icon" + i, go.transform);
+				ui.rewardNum[i] = Child("Num" + i, go.transform).AddComponent<TextMesh>();
+			}
+			ui.m_gPropTips = Child("PropTips", go.transform);
+			ui.m_gGameTimeLabel = Child("Time", go.transform).AddComponent<TextMesh>();
+			ui.m_gOwl = Child("Owl", go.transform);
+		}).GetComponent<GameUI>();
+	}
+
+	[Fact]
+	public void PickupsCountIntoGameUiTheCrouchTriggerHurtsTheBlinkAndTintApply()
+	{
+		GameUI ui = GameGUI();
+		GameObject hero = Build("Hero", go =>
+		{
+			go.tag = "Player";
+			go.AddComponent<CharacterController>();
+			go.AddComponent<playerController>();
+			go.AddComponent<HeroCollection>();
+		});
+		GameObject grovel = Build("Grovel", go =>
+		{
+			go.AddComponent<BoxCollider>().isTrigger = true;
+			go.AddComponent<HeroGrovelCollider>();
+		}, hero.transform);
+		Box("Gold", Vector3.zero, Vector3.one, "Gold", true);
+		Box("Candy", Vector3.zero, Vector3.one, "Candy", true);
+		Box("Balloon", Vector3.zero, Vector3.one, "Balloon", true);
+		Box("Puzzle", Vector3.zero, Vector3.one, "Puzzle", true).AddComponent<PuzzleIndex>().index = 4;
+		GameCollection.BloodAdd(3);
+		Seconds(1.5f);
+		Assert.Equal(new[] { "1", "1", "1", "1" }, System.Array.ConvertAll(ui.rewardNum, t => t.text));
+		Assert.True(ui.puzzles[3]);
+		Assert.Equal(1, ArchiveManager.getGoldNum());
+		Assert.Equal(1, ArchiveManager.getBalloonNum());
+
+		// An enemy reaching the crouch trigger hurts the hero; an untagged one does not.
+		Box("Rock", new Vector3(0, 0, 5), Vector3.one);
+		Box("Spider", new Vector3(0, 0, 5), Vector3.one, "Enemy");
+		grovel.transform.position = new Vector3(0, 0, 5);
+		Frames(2);
+		Assert.Equal(2, GameCollection.GetLifeCount());
+		Assert.True(hero.GetComponent<playerController>().isHurting);
+
+		// The blink hides and shows every renderer below the hero, not the hero's own.
+		GameObject body = Child("Body", hero.transform), eye = Child("Eye", body.transform);
+		hero.AddComponent<MeshRenderer>();
+		var fade = new SHFade(hero);
+		fade.SetVisible(false);
+		Assert.False(body.renderer.enabled || eye.renderer.enabled);
+		Assert.True(hero.renderer.enabled);
+		fade.SetVisible(true);
+		Assert.True(body.renderer.enabled && eye.renderer.enabled);
+
+		// The tint: the body's children black, eyes red, mouth black.
+		GameObject look = Build("Look", go =>
+		{
+			Child("Arm", body.transform);
+			HeroNewStlye style = go.AddComponent<HeroNewStlye>();
+			style.m_tfBody = body.transform;
+			style.m_tfEye = new[] { Child("EyeL", go.transform).transform };
+			style.m_tfMouth = Child("Mouth", go.transform).transform;
+		});
+		Frames(1);
+		Assert.Equal(Color.black, body.transform.Find("Arm").renderer.material.color);
+		Assert.Equal(Color.red, look.transform.Find("EyeL").renderer.material.color);
+		Assert.Equal(Color.black, look.transform.Find("Mouth").renderer.material.color);
+		Assert.Equal(Color.white, body.renderer.material.color);
+		Assert.Empty(Engine.Errors);
+	}
+
+	// ---- H5 ----
+
+	static readonly string[] s_HeroClips =
+	{
+		"act_heroJump_ready", "act_heroJump_ground", "act_heroJump_jump", "act_heroJump_fall", "act_heroRoll_ready", "act_heroRoll_roll",
+		"act_heroRoll_end", "act_heroGroveling", "act_heroGroveled", "act_heroCatch", "act_heroCatched", "act_heroThrow", "act_heroFall_ground",
+		"act_heroFall_air", "act_heroHurt", "act_heroDie", "act_heroFlap", "act_herorun0000", "act_heroSlip", "act_heroDizzy", "act_heroGrabMove",
+		"act_heroGrabIdle", "act_heroBrake_rotate", "act_heroBrake", "act_heroPat", "act_heroGrabRope", "act_herostand0000",
+		"act_heroFlowerJump", "act_heroFlowerJump_fall"
+	};
+
+	[Fact]
+	public void TheOnFootHerosStatePlaysItsClipWithDustAndHurtEffects()
+	{
+		Box("Ground", new Vector3(0, -5, 0), new Vector3(400, 10, 40));
+		GameObject dust = null, hurt = null;
+		GameObject hero = Build("Hero", go =>
+		{
+			go.AddComponent<CharacterController>().center = new Vector3(0, 1, 0);
+			go.AddComponent<playerController>();
+			Clips(go, 0.5f, s_HeroClips);
+			playerAnimation pa = go.AddComponent<playerAnimation>();
+			pa.upBodyJoint = pa.upBodyJoint2 = pa.handJoint = pa.downBodyJoint = go.transform;
+			pa.DustEffect = dust = Child("Dust", go.transform);
+			pa.HurtEffect = hurt = Child("Hurt", go.transform);
+			pa.patEffectPrefab = Child("Pat", go.transform);
+		});
+		CharacterController cc = hero.GetComponent<CharacterController>();
+		playerController player = hero.GetComponent<playerController>();
+		Animation anim = hero.animation;
+		GameCollection.BloodAdd(3);
+		Frames(2);
+		Assert.True(anim.IsPlaying("act_herostand0000"));
+		Assert.False(dust.activeSelf);
+
+		// Walking on the ground: the run clip and the dust.
+		player.moveDir = new Vector3(1, 0, 0);
+		for (int i = 0; i < 10; i++)
+		{
+			cc.Move(new Vector3(10, -5, 0) * Time.deltaTime);
+			Frames(1);
+		}
+		Assert.True(player.grounded);
+		Assert.True(anim.IsPlaying("act_herorun0000"));
+		Assert.True(dust.activeSelf);
+
+		// A hit: the hurt clip over everything, the hurt effect, the life taken, 4 s of protection.
+		player.moveDir = Vector3.zero;
+		hero.SendMessage("DidInjury", 1);
+		Frames(1);
+		Assert.True(player.isHurting);
+		Assert.True(anim.IsPlaying("act_heroHurt"));
+		Assert.Equal(20, anim["act_heroHurt"].layer);
+		Assert.True(hurt.activeSelf);
+		Assert.False(dust.activeSelf);
+		Assert.Equal(2, GameCollection.GetLifeCount());
+		hero.SendMessage("DidInjury", 1);
+		Assert.Equal(2, GameCollection.GetLifeCount());
+		Seconds(4.1f);
+		Assert.False(player.isHurting);
+		Assert.False(hurt.activeSelf);
+		hero.SendMessage("DidInjury", 5);
+		Assert.True(player.dead);
+		Frames(1);
+		Assert.True(anim.IsPlaying("act_heroDie"));
+		Assert.Empty(Engine.Errors);
+	}
 }
