@@ -101,6 +101,8 @@ public class HeroTests : GameTest
 			HeroController h = go.AddComponent<HeroController>();
 			h.m_ObjSaveList = go;
 			h.m_tfMap = m_Map.transform;
+			ArgsCameraTarget args = go.AddComponent<ArgsCameraTarget>();
+			args.m_vec2MaxLookAhead = new Vector2(5, 5);
 			Build("Body", b => b.AddComponent<MeshRenderer>(), go.transform);
 			Build("Detect", d =>
 			{
@@ -624,6 +626,118 @@ public class HeroTests : GameTest
 		Assert.True(player.dead);
 		Frames(1);
 		Assert.True(anim.IsPlaying("act_heroDie"));
+		Assert.Empty(Engine.Errors);
+	}
+
+	// ---- H6 ----
+
+	[Fact]
+	public void ScrollingCameraFollowsWithLookAheadInsideItsBoundsSwitchesViewsAndCameraAreasSetTheOffset()
+	{
+		Level();
+		Seconds(2f);
+		Vector3 hero = m_Hero.transform.position, cam = m_Camera.transform.position;
+		Assert.Equal(hero.x, cam.x, 1);
+		Assert.Equal(hero.y + 10f, cam.y, 1);
+		Assert.Equal(50f, cam.z, 1);
+
+		// Walking toward -x at 25 looks 2.5 ahead.
+		CameraScrolling scrolling = m_Camera.GetComponent<CameraScrolling>();
+		Input.SetKey(KeyCode.RightArrow, true);
+		Seconds(0.5f);
+		Assert.Equal(m_Hero.transform.position.x - 2.5f, scrolling.GetGoalPosition().x, 1);
+		Input.SetKey(KeyCode.RightArrow, false);
+		Seconds(1f);
+
+		// Far below the view's rect the camera is held with its view's bottom on the rect's.
+		m_Ctrl.SetPosition(new Vector3(0, -300, 0));
+		float halfHeight = Mathf.Tan(30f * Mathf.Deg2Rad) * 50f;
+		Assert.Equal(-20f + halfHeight, scrolling.GetGoalPosition().y, 1);
+		m_Ctrl.SetPosition(new Vector3(0, 1, 0));
+		Seconds(1f);
+
+		// The second view is 70 back; while the camera is locked it stays put.
+		scrolling.SetView(1);
+		Seconds(2f);
+		Assert.Equal(70f, m_Camera.transform.position.z, 1);
+		CameraScrolling.s_bCameraUpdate = false;
+		cam = m_Camera.transform.position;
+		m_Ctrl.SetPosition(new Vector3(30, 1, 0));
+		Seconds(0.5f);
+		Assert.Equal(cam, m_Camera.transform.position);
+		CameraScrolling.s_bCameraUpdate = true;
+
+		// A camera area applies its offset while the hero is inside and restores the one before.
+		Build("Zone", go =>
+		{
+			go.transform.position = new Vector3(-100, 5, 0);
+			go.AddComponent<BoxCollider>().size = new Vector3(20, 10, 40);
+			go.AddComponent<CameraArea>().m_vec3CameraOffset = new Vector3(0, 15, 0);
+		});
+		m_Ctrl.SetPosition(new Vector3(-100, 1, 0));
+		Frames(3);
+		Assert.Equal(new Vector3(0, 15, 0), HeroCamera.GetCameraOffset());
+		m_Ctrl.SetPosition(new Vector3(-150, 1, 0));
+		Frames(3);
+		Assert.Equal(Vector3.zero, HeroCamera.GetCameraOffset());
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void HeroCameraFollowsSwitchesViewsHoldsAFixedPointAndScreenStretchAndDarkness()
+	{
+		Box("Ground", new Vector3(0, -5, 0), new Vector3(400, 10, 40));
+		GameObject camera = Build("Camera", go => { go.tag = "MainCamera"; go.AddComponent<Camera>(); });
+		GameObject hero = Build("Hero", go =>
+		{
+			go.tag = "Player";
+			go.AddComponent<CharacterController>().center = new Vector3(0, 1, 0);
+			go.AddComponent<playerController>();
+			go.AddComponent<HeroCamera>();
+		});
+		Seconds(4f);
+		Assert.True(Vector3.Distance(new Vector3(-4, 5, 15), camera.transform.position) < 0.1f, camera.transform.position.ToString());
+
+		// Entering a view trigger raises the camera to that view's height.
+		Build("View", go =>
+		{
+			go.transform.position = new Vector3(0, 0, 0);
+			go.AddComponent<BoxCollider>().size = new Vector3(10, 10, 10);
+			go.AddComponent<ViewLimit2>().m_fCameraDefaultHeight = 20;
+			go.AddComponent<SetThisView>();
+		});
+		Seconds(4f);
+		Assert.Equal(25f, camera.transform.position.y, 1);
+
+		// A fixed point holds the camera; releasing it snaps back to the follow spot.
+		HeroCamera.SetFixed(true, new Vector3(100, 100, 100));
+		Frames(1);
+		Assert.Equal(new Vector3(100, 100, 100), camera.transform.position);
+		HeroCamera.SetFixed(false, Vector3.zero);
+		Frames(1);
+		Assert.True(Vector3.Distance(new Vector3(-4, 25, 15), camera.transform.position) < 0.1f);
+
+		// FixedScreen stretches x for the aspect against 480x320.
+		float Stretch(int w, int h)
+		{
+			Screen.SetResolution(w, h, false);
+			GameObject bg = Build("Bg", go => { go.transform.localScale = new Vector3(2, 1, 1); go.AddComponent<FixedScreen>(); });
+			Frames(1);
+			return bg.transform.localScale.x;
+		}
+		Assert.Equal(3f, Stretch(640, 1440), 3);
+		Assert.Equal(2f, Stretch(960, 640), 3);
+		Assert.Equal(2f * (800f / 480f) / 1.5f, Stretch(800, 480), 3);
+
+		// DarkTheMap darkens every renderer below the listed scenery, then lights it again.
+		GameObject scenery = Child("Scenery", null), tree = Child("Tree", scenery.transform), leaf = Child("Leaf", tree.transform);
+		DarkTheMap dark = Build("Dark", go => go.AddComponent<DarkTheMap>().m_Things = new[] { scenery }).GetComponent<DarkTheMap>();
+		Frames(1);
+		Assert.Equal(new Color(0, 0, 0, 1), tree.renderer.material.color);
+		Assert.Equal(new Color(0, 0, 0, 1), leaf.renderer.material.color);
+		Assert.Equal(Color.white, scenery.renderer.material.color);
+		dark.SetDark(false);
+		Assert.Equal(Color.white, leaf.renderer.material.color);
 		Assert.Empty(Engine.Errors);
 	}
 }
