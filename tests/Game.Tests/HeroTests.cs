@@ -423,6 +423,24 @@ public class HeroTests : GameTest
 		Assert.Empty(Engine.Errors);
 	}
 
+	// Walking into an enemy's side: its centre code 1 takes 1, 8-12 take code-7, 13 kills, 14 is ignored.
+	[Theory]
+	[InlineData(EnemyAttack.eAttackMaskCenter.e_AttackMaskCenter_1, 2)]
+	[InlineData(EnemyAttack.eAttackMaskCenter.e_AttackMaskCenter_Power_2, 1)]
+	[InlineData(EnemyAttack.eAttackMaskCenter.e_AttackMaskCenter_X, 3 - 9999)]
+	[InlineData(EnemyAttack.eAttackMaskCenter.e_AttackMaskCenter_S, 3)]
+	public void SideContactWithAnEnemyHurtsByItsAttackCode(EnemyAttack.eAttackMaskCenter code, int life)
+	{
+		Level();
+		GameObject spike = Box("Spike", new Vector3(-10, 2, 0), new Vector3(2, 4, 10), "Enemy");
+		Build("EnemyAttack", go => go.AddComponent<EnemyAttack>().m_eAttackMaskCenter = code, spike.transform);
+		Seconds(1f);
+		Hold(KeyCode.RightArrow, 1f);
+		Assert.Equal(life, GameCollection.GetLifeCount());
+		Assert.Equal(life <= 0, m_Ctrl.m_eMotion == HeroController.eMotion.e_Motion_Die);
+		Assert.Empty(Engine.Errors);
+	}
+
 	// ---- H3 ----
 
 	[Fact]
@@ -464,6 +482,7 @@ public class HeroTests : GameTest
 		Assert.Equal(3, GameCollection.GetLifeCount());
 		Assert.Equal(new[] { "ReInstanll" }, stone.Got);
 		Assert.True(CameraScrolling.s_bCameraUpdate);
+		Assert.Equal(1, m_Camera.GetComponent<CameraScrolling>().m_iViewLimitIndex);
 
 		// With no bamboo left the hero stays dead.
 		Seconds(5f);
