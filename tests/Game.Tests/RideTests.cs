@@ -1,0 +1,268 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>R1-R3: the tub ride, the rocket ride and the boss stage, each built as its scene holds it.</summary>
+public class RideTests : GameTest
+{
+	// ---- scene pieces ----
+
+	static readonly string[] s_HeroClips =
+	{
+		"act_brinono_standby_01", "act_brinono_injury_01", "act_brinono_death_01", "act_brinono_move_02", "act_brinono_move_03",
+		"act_brinono_move_04", "act_brinono_jump_02", "act_brinono_jump_04", "act_brinono_jump_05", "act_brinono_jump_07",
+		"act_brinono_grovel_01", "act_brinono_grovel_03", "act_brinono_huff_01", "act_brinono_huff_02", "act_brinono_huff_03",
+		"act_brinono_attack_01", "act_brinono_attack_02", "act_brinono_rush_01", "act_brinono_rush_02", "act_brinono_catch_01",
+		"act_brinono_catchwall_01", "act_brinono_catchwall_standby_01", "act_brinono_catchwall_move_01", "act_brinono_catchwall_standby_02",
+		"act_brinono_catchwall_move_02", "act_brinono_float_01", "act_brinono_rebound_01", "act_brinono_rebound_02", "act_brinono_rebound_03",
+		"act_brinono_move_06", "act_brinono_move_07", "act_brinono_barrel_out_1"
+	};
+
+	static void Clips(GameObject go, params string[] names)
+	{
+		Animation a = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();
+		foreach (string n in names) a.AddClip(new AnimationClip { name = n, length = 0.5f }, n);
+	}
+
+	static GameObject Child(Transform parent, string name, System.Action<GameObject> setup = null)
+	{
+		return Build(name, setup, parent);
+	}
+
+	static GameObject Box(string name, string tag, Vector3 pos, Vector3 size, bool trigger = false)
+	{
+		return Build(name, g =>
+		{
+			g.tag = tag;
+			g.transform.position = pos;
+			var b = g.AddComponent<BoxCollider>();
+			b.size = size;
+			b.isTrigger = trigger;
+		});
+	}
+
+	static Camera MainCamera(Vector3 pos)
+	{
+		// The world's left is +x: the camera looks down -z.
+		return Build("Main Camera", g =>
+		{
+			g.tag = "MainCamera";
+			g.transform.position = pos;
+			g.transform.eulerAngles = new Vector3(0f, 180f, 0f);
+			g.AddComponent<Camera>();
+		}).GetComponent<Camera>();
+	}
+
+	static PlayerTouchPad Pad(Transform parent, string name, string key, bool left)
+	{
+		return Child(parent, name, g =>
+		{
+			g.transform.position = new Vector3(1f, 0f, 0f);
+			g.AddComponent<GUITexture>();
+			var p = g.AddComponent<PlayerTouchPad>();
+			p.m_strButtonKey = key;
+			p.isLeft = left;
+		}).GetComponent<PlayerTouchPad>();
+	}
+
+	static PlayerTouchKeys2 ControlIos()
+	{
+		return Build("ControlIos", g =>
+		{
+			var k = g.AddComponent<PlayerTouchKeys2>();
+			k.m_ObjectDirectLeft = Pad(g.transform, "Left", "Horizontal", true).gameObject;
+			k.m_ObjectDirectRight = Pad(g.transform, "Right", "Horizontal", false).gameObject;
+			k.m_ObjectJump = Pad(g.transform, "Jump", "Jump", false).gameObject;
+			k.m_ObjectAssist = Pad(g.transform, "Assist", "Fire1", false).gameObject;
+		}).GetComponent<PlayerTouchKeys2>();
+	}
+
+	static void ControlPad()
+	{
+		Build("ControlPad", g =>
+		{
+			var k = g.AddComponent<PlayerTouchKeys>();
+			k.m_ObjectDirect = Pad(g.transform, "Direct", "Horizontal", true).gameObject;
+			k.m_ObjectDirect.GetComponent<PlayerTouchPad>().m_bButton = false;
+			k.m_ObjectJump = Pad(g.transform, "Jump", "Jump", false).gameObject;
+			k.m_ObjectAssist = Pad(g.transform, "Assist", "Fire1", false).gameObject;
+		});
+	}
+
+	/// <summary>The on-foot hero of a level: ControlPad, PlayingGUI with GameCollection, a SaveList with one checkpoint.</summary>
+	static GameObject Hero<T>(Vector3 pos) where T : MonoBehaviour
+	{
+		if (!GameObject.Find("ControlPad")) ControlPad();
+		if (!GameObject.Find("PlayingGUI")) Build("PlayingGUI", g => g.AddComponent<GameCollection>());
+		GameObject save = Build("SaveList", g =>
+		{
+			GameObject point = Child(g.transform, "Born", p => { p.transform.position = pos - new Vector3(0f, 8f, 8f); p.AddComponent<BornLimit>(); });
+			g.AddComponent<SaveList>().m_ObjSavePoint = new[] { point };
+		});
+		return Build("Brinono", g =>
+		{
+			g.tag = "Player";
+			g.transform.position = pos;
+			var cc = g.AddComponent<CharacterController>();
+			cc.center = new Vector3(0f, 1f, 0f);
+			Clips(g, s_HeroClips);
+			Child(g.transform, "Body", b => b.AddComponent<MeshRenderer>());
+			T hero = g.AddComponent<T>();
+			typeof(T).GetField("m_ObjSaveList").SetValue(hero, save);
+		});
+	}
+
+	static TextMesh Label(Transform parent, string name)
+	{
+		return Child(parent, name, g => { g.AddComponent<MeshRenderer>(); g.AddComponent<TextMesh>(); }).GetComponent<TextMesh>();
+	}
+
+	static Transform PropTip(Transform parent, string name)
+	{
+		GameObject tip = Child(parent, name, g => { Clips(g, "propTipAnimate"); Child(g.transform, "Background"); });
+		return tip.transform;
+	}
+
+	/// <summary>The level HUD (GameGUI with GameUI) on a named save slot, in a level whose name is "LevelW-S".</summary>
+	static GameUI GameGUI()
+	{
+		Application.LoadLevel("Level2-6");
+		Frames(1);
+		var slot = Build("Slot", g => g.AddComponent<ArchiveManager>()).GetComponent<ArchiveManager>();
+		slot.setIndex(0);
+		slot.CreateFile("Bri", 0);
+		Object.DestroyImmediate(slot.gameObject);
+		return Build("GameGUI", g =>
+		{
+			g.AddComponent<ArchiveManager>();
+			g.AddComponent<AudioSource>();
+			var ui = g.AddComponent<GameUI>();
+			for (int i = 0; i < 3; i++) ui.blood[i] = Child(g.transform, "Blood" + i);
+			for (int i = 0; i < 4; i++) { ui.icon[i] = Child(g.transform, "Icon" + i); ui.rewardNum[i] = Label(g.transform, "Num" + i); }
+			ui.m_gPropTips = Child(g.transform, "PropTips");
+			ui.propTipsLabel = Label(g.transform, "PropTipsLabel");
+			ui.deadAnimateSp = Child(g.transform, "DeadAnimate", d => Clips(d, "DeadAnimate"));
+			ui.m_gHPProp = PropTip(g.transform, "HPProp");
+			ui.m_gOwlProp = PropTip(g.transform, "OwlProp");
+			ui.m_gOwl = Child(g.transform, "Owl");
+			ui.HPPropLabel = Label(g.transform, "HPLabel");
+			ui.owlPropLable = Label(g.transform, "OwlLabel");
+			ui.m_gGameTimeLabel = Label(g.transform, "TimeLabel");
+		}).GetComponent<GameUI>();
+	}
+
+	// ---- R3: the boss stage on mine carts ----
+
+	sealed class BossScene
+	{
+		public Boss01_Stage Stage;
+		public MineCarHead Head;
+		public GameObject[] Carts = new GameObject[5];
+		public Enemy_Molelittle[] Moles = new Enemy_Molelittle[5];
+		public GameObject SpeedUpPrefab, HeartPrefab;
+	}
+
+	static GameObject Prefab(string name, System.Action<GameObject> setup)
+	{
+		// A prefab in the stand-in's world: kept far out of every view and reach.
+		return Build(name, g => { g.transform.position = new Vector3(0f, -5000f, 0f); setup(g); });
+	}
+
+	static BossScene Boss(float headX)
+	{
+		var s = new BossScene();
+		Box("Rail", "RailRay", new Vector3(0f, -5f, 0f), new Vector3(4000f, 10f, 100f));
+		GameObject effect = Prefab("Effect", g => { });
+		GameObject shovel = Prefab("Shovel", g => { g.AddComponent<WeaponShovel>(); Child(g.transform, "WeaponShovel"); });
+		s.SpeedUpPrefab = Prefab("SpeedUpProp", g =>
+		{
+			g.AddComponent<MeshRenderer>();
+			g.AddComponent<BoxCollider>().isTrigger = true;
+			g.AddComponent<SpeedUp>().m_gEffect = effect;
+		});
+		s.HeartPrefab = Prefab("Heart", g => { g.AddComponent<MeshRenderer>(); g.AddComponent<BoxCollider>().isTrigger = true; });
+		GameObject stage = Build("Enemy", g =>
+		{
+			Child(g.transform, "SpeedUpProps");
+			Child(g.transform, "Hearts");
+			GameObject head = Child(g.transform, "MineCarHead", h =>
+			{
+				h.transform.position = new Vector3(headX, 2f, 0f);
+				h.AddComponent<CharacterController>().center = new Vector3(0f, 1f, 0f);
+				Child(h.transform, "Light", l => l.AddComponent<Light>());
+				var mh = h.AddComponent<MineCarHead>();
+				mh.m_bLockHorizonalSpeed = true;
+				mh.m_objWheels = new GameObject[0];
+				mh.m_gMineCar = s.Carts;
+				mh.m_mineCar = new MineCar[5];
+			});
+			for (int i = 0; i < 5; i++)
+			{
+				GameObject cart = s.Carts[i] = Child(g.transform, "MineCar" + i, c =>
+				{
+					c.transform.position = new Vector3(headX + 100f, 2f, 0f);
+					c.AddComponent<CharacterController>().center = new Vector3(0f, 1f, 0f);
+					Child(c.transform, "Light", l => l.AddComponent<Light>());
+					Child(c.transform, "EffectPos");
+					Child(c.transform, "StandbyPos", p => p.transform.localPosition = new Vector3(0f, 8f, 0f));
+					Child(c.transform, "InitPos", p => p.transform.localPosition = new Vector3(0f, 0f, 0f));
+					var mc = c.AddComponent<MineCar>();
+					mc.m_bLockHorizonalSpeed = true;
+					mc.m_objWheels = new GameObject[0];
+					mc.m_gDestroyEffect = effect;
+				});
+				GameObject weaponPos = Child(cart.transform, "Weapon", w => Child(w.transform, "WeaponPos"));
+				s.Moles[i] = Build("Molelittle" + i, m =>
+				{
+					m.tag = "Enemy";
+					m.AddComponent<BoxCollider>().size = new Vector3(4f, 4f, 4f);
+					Child(m.transform, "EnemyAttack", a => a.AddComponent<EnemyAttack>());
+					Child(m.transform, "EffectPos");
+					Child(m.transform, "Body", b => b.AddComponent<MeshRenderer>());
+					Clips(m, "Attack", "GetOutUp", "GetOutFall", "Standby", "GetIn", "BeHurt");
+					var ml = m.AddComponent<Enemy_Molelittle>();
+					ml.m_gMineCar = cart;
+					ml.m_gShovel = shovel;
+					ml.m_gWeaponPos = weaponPos;
+					ml.m_AttackType = Enemy_Molelittle.AttackType.e_AttackType_GetOutMineCar;
+				}).GetComponent<Enemy_Molelittle>();
+			}
+			s.Head = head.GetComponent<MineCarHead>();
+			var st = g.AddComponent<Boss01_Stage>();
+			st.m_gMineCarHead = head;
+			st.m_gMolelittle = s.Moles.Select(m => m.gameObject).ToArray();
+			st.m_gSpeedUpPre = s.SpeedUpPrefab;
+			st.m_gHeartPre = s.HeartPrefab;
+		});
+		s.Stage = stage.GetComponent<Boss01_Stage>();
+		return s;
+	}
+
+	static T Field<T>(object o, string name)
+	{
+		return (T)o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(o);
+	}
+
+	[Fact]
+	public void BossCartsDriveInLineAndAMoleThrowsAShovelThenCallsASpeedUp()
+	{
+		MainCamera(new Vector3(-150f, 20f, 150f));
+		BossScene boss = Boss(0f);
+		boss.Moles[0].m_AttackType = Enemy_Molelittle.AttackType.e_AttackType_OneShovel;
+		boss.Moles[0].m_iAttackTimeToNewProp = 2;
+		Seconds(1f);
+		float headX = boss.Head.transform.position.x;
+		Assert.InRange(headX, -110f, -60f);
+		// Cart i sits (5 - i) gaps of 15 behind the head, plus the head's own offset of 13.5.
+		for (int i = 0; i < 5; i++) Assert.Equal(headX + (5 - i) * 15f + 13.5f, boss.Carts[i].transform.position.x, 3);
+		Assert.Equal(boss.Carts[0].transform, boss.Moles[0].transform.parent);
+
+		Seconds(3.5f);
+		Assert.Contains(Engine.Objects, o => o.name == "Shovel(Clone)");
+		Seconds(3f);
+		// The second throw asks the stage for a speed-up, placed one screen width behind mole 0.
+		Transform props = boss.Stage.transform.Find("SpeedUpProps");
+		Assert.Equal(1, props.childCount);
+		Assert.Empty(Engine.Errors);
+	}
+}
