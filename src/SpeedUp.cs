@@ -40,7 +40,7 @@ public class SpeedUp : MonoBehaviour
 	/// </summary>
 	void OnBecameInvisible()
 	{
-		m_gReceiverMsg.SendMessage("ReNewSpeedUpProps", SendMessageOptions.DontRequireReceiver);
+		m_gReceiverMsg.SendMessage("NewSpeedUpProps", SendMessageOptions.DontRequireReceiver);
 		Destroy(gameObject);
 	}
 }

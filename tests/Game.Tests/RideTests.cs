@@ -265,4 +265,37 @@ public class RideTests : GameTest
 		Assert.Equal(1, props.childCount);
 		Assert.Empty(Engine.Errors);
 	}
+
+	[Fact]
+	public void ASpeedUpLeavingTheViewIsReplacedAndAHeartLeavingItIsRemoved()
+	{
+		Vector3 away = new Vector3(5000f, 5000f, 1000f);
+		Camera cam = MainCamera(away);
+		BossScene boss = Boss(0f);
+		boss.Moles[0].m_AttackType = Enemy_Molelittle.AttackType.e_AttackType_OneShovel;
+		boss.Moles[0].m_iAttackTimeToNewProp = 1;
+		Seconds(4f);
+		Transform props = boss.Stage.transform.Find("SpeedUpProps");
+		Transform first = props.GetChild(0);
+		cam.transform.position = first.position + new Vector3(0f, 0f, 100f);
+		Frames(1);
+		cam.transform.position = away;
+		Frames(2);
+		// SpeedUp asks for its replacement by a name Boss01_Stage receives.
+		Assert.False(first);
+		Assert.Equal(1, props.childCount);
+
+		Seconds(6f);
+		Transform hearts = boss.Stage.transform.Find("Hearts");
+		Transform heart = hearts.GetChild(0);
+		Assert.NotNull(heart.GetComponent<DestroyObjInvisible>());
+		Frames(3);
+		Assert.True(heart);
+		cam.transform.position = heart.position + new Vector3(0f, 0f, 100f);
+		Frames(1);
+		cam.transform.position = away;
+		Frames(2);
+		Assert.False(heart);
+		Assert.Empty(Engine.Errors);
+	}
 }
