@@ -609,9 +609,8 @@ public class HeroController_Boss1 : MonoBehaviour
 		}
 		else
 		{
-			// Off a platform, the last stored platform displacement is still added each frame, so
-			// momentum from a platform the hero left persists.
-			transform.position += m_vec3MoveDistance;
+			// Off a platform nothing carries the hero.
+			m_vec3MoveDistance = Vector3.zero;
 		}
 	}
 

@@ -96,7 +96,7 @@ public class RideTests : GameTest
 		if (!GameObject.Find("PlayingGUI")) Build("PlayingGUI", g => g.AddComponent<GameCollection>());
 		GameObject save = Build("SaveList", g =>
 		{
-			GameObject point = Child(g.transform, "Born", p => { p.transform.position = pos - new Vector3(0f, 8f, 8f); p.AddComponent<BornLimit>(); });
+			GameObject point = Child(g.transform, "Born", p => { p.transform.position = pos - new Vector3(0f, 8f, 8f); Clips(p, "act_savePointIdle", "act_savePointSaving"); p.AddComponent<BornLimit>(); });
 			g.AddComponent<SaveList>().m_ObjSavePoint = new[] { point };
 		});
 		return Build("Brinono", g =>
@@ -151,6 +151,11 @@ public class RideTests : GameTest
 		}).GetComponent<GameUI>();
 	}
 
+	static void NoErrors()
+	{
+		Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+	}
+
 	// ---- R3: the boss stage on mine carts ----
 
 	sealed class BossScene
@@ -171,6 +176,7 @@ public class RideTests : GameTest
 	static BossScene Boss(float headX)
 	{
 		var s = new BossScene();
+		Random.InitState(3);
 		Box("Rail", "RailRay", new Vector3(0f, -5f, 0f), new Vector3(4000f, 10f, 100f));
 		GameObject effect = Prefab("Effect", g => { });
 		GameObject shovel = Prefab("Shovel", g => { g.AddComponent<WeaponShovel>(); Child(g.transform, "WeaponShovel"); });
@@ -263,7 +269,7 @@ public class RideTests : GameTest
 		// The second throw asks the stage for a speed-up, placed one screen width behind mole 0.
 		Transform props = boss.Stage.transform.Find("SpeedUpProps");
 		Assert.Equal(1, props.childCount);
-		Assert.Empty(Engine.Errors);
+		NoErrors();
 	}
 
 	[Fact]
@@ -296,6 +302,101 @@ public class RideTests : GameTest
 		cam.transform.position = away;
 		Frames(2);
 		Assert.False(heart);
-		Assert.Empty(Engine.Errors);
+		NoErrors();
+	}
+
+	[Fact]
+	public void TheBossHeroTakesASpeedUpAndStompsAMoleOutOfItsCartToTheNextStage()
+	{
+		MainCamera(new Vector3(0f, 20f, 150f));
+		BossScene boss = Boss(0f);
+		boss.Stage.m_iKillEnemyNumAtStage = new[] { 1, 1, 1 };
+		boss.Moles[0].m_AttackType = Enemy_Molelittle.AttackType.e_AttackType_OneShovel;
+		boss.Head.m_bLockHorizonalSpeed = false;
+		foreach (GameObject c in boss.Carts) c.GetComponent<MineCar>().m_bLockHorizonalSpeed = false;
+		GameObject hero = Hero<HeroController_Boss1>(new Vector3(-60f, 0f, 0f));
+		Box("Ground", "Ground", new Vector3(-60f, -1f, 0f), new Vector3(20f, 2f, 50f));
+		Frames(1);
+		boss.Stage.SendMessage("NewSpeedUpProps");
+		Frames(1);
+		hero.transform.position = boss.Stage.transform.Find("SpeedUpProps").GetChild(0).position;
+		Frames(2);
+		Assert.Equal(1, boss.Stage.m_iNowStage);
+		Assert.Equal(Enemy_Molelittle.AttackType.e_AttackType_Bomb, boss.Moles[0].m_AttackType);
+
+		// What the tub sends when it catches up with the carts: the running stage.
+		boss.Stage.SendMessage("GotoSecondStage");
+		Seconds(7f);
+		Enemy_Molelittle mole = boss.Moles.First(m => m.m_bIsOuting && m.transform.position.y > 8f);
+		Vector3 top = mole.transform.position;
+		hero.transform.position = top + new Vector3(0f, 4f, 0f);
+		Seconds(0.5f);
+		Assert.Equal(1, boss.Stage.m_iGlobalStage);
+		Assert.Equal(2, boss.Stage.m_iNowStage);
+		Assert.False(mole.GetComponent<BoxCollider>().enabled);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ATimedOutStageDetachesTheFirstCart()
+	{
+		MainCamera(new Vector3(0f, 20f, 150f));
+		BossScene boss = Boss(0f);
+		boss.Stage.m_fKillEnemyTime = new[] { 1f, 1f, 1f };
+		boss.Stage.SendMessage("GotoSecondStage");
+		Seconds(1.5f);
+		float gap = boss.Carts[0].transform.position.x - boss.Head.transform.position.x;
+		Assert.Equal(88.5f, gap, 2);
+		Seconds(7f);
+		// Cart 0 falls 200 behind the line and its mole may no longer get out.
+		gap = boss.Carts[0].transform.position.x - boss.Head.transform.position.x;
+		Assert.True(gap > 250f, "gap " + gap);
+		Assert.False(boss.Moles[0].m_bCanGetOut);
+		Assert.True(boss.Moles[1].m_bCanGetOut);
+		Assert.Contains(Engine.Objects, o => o.name == "Effect(Clone)");
+		NoErrors();
+	}
+
+	[Fact]
+	public void TheBossHeroDiesInADeathAreaAndRevivesAtTheCheckpointForABamboo()
+	{
+		Box("Ground", "Ground", new Vector3(0f, -1f, 0f), new Vector3(400f, 2f, 50f));
+		GameObject hero = Hero<HeroController_Boss1>(new Vector3(0f, 0f, 0f));
+		var ctrl = hero.GetComponent<HeroController_Boss1>();
+		Seconds(0.5f);
+		int bamboo = GameCollection.s_iBamboo;
+		Box("Pit", "DeathArea", new Vector3(30f, 1f, 0f), new Vector3(4f, 4f, 50f), true);
+		hero.transform.position = new Vector3(30f, 0f, 0f);
+		Frames(2);
+		Assert.Equal(HeroController_Boss1.eMotion.e_Motion_Die, ctrl.m_eMotion);
+		Seconds(3.5f);
+		Assert.Equal(bamboo - 1, (int)GameCollection.s_iBamboo);
+		Assert.Equal(3, GameCollection.GetLifeCount());
+		Assert.InRange(hero.transform.position.x, -0.5f, 0.5f);
+		Assert.NotEqual(HeroController_Boss1.eMotion.e_Motion_Die, ctrl.m_eMotion);
+		NoErrors();
+	}
+
+	[Fact]
+	public void TheBossHeroIsCarriedByAMovingPlatformOnlyWhileOnIt()
+	{
+		Box("Ground", "Ground", new Vector3(0f, -5f, 0f), new Vector3(400f, 10f, 50f));
+		GameObject plat = Box("Platform", "MovePlatform", new Vector3(0f, 10f, 0f), new Vector3(10f, 2f, 50f));
+		GameObject hero = Hero<HeroController_Boss1>(new Vector3(0f, 12f, 0f));
+		Seconds(0.5f);
+		for (int i = 0; i < 20; i++)
+		{
+			plat.transform.position += new Vector3(0.5f, 0f, 0f);
+			// The hero jumps off the moving platform.
+			Input.SetKey(KeyCode.Space, i >= 10 && i < 13);
+			Frames(1);
+		}
+		Assert.InRange(hero.transform.position.x, 4f, 11f);
+		plat.transform.position = new Vector3(0f, -100f, 0f);
+		Seconds(1.5f);
+		float x = hero.transform.position.x;
+		Seconds(1f);
+		Assert.Equal(x, hero.transform.position.x, 2);
+		NoErrors();
 	}
 }
