@@ -108,7 +108,9 @@ public class RideTests : GameTest
 			Clips(g, s_HeroClips);
 			Child(g.transform, "Body", b => b.AddComponent<MeshRenderer>());
 			T hero = g.AddComponent<T>();
-			typeof(T).GetField("m_ObjSaveList").SetValue(hero, save);
+			SaveList own = g.GetComponent<SaveList>();
+			if (own) own.m_ObjSavePoint = save.GetComponent<SaveList>().m_ObjSavePoint;
+			typeof(T).GetField("m_ObjSaveList").SetValue(hero, own ? g : save);
 		});
 	}
 
@@ -154,6 +156,65 @@ public class RideTests : GameTest
 	static void NoErrors()
 	{
 		Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
+	}
+
+	// ---- R1: the tub ride ----
+
+	static GameObject Tub(GameObject hero, Vector3 pos)
+	{
+		return Build("Tub", g =>
+		{
+			g.tag = "Player";
+			g.transform.position = pos;
+			g.AddComponent<CharacterController>().center = new Vector3(0f, 1f, 0f);
+			var box = g.AddComponent<BoxCollider>();
+			box.isTrigger = true;
+			box.center = new Vector3(0f, 3f, 0f);
+			box.size = new Vector3(4f, 6f, 4f);
+			Clips(g, "act_brinono_tub_move_01", "act_brinono_tub_jump_01", "act_brinono_tub_jump_03", "act_brinono_tub_jump_05",
+				"act_brinono_tub_grovel_1", "act_brinono_tub_grovel_2", "act_brinono_tub_in_1", "act_brinono_tub_out_1", "act_brinono_tub_hurt_1");
+			g.AddComponent<AudioSource>();
+			g.AddComponent<HeroCamera>();
+			Child(g.transform, "mo", m => m.AddComponent<MeshRenderer>());
+			var t = g.AddComponent<HeroTubController>();
+			t.player = hero.transform;
+			t.m_objWheels = new GameObject[4];
+			for (int i = 0; i < 4; i++) t.m_objWheels[i] = Child(g.transform, "Wheel" + i);
+		});
+	}
+
+	[Fact]
+	public void TheHeroBoardsTheTubFromAboveItDrivesJumpsDucksAndLetsHimOffAtOutCarDetect()
+	{
+		MainCamera(new Vector3(0f, 10f, 50f));
+		Box("Ground", "Ground", new Vector3(0f, -5f, 0f), new Vector3(2000f, 10f, 50f));
+		ControlIos();
+		GameObject hero = Hero<HeroController>(new Vector3(0f, 4f, 0f));
+		GameObject tub = Tub(hero, Vector3.zero);
+		Seconds(0.5f);
+		Assert.False(hero.activeSelf);
+		Assert.True(tub.transform.Find("mo").gameObject.activeSelf);
+		float x = tub.transform.position.x;
+		Seconds(1f);
+		// It drives itself toward -x at its walk speed, 75 a second.
+		Assert.InRange(tub.transform.position.x, x - 80f, x - 65f);
+
+		Input.SetKey(KeyCode.Space, true);
+		Seconds(0.3f);
+		Input.SetKey(KeyCode.Space, false);
+		Assert.True(tub.transform.position.y > 10f, "y " + tub.transform.position.y);
+		Seconds(1.5f);
+		Assert.InRange(tub.transform.position.y, -0.01f, 0.01f);
+		Input.SetKey(KeyCode.LeftControl, true);
+		Frames(2);
+		Assert.True(tub.animation.IsPlaying("act_brinono_tub_grovel_1"));
+		Input.SetKey(KeyCode.LeftControl, false);
+
+		Box("Out", "Untagged", tub.transform.position + new Vector3(-20f, 2f, 0f), new Vector3(4f, 10f, 50f), true).AddComponent<OutCarDetect>();
+		Seconds(1f);
+		Assert.False(tub.activeSelf);
+		Assert.True(hero.activeSelf);
+		NoErrors();
 	}
 
 	// ---- R3: the boss stage on mine carts ----
