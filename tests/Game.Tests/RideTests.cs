@@ -217,6 +217,34 @@ public class RideTests : GameTest
 		NoErrors();
 	}
 
+	[Fact]
+	public void TheTubKeepsCarCheckpointsAndCrashingIntoADeathAreaShowsTheDeathScreen()
+	{
+		PlayerPrefs.SetFloat("savePointCarX", 40f);
+		PlayerPrefs.SetFloat("savePointCarY", 0f);
+		GameUI ui = GameGUI();
+		MainCamera(new Vector3(0f, 10f, 50f));
+		Box("Ground", "Ground", new Vector3(0f, -5f, 0f), new Vector3(2000f, 10f, 50f));
+		ControlIos();
+		GameObject hero = Hero<HeroController>(new Vector3(40f, 4f, 0f));
+		GameObject tub = Tub(hero, Vector3.zero);
+		Frames(1);
+		// The saved car checkpoint puts the tub back where it was.
+		Assert.Equal(40f, tub.transform.position.x, 3);
+		Seconds(0.5f);
+		GameObject check = Box("Check", "SaveCarPoint", tub.transform.position + new Vector3(-10f, 2f, 0f), new Vector3(2f, 10f, 50f), true);
+		Box("Pit", "DeathArea", tub.transform.position + new Vector3(-40f, 2f, 0f), new Vector3(2f, 10f, 50f), true);
+		Seconds(0.5f);
+		Assert.Equal(check.transform.position.x, PlayerPrefs.GetFloat("savePointCarX"), 3);
+		Assert.Equal(check.transform.position.y, PlayerPrefs.GetFloat("savePointCarY"), 3);
+		Seconds(1f);
+		Assert.False(tub.activeSelf);
+		Assert.False(ui.deadAnimateSp.activeSelf);
+		Seconds(4f);
+		Assert.True(ui.deadAnimateSp.activeSelf);
+		NoErrors();
+	}
+
 	// ---- R3: the boss stage on mine carts ----
 
 	sealed class BossScene
