@@ -245,6 +245,68 @@ public class RideTests : GameTest
 		NoErrors();
 	}
 
+	// ---- R2: the rocket ride ----
+
+	[Fact]
+	public void TheRocketTakesTheHeroClimbsWhileJumpIsHeldBreaksABarrelAndDiesOnAWall()
+	{
+		GameUI ui = GameGUI();
+		MainCamera(new Vector3(0f, 10f, 50f));
+		Box("Ground", "Ground", new Vector3(0f, -5f, 0f), new Vector3(2000f, 10f, 50f));
+		PlayerTouchKeys2 keys = ControlIos();
+		GameObject hero = Hero<HeroController>(new Vector3(0f, 4f, 0f));
+		GameObject rocket = Build("Rocket", g =>
+		{
+			g.AddComponent<CharacterController>().center = new Vector3(0f, 1f, 0f);
+			var box = g.AddComponent<BoxCollider>();
+			box.isTrigger = true;
+			box.center = new Vector3(0f, 3f, 0f);
+			box.size = new Vector3(4f, 6f, 4f);
+			Clips(g, "act_heroflyIdle", "act_heroflyJumpdown");
+			g.AddComponent<HeroCamera>();
+			Child(g.transform, "mo", m => m.AddComponent<MeshRenderer>());
+			var r = g.AddComponent<rocketControl>();
+			r.player = hero.transform;
+			r.m_input = keys;
+			r.flyEffect = Child(g.transform, "Fly");
+			r.startEffect = Child(g.transform, "Start");
+		});
+		// Nothing in this scene starts the HUD on its own; the level start does it as the hero's respawn would.
+		GameCollection.StartGame();
+		Seconds(1.3f);
+		Assert.False(hero.activeSelf);
+		Assert.True(rocket.CompareTag("Player"));
+		Assert.InRange(rocket.transform.position.y, 3f, 5.5f);
+
+		float y = rocket.transform.position.y;
+		Input.SetKey(KeyCode.Space, true);
+		Seconds(1f);
+		Input.SetKey(KeyCode.Space, false);
+		float top = rocket.transform.position.y;
+		// Holding jump climbs at flyUpSpeed, 5 a second.
+		Assert.InRange(top - y, 4.5f, 5.5f);
+		Assert.True(rocket.transform.position.x < -4f);
+		Seconds(0.5f);
+		Assert.True(rocket.transform.position.y < top);
+
+		Vector3 at = rocket.transform.position;
+		GameObject check = Box("Check", "SavePoint", at + new Vector3(-1.5f, 0f, 0f), new Vector3(1f, 20f, 50f), true);
+		GameObject barrel = Box("Barrel", "Finish", at + new Vector3(-3f, 0f, 0f), new Vector3(2f, 40f, 50f));
+		barrel.AddComponent<PassBarrel>();
+		Seconds(1f);
+		Assert.False(barrel);
+		Assert.Equal(check.transform.position.x, PlayerPrefs.GetFloat("savePointX"), 3);
+		Assert.Equal(check.transform.position.y + 5f, PlayerPrefs.GetFloat("savePointY"), 3);
+		Assert.True(rocket.activeSelf);
+
+		Box("Wall", "Untagged", rocket.transform.position + new Vector3(-2f, 0f, 0f), new Vector3(2f, 40f, 50f));
+		Seconds(1f);
+		Assert.False(rocket.activeSelf);
+		Seconds(1f);
+		Assert.True(ui.deadAnimateSp.activeSelf);
+		NoErrors();
+	}
+
 	// ---- R3: the boss stage on mine carts ----
 
 	sealed class BossScene
