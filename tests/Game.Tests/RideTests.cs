@@ -245,6 +245,29 @@ public class RideTests : GameTest
 		NoErrors();
 	}
 
+	[Theory]
+	[InlineData(0, 700f, "Accel Mode")]
+	[InlineData(1, 100f, "Manul Mode")]
+	public void TheTouchKeysLayOutByControlModeAndTheModeButtonFlipsIt(int mode, float jumpX, string label)
+	{
+		PlayerPrefs.SetInt("ControlMode", mode);
+		Application.platform = RuntimePlatform.Android;
+		PlayerTouchKeys2 keys = ControlIos();
+		TextMesh text = Label(null, "ModeLabel");
+		GameObject button = Build("ModeButton", g => g.AddComponent<ControlMode>().btnName = text);
+		Frames(1);
+		Assert.Equal(mode == 1, keys.m_touchDirectLeft.isAccelMove);
+		Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(jumpX, 50f), phase = TouchPhase.Began });
+		Frames(1);
+		Assert.True(keys.m_touchJump.IsFingerDown());
+		Assert.False(keys.m_touchAssist.IsFingerDown());
+		button.SendMessage("OnClick");
+		Frames(1);
+		Assert.Equal(1 - mode, PlayerPrefs.GetInt("ControlMode"));
+		Assert.Equal(label, text.text);
+		NoErrors();
+	}
+
 	// ---- R2: the rocket ride ----
 
 	[Fact]
