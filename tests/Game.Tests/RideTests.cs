@@ -268,6 +268,44 @@ public class RideTests : GameTest
 		NoErrors();
 	}
 
+	[Fact]
+	public void TheProgressBarFillsOnTapsOnceAcceptedAndDrainsOnlyAboveItsFloor()
+	{
+		var bar = Build("Tub", g =>
+		{
+			var p = g.AddComponent<ProgressBarGUI>();
+			p.m_textureBackground = new Texture2D(200, 20) { name = "m_textureBackground" };
+			p.m_textureForeground = new Texture2D(200, 20) { name = "m_textureForeground" };
+			p.m_t2dDamage = new Texture2D(4, 1) { name = "m_t2dDamage" };
+			p.m_rectProgress = new Rect(10f, 10f, 0f, 0f);
+			p.m_fNoTouchSubPercent = 0.1f;
+		}).GetComponent<ProgressBarGUI>();
+		void Tap(int n)
+		{
+			for (int i = 0; i < n; i++)
+			{
+				Input.SetTouches(new Touch { fingerId = 0, position = new Vector2(400f, 200f), phase = TouchPhase.Began });
+				Frames(1);
+				Input.SetTouches();
+				Frames(1);
+			}
+		}
+		Tap(1);
+		Assert.Equal(0f, bar.m_fPercent);
+		bar.SendMessage("AcceptMouseDown");
+		Tap(10);
+		// Each tap adds a twentieth of what was left when taps were accepted.
+		Assert.Equal(0.5f, bar.m_fPercent, 3);
+		Assert.Contains(GUI.LastFrame, c => c.Texture == "m_textureForeground" && Mathf.Abs(c.Rect.width - 100f) < 0.01f);
+		Seconds(1f);
+		Assert.Equal(0.5f, bar.m_fPercent, 3);
+		Tap(6);
+		float full = bar.m_fPercent;
+		Seconds(1f);
+		Assert.InRange(bar.m_fPercent, 0.74f, full - 0.01f);
+		NoErrors();
+	}
+
 	// ---- R2: the rocket ride ----
 
 	[Fact]
