@@ -97,9 +97,11 @@ public class RideTests : GameTest
 		GameObject save = Build("SaveList", g =>
 		{
 			GameObject point = Child(g.transform, "Born", p => { p.transform.position = pos - new Vector3(0f, 8f, 8f); Clips(p, "act_savePointIdle", "act_savePointSaving"); p.AddComponent<BornLimit>(); });
-			g.AddComponent<SaveList>().m_ObjSavePoint = new[] { point };
+			SaveList list = g.AddComponent<SaveList>();
+			list.m_ObjSavePoint = new[] { point };
+			list.m_iChangeViewLimit = new[] { 0 };
 		});
-		return Build("Brinono", g =>
+		GameObject heroObject = Build("Brinono", g =>
 		{
 			g.tag = "Player";
 			g.transform.position = pos;
@@ -109,9 +111,16 @@ public class RideTests : GameTest
 			Child(g.transform, "Body", b => b.AddComponent<MeshRenderer>());
 			T hero = g.AddComponent<T>();
 			SaveList own = g.GetComponent<SaveList>();
-			if (own) own.m_ObjSavePoint = save.GetComponent<SaveList>().m_ObjSavePoint;
+			if (own) { own.m_ObjSavePoint = save.GetComponent<SaveList>().m_ObjSavePoint; own.m_iChangeViewLimit = new[] { 0 }; }
 			typeof(T).GetField("m_ObjSaveList").SetValue(hero, own ? g : save);
+			// An on-foot level has its scrolling camera with one view around the hero.
+			if (typeof(T) == typeof(HeroController) && !Object.FindObjectOfType<CameraScrolling>())
+			{
+				GameObject view = Build("View0", v => { v.AddComponent<ViewLimit>().m_tfCameraFocus = g.transform; v.GetComponent<ViewLimit>().m_rectArea = new Rect(-500, -100, 1000, 400); });
+				Build("Scrolling Camera", c => { c.transform.eulerAngles = new Vector3(0f, 180f, 0f); c.AddComponent<Camera>(); c.AddComponent<CameraScrolling>().m_objViewLimitList = new[] { view }; });
+			}
 		});
+		return heroObject;
 	}
 
 	static TextMesh Label(Transform parent, string name)
