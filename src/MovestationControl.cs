@@ -52,10 +52,10 @@ public class MovestationControl : MonoBehaviour {
 		}
 		
 		Vector3[] selfpath2 = new Vector3[pathnum+1];
-		selfpath1[pathnum]=selfTf.position;
+		selfpath2[pathnum]=selfTf.position;
 		for(int i=0;i<pathnum;++i)
 		{
-			// The return path is the outward points in reverse order, without the final element.
+			// The return path is the outward points in reverse order, ending where the trip began.
 			selfpath2[pathnum-i-1]=selfpath1[i+1];
 		}
 		

@@ -214,20 +214,12 @@ public class PlatFormMove : MonoBehaviour
 
 			Vector2 v2 = new Vector2( -m_v3MovePoint_01.x + platTransform.position.x, -m_v3MovePoint_01.y + platTransform.position.y);
 
-			if ( v2.x == 0)
+			// CircularMove puts Sin on x and Cos on y, so the start angle is Atan2(x, y), kept in
+			// [0, 2*PI) for the wrap checks.
+			m_fNowAngle = Mathf.Atan2( v2.x, v2.y);
+			if ( m_fNowAngle < 0)
 			{
-				if ( v2.y == 0)
-				{
-					m_fNowAngle = 0;
-				}
-				else
-				{
-					m_fNowAngle = Mathf.PI;
-				}
-			}
-			else
-			{
-				m_fNowAngle = Mathf.Atan( v2.y/v2.x);
+				m_fNowAngle += m_fPI2;
 			}
 		}
 
