@@ -365,4 +365,400 @@ public class TrapTests : GameTest
 		Assert.InRange(minY, -0.7f, 0.01f);
 		Assert.InRange(maxY, 5.99f, 6.7f);
 	}
+	// ---- T2 hazards ----
+
+	[Fact]
+	public void TurnstabsAreTossedInAWaveWhenTheHeroComesNear()
+	{
+		var stabs = new List<StabRotate>();
+		GameObject row = Build("Turnstabs", g =>
+		{
+			for (int i = 0; i < 2; i++)
+			{
+				GameObject stab = Child(g, "stab" + i, new Vector3(i * 2f, 0f, 0f));
+				Clips(stab, ("act_turnstabToss1", 0.4f), ("act_turnstabToss2", 0.4f), ("act_turnstabFall1", 0.4f), ("act_turnstabFall2", 0.4f),
+					("act_turnstabGround1", 1f), ("act_turnstabGround2", 1f), ("act_turnstabStop", 0.2f));
+				stabs.Add(stab.AddComponent<StabRotate>());
+			}
+			TurnstabControl control = g.AddComponent<TurnstabControl>();
+			control.turnstabs = stabs.ToArray();
+			control.height = 4f;
+			ActiveArea(g);
+		});
+		Hero(Vector3.zero);
+		Seconds(0.3f);
+		float y0 = stabs[0].transform.position.y, y1 = stabs[1].transform.position.y;
+		Assert.True(y0 > y1 && y1 > 0f, y0 + " " + y1);
+		float top = 0f;
+		for (int i = 0; i < 30; i++)
+		{
+			Frames(1);
+			top = Mathf.Max(top, stabs[0].transform.position.y);
+		}
+		Assert.InRange(top, 3.6f, 4.3f);
+		Seconds(0.6f);
+		Assert.All(stabs, s => Assert.Equal(0f, s.transform.position.y));
+		Assert.All(stabs, s => Assert.False(s.enabled));
+		Assert.True(stabs[0].animation.IsPlaying("act_turnstabGround1"));
+		Seconds(0.7f);
+		Assert.True(stabs[0].transform.position.y > 0f);
+		Assert.True(stabs[0].animation.IsPlaying("act_turnstabToss2"));
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void StabballCreaterDropsFrozenBallsInGroupsThatLandOnTheGround()
+	{
+		Build("Ground", g =>
+		{
+			g.tag = "Ground";
+			g.AddComponent<BoxCollider>().size = new Vector3(100f, 1f, 10f);
+		});
+		GameObject ball = Prefab("Stabball", g =>
+		{
+			g.AddComponent<CharacterController>().height = 1f;
+			g.AddComponent<StabballControl>();
+		});
+		Build("StabballCreater", g =>
+		{
+			g.transform.position = new Vector3(0f, 5f, 0f);
+			StabballCreater c = g.AddComponent<StabballCreater>();
+			c.BallPrefab = ball;
+			c.groupNum = 2;
+			c.freesePosition = new[] { true, false, true };
+			c.freeseRotation = new[] { false, false, true };
+			ActiveArea(g);
+		});
+		Hero(new Vector3(0f, 5f, 0f));
+		Seconds(1.9f);
+		Assert.Empty(Live("Stabball(Clone)"));
+		Seconds(0.2f);
+		StabballControl first = Live("Stabball(Clone)").Single().GetComponent<StabballControl>();
+		Assert.Equal(new[] { true, false, true }, first.freesePosition);
+		Assert.Equal(new[] { false, false, true }, first.freeseRotation);
+		Seconds(1f);
+		Assert.Equal(2, Live("Stabball(Clone)").Count());
+		Assert.Equal(1f, first.transform.position.y, 1);
+		Assert.Equal(0f, first.transform.position.x, 3);
+		Seconds(2.8f);
+		Assert.Equal(2, Live("Stabball(Clone)").Count());
+		Seconds(0.7f);
+		Assert.Equal(3, Live("Stabball(Clone)").Count());
+		Seconds(0.7f);
+		Assert.False(first);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void PerpetualStabballShuttlesAlongTheGroundBetweenItsPoints()
+	{
+		Build("Ground", g => g.AddComponent<BoxCollider>().size = new Vector3(100f, 1f, 10f));
+		GameObject ball = Build("Stabball", g =>
+		{
+			g.transform.position = new Vector3(0f, 3f, 0f);
+			g.AddComponent<CharacterController>().height = 1f;
+			g.AddComponent<StabballControl_Perpetual>();
+			Child(g, "MovePoint_01", new Vector3(8f, 1f, 0f));
+			Child(g, "MovePoint_02", new Vector3(-8f, 1f, 0f));
+			ActiveArea(g);
+		});
+		Hero(new Vector3(0f, 3f, 0f));
+		float minX = 0f, maxX = 0f;
+		for (int i = 0; i < 90; i++)
+		{
+			Frames(1);
+			minX = Mathf.Min(minX, ball.transform.position.x);
+			maxX = Mathf.Max(maxX, ball.transform.position.x);
+		}
+		Assert.InRange(minX, -9f, -6f);
+		Assert.InRange(maxX, 6f, 9f);
+		Assert.InRange(ball.transform.position.y, 0.9f, 1.2f);
+	}
+
+	[Fact]
+	public void ThrownStabballRisesToItsHeightFallsBackAndWaits()
+	{
+		GameObject ball = Build("StabballThrow", g =>
+		{
+			g.transform.position = new Vector3(0f, 1f, 0f);
+			g.AddComponent<StabballControl_throw>();
+			ActiveArea(g);
+		});
+		Hero(new Vector3(0f, 1f, 0f));
+		Seconds(0.9f);
+		Assert.Equal(1f, ball.transform.position.y);
+		float top = 0f;
+		for (int i = 0; i < 50; i++)
+		{
+			Frames(1);
+			top = Mathf.Max(top, ball.transform.position.y);
+		}
+		Assert.InRange(top, 9.3f, 10.5f);
+		Assert.Equal(1f, ball.transform.position.y);
+		Seconds(2.5f);
+		Assert.Equal(1f, ball.transform.position.y);
+		Seconds(0.6f);
+		Assert.True(ball.transform.position.y > 2f);
+	}
+
+	[Fact]
+	public void WheelBladeShuttlesToItsLimitOrOrbitsItAndResetsWhenLeft()
+	{
+		GameObject shuttle = Build("WheelBlade", g =>
+		{
+			g.AddComponent<WheelBladeControl>();
+			Child(g, "MoveLimitPoint01", new Vector3(10f, 0f, 0f));
+		});
+		GameObject orbit = Build("WheelBladeCircle", g =>
+		{
+			g.transform.position = new Vector3(0f, 20f, 0f);
+			g.AddComponent<WheelBladeControl>().isCircle = true;
+			Child(g, "MoveLimitPoint01", new Vector3(0f, 16f, 0f));
+		});
+		Frames(1);
+		shuttle.SendMessage("setActive", true);
+		orbit.SendMessage("setActive", true);
+		Seconds(1.05f);
+		Near(new Vector3(10f, 0f, 0f), shuttle.transform.position, 0.5f);
+		Seconds(1f);
+		Near(Vector3.zero, shuttle.transform.position, 0.5f);
+		Assert.NotEqual(0f, shuttle.transform.eulerAngles.z);
+		for (int i = 0; i < 30; i++)
+		{
+			Frames(1);
+			Assert.Equal(4f, Vector3.Distance(orbit.transform.position, new Vector3(0f, 16f, 0f)), 2);
+		}
+		Seconds(0.5f);
+		shuttle.SendMessage("setActive", false);
+		Assert.Equal(Vector3.zero, shuttle.transform.position);
+		Assert.Equal(0f, shuttle.transform.eulerAngles.z);
+		Seconds(1f);
+		Assert.Equal(Vector3.zero, shuttle.transform.position);
+	}
+
+	[Fact]
+	public void FiregunFlaresWithItsHurtColliderOnOnlyWhileBurning()
+	{
+		GameObject gun = null;
+		Build("Firegun", g =>
+		{
+			Clips(g, ("Take 001", 0.5f));
+			gun = Build("Gun", c =>
+			{
+				c.AddComponent<BoxCollider>().isTrigger = true;
+				c.AddComponent<FiregunControl>();
+				foreach (string n in new[] { "Huo_Miao", "Huo_Yan", "Xiao_Huo_Qiu" }) Child(c, n, Vector3.zero).AddComponent<ParticleEmitter>();
+				ActiveArea(c);
+			}, g.transform);
+		});
+		Hero(Vector3.zero);
+		var flames = gun.GetComponentsInChildren<ParticleEmitter>();
+		BoxCollider hurt = gun.GetComponent<BoxCollider>();
+		Seconds(4.9f);
+		Assert.False(hurt.enabled);
+		Assert.All(flames, f => Assert.False(f.emit));
+		Seconds(0.2f);
+		Assert.True(hurt.enabled);
+		Assert.All(flames, f => Assert.True(f.emit));
+		Assert.True(gun.transform.parent.animation.IsPlaying("Take 001"));
+		Seconds(2f);
+		Assert.False(hurt.enabled);
+		Assert.All(flames, f => Assert.False(f.emit));
+		Assert.Equal(-1f, gun.transform.parent.animation["Take 001"].speed);
+		Seconds(2.8f);
+		Assert.False(hurt.enabled);
+		Seconds(0.2f);
+		Assert.True(hurt.enabled);
+	}
+
+	[Fact]
+	public void FireCircleIsPutOutByTheHeroAndShowsItsRewards()
+	{
+		GameObject fire = Build("Fire", null);
+		GameObject smoke = Build("Smoke", null);
+		GameObject hurt = Build("HurtArea", g => g.tag = "SupperEnemy");
+		GameObject[] rewards = { Build("Gold1", null), Build("Gold2", null) };
+		GameObject circle = Build("FireCircle", g =>
+		{
+			g.transform.position = new Vector3(5f, 0f, 0f);
+			g.AddComponent<BoxCollider>().isTrigger = true;
+			FirecircleControl f = g.AddComponent<FirecircleControl>();
+			f.fireEff = fire;
+			f.smokeEff = smoke;
+			f.hurtArea = hurt;
+			f.rewards = rewards;
+			f.rewardnum = 2;
+		});
+		Frames(2);
+		Assert.False(smoke.activeSelf);
+		Assert.All(rewards, r => Assert.False(r.activeSelf));
+		Hero(new Vector3(5f, 0f, 0f));
+		Frames(2);
+		Assert.False(fire);
+		Assert.True(smoke.activeSelf);
+		Assert.All(rewards, r => Assert.True(r.activeSelf));
+		Assert.Equal("Untagged", hurt.tag);
+		Assert.False(circle.GetComponent<BoxCollider>().enabled);
+		Seconds(0.6f);
+		Assert.False(smoke);
+	}
+
+	[Fact]
+	public void StoneFallsWhenTheHeroPassesAndIsSetBackByTheRespawn()
+	{
+		GameObject map = Build("Map", g => g.AddComponent<ReInstallTest>());
+		GameObject hurt = null;
+		GameObject stone = Build("Stone", g =>
+		{
+			g.transform.position = new Vector3(5f, 0f, 0f);
+			g.AddComponent<BoxCollider>().isTrigger = true;
+			Clips(g, ("Standby", 1f), ("FallDown", 1f));
+			hurt = Child(g, "HurtArea", new Vector3(5f, -20f, 0f));
+			hurt.tag = "SupperEnemy";
+			hurt.AddComponent<BoxCollider>().isTrigger = true;
+			g.AddComponent<StoneFallDown>().m_gSetTrggierFalse = hurt;
+		}, map.transform);
+		GameObject hero = Hero(new Vector3(5f, 0f, 0f));
+		Frames(2);
+		Assert.False(stone.GetComponent<BoxCollider>().enabled);
+		Seconds(0.9f);
+		Assert.False(stone.animation.IsPlaying("FallDown"));
+		Seconds(0.2f);
+		Assert.True(stone.animation.IsPlaying("FallDown"));
+		Assert.True(hurt.GetComponent<BoxCollider>().isTrigger);
+		Seconds(0.9f);
+		Assert.False(hurt.GetComponent<BoxCollider>().isTrigger);
+		Assert.Equal("Untagged", hurt.tag);
+		hero.transform.position = new Vector3(-50f, 0f, 0f);
+		Key(KeyCode.R);
+		Assert.True(stone.animation.IsPlaying("Standby"));
+		Assert.True(stone.GetComponent<BoxCollider>().enabled);
+		Assert.True(hurt.GetComponent<BoxCollider>().isTrigger);
+		Assert.Equal("SupperEnemy", hurt.tag);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void UpperStoneDropsItsHeightOnceTriggeredAndStops()
+	{
+		GameObject hurt = Build("HurtArea", g => g.AddComponent<BoxCollider>().isTrigger = true);
+		GameObject stone = Build("Stone02", g =>
+		{
+			g.transform.position = new Vector3(5f, 10f, 0f);
+			g.AddComponent<BoxCollider>().isTrigger = true;
+			Clips(g, ("Standby", 1f), ("FallDown", 1f));
+			StoneFallDown_02 s = g.AddComponent<StoneFallDown_02>();
+			s.m_gSetTrggierFalse = hurt;
+			s.isUpperLayer = true;
+		});
+		Frames(2);
+		Assert.Equal(10f, stone.transform.position.y);
+		Hero(new Vector3(5f, 10f, 0f));
+		Frames(2);
+		Assert.True(stone.animation.IsPlaying("FallDown"));
+		Seconds(1.2f);
+		Assert.Equal(3.5f, stone.transform.position.y, 3);
+		Assert.False(stone.GetComponent<StoneFallDown_02>().enabled);
+		Assert.False(hurt.GetComponent<BoxCollider>().isTrigger);
+		stone.SendMessage("ReInstanll");
+		Assert.True(hurt.GetComponent<BoxCollider>().isTrigger);
+		Assert.Equal("SupperEnemy", hurt.tag);
+	}
+
+	[Fact]
+	public void StoneRollsWhenPushedUnlessLocked()
+	{
+		GameObject stone = Build("Stone", g =>
+		{
+			g.transform.position = new Vector3(3f, 1f, 0f);
+			g.AddComponent<StoneRollable>();
+		});
+		GameObject hero = Hero(Vector3.zero);
+		Frames(1);
+		Assert.Equal("BeAttack", stone.tag);
+		Assert.True(stone.GetComponent<BoxCollider>().isTrigger);
+		stone.SendMessage("BeAttack", hero.transform);
+		Assert.Equal(new Vector3(3f, 1f, 0f), hero.transform.position);
+		Seconds(0.5f);
+		Assert.NotEqual(0f, stone.transform.localEulerAngles.x);
+		Assert.True(stone.GetComponent<StoneRollable>().m_bRolling);
+		Seconds(3f);
+		Assert.False(stone.GetComponent<StoneRollable>().m_bRolling);
+		stone.SendMessage("BeLock");
+		stone.SendMessage("BeAttack", hero.transform);
+		Assert.False(stone.GetComponent<StoneRollable>().m_bRolling);
+	}
+
+	[Fact]
+	public void TotemSinksUnderTheHeroAndDropsItsObjectsIn()
+	{
+		GameObject block = Build("Block", g => g.transform.position = new Vector3(20f, 0f, 0f));
+		GameObject totem = Build("Totem", g =>
+		{
+			TotemOrgan t = g.AddComponent<TotemOrgan>();
+			t.m_gObjToRiseUp = new[] { block };
+			t.m_v3ObjRiseUpInitPos = new Vector3[1];
+		});
+		Frames(1);
+		Assert.Equal(60f, block.transform.position.y);
+		totem.SendMessage("BeAttack", totem.transform);
+		Seconds(0.5f);
+		Assert.Equal(-1f, totem.transform.position.y, 1);
+		totem.SendMessage("StopAttack");
+		Seconds(0.6f);
+		Assert.InRange(totem.transform.position.y, -0.1f, 0.1f);
+		totem.SendMessage("BeAttack", totem.transform);
+		Seconds(1.5f);
+		Assert.False(totem.GetComponent<BoxCollider>().enabled);
+		Seconds(2.6f);
+		Near(new Vector3(20f, 0f, 0f), block.transform.position);
+		totem.SendMessage("ReInstanll");
+		Assert.Equal(60f, block.transform.position.y);
+		Assert.Equal(0f, totem.transform.position.y);
+		Assert.True(totem.GetComponent<BoxCollider>().enabled);
+	}
+
+	[Fact]
+	public void StakeSinksAndItsPartnerRaisesTheMonster()
+	{
+		GameObject monster = Build("Monster", g => g.transform.position = new Vector3(5f, 0f, 0f));
+		GameObject partner = Build("Stake2", g =>
+		{
+			g.transform.position = new Vector3(5f, 0f, 0f);
+			g.AddComponent<stakeControl>().monsterTf = monster.transform;
+		});
+		GameObject stake = Build("Stake1", g => g.AddComponent<stakeControl>().stakeTransfrom2 = partner.transform);
+		Frames(1);
+		Assert.False(monster.activeSelf);
+		stake.SendMessage("BeAttack");
+		stake.SendMessage("BeAttack");
+		Seconds(1.1f);
+		Assert.Equal(-2.5f, stake.transform.position.y, 2);
+		Assert.Equal(2.5f, partner.transform.position.y, 2);
+		Assert.True(monster.activeSelf);
+		Seconds(0.4f);
+		Assert.True(monster.transform.position.y > 0.5f);
+		Seconds(1.2f);
+		Assert.Equal(0f, monster.transform.position.y, 2);
+	}
+
+	[Fact]
+	public void SickleTurnsBothWaysAndTheTreeSwaysAtItsSpeed()
+	{
+		GameObject sickle = Build("Sickle", g =>
+		{
+			Child(g, "group1", Vector3.zero);
+			Child(g, "polySurface2", Vector3.zero);
+			g.AddComponent<SickelTurn>();
+		});
+		GameObject tree = Build("Tree", g =>
+		{
+			Clips(g, ("Take 001", 2f));
+			g.AddComponent<ShakeTree>().speed = 0.5f;
+		});
+		Seconds(0.5f);
+		Assert.Equal(75f, sickle.transform.FindChild("group1").eulerAngles.z, 0);
+		Assert.Equal(285f, sickle.transform.FindChild("polySurface2").eulerAngles.z, 0);
+		Assert.Equal(0.5f, tree.animation["Take 001"].speed);
+	}
 }
