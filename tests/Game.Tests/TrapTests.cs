@@ -761,4 +761,251 @@ public class TrapTests : GameTest
 		Assert.Equal(285f, sickle.transform.FindChild("polySurface2").eulerAngles.z, 0);
 		Assert.Equal(0.5f, tree.animation["Take 001"].speed);
 	}
+	// ---- T3 barrels and breakables ----
+
+	static GameObject Barrel(Action<GameObject> setup)
+	{
+		return Build("Barrel", g =>
+		{
+			g.AddComponent<BoxCollider>().isTrigger = true;
+			GameObject main = Child(g, "MainBarrel", Vector3.zero);
+			Child(Child(main, "fun_barrel_01", Vector3.zero), "PointToFire", new Vector3(0f, 6f, 0f));
+			Clips(Child(g, "Model", Vector3.zero), ("Standby", 1f), ("Move", 1f), ("GetIn", 0.5f), ("GetOut", 0.5f)).gameObject.AddComponent<BarreAnimation>();
+			setup(g);
+		});
+	}
+
+	[Fact]
+	public void BarrelCatchesTheHeroFiresItAtItsTargetAndResetsOnRespawn()
+	{
+		GameObject target = Build("Target", g => g.transform.position = new Vector3(10f, 10f, 0f));
+		GameObject barrel = Barrel(g => g.AddComponent<BarrelController>().m_gTargetToFire = target);
+		Animation model = barrel.transform.FindChild("Model").animation;
+		Frames(1);
+		Assert.Equal("Barrel", barrel.tag);
+		Assert.True(model.IsPlaying("Standby"));
+		GameObject hero = Hero(new Vector3(0.3f, 0.2f, 0f));
+		Frames(2);
+		Assert.Same(barrel.transform, hero.transform.parent);
+		Assert.Equal(Vector3.zero, hero.transform.position);
+		Assert.True(model.IsPlaying("GetIn"));
+		Seconds(0.6f);
+		Assert.Null(hero.transform.parent);
+		Near(target.transform.position, hero.transform.position);
+		Assert.True(model.IsPlaying("GetOut"));
+		barrel.transform.position = new Vector3(3f, 0f, 0f);
+		barrel.SendMessage("ReInstanll");
+		Assert.Equal(Vector3.zero, barrel.transform.position);
+		hero.transform.position = new Vector3(0.3f, 0f, 0f);
+		Frames(2);
+		Assert.Same(barrel.transform, hero.transform.parent);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void TwoWayBarrelSwingsBetweenItsAimsAndFiresAlongItsPath()
+	{
+		GameObject barrel = Barrel(g =>
+		{
+			g.transform.position = new Vector3(20f, 0f, 0f);
+			BarrelControllerTwoDir b = g.AddComponent<BarrelControllerTwoDir>();
+			b.m_PointTo_01 = BarrelControllerTwoDir.PointTo.e_PointToUp;
+			b.m_PointTo_02 = BarrelControllerTwoDir.PointTo.e_PointToUpLeft;
+			g.AddComponent<iTweenPath>().nodes = new List<Vector3> { new Vector3(0f, 0f, 0f), new Vector3(-3f, 3f, 0f), new Vector3(-6f, 0f, 0f) };
+		});
+		Transform main = barrel.transform.FindChild("MainBarrel");
+		GameObject hero = Hero(new Vector3(20f, 0f, 0f));
+		Seconds(0.5f);
+		Assert.Same(barrel.transform, hero.transform.parent);
+		Assert.Equal(0f, main.eulerAngles.z, 1);
+		Seconds(0.7f);
+		Assert.Equal(315f, main.eulerAngles.z, 1);
+		Key(KeyCode.F);
+		Seconds(0.8f);
+		Assert.Null(hero.transform.parent);
+		Near(new Vector3(14f, 0f, 0f), hero.transform.position);
+	}
+
+	[Fact]
+	public void ThrownBarrelKillsEnemiesBreaksOnWallsAndOpensTheHiddenDoor()
+	{
+		GameObject enemy = Build("Enemy", g =>
+		{
+			g.tag = "Enemy";
+			g.transform.position = new Vector3(0f, 3f, 0f);
+			g.AddComponent<BoxCollider>();
+			g.AddComponent<CharacterController>();
+			g.AddComponent<bulletControl>();
+		});
+		GameObject door = Build("HideDoor", g =>
+		{
+			g.transform.position = new Vector3(5f, 0f, 0f);
+			Clips(g, ("Take 001", 1f));
+			GameObject wall = Child(g, "Wall", new Vector3(5f, 2f, 0f));
+			wall.tag = "HideDoor";
+			wall.AddComponent<BoxCollider>();
+			g.AddComponent<HideDoorControl>().breakEff = Child(g, "BreakEff", Vector3.zero);
+		});
+		GameObject barrel = Build("ThrownBarrel", g => g.AddComponent<CharacterController>().height = 1f);
+		barrel.AddComponent<BarrelBeThrow>();
+		Frames(1);
+		barrel.GetComponent<CharacterController>().Move(new Vector3(0f, 3f, 0f));
+		Frames(1);
+		Assert.False(enemy);
+		Assert.True(barrel);
+		barrel.GetComponent<CharacterController>().Move(new Vector3(5f, 0f, 0f));
+		Frames(1);
+		Assert.False(barrel);
+		Assert.True(door.animation.IsPlaying("Take 001"));
+		Assert.True(door.transform.FindChild("BreakEff").gameObject.activeSelf);
+		Assert.False(door.GetComponentInChildren<BoxCollider>().enabled);
+		Seconds(1f);
+		Assert.False(door);
+	}
+
+	[Fact]
+	public void SecretButtonSinksAndShowsItsBarrelAndTheRocketBreaksAPassBarrel()
+	{
+		GameObject button = Build("SecretButton", g =>
+		{
+			g.tag = "BeAttack";
+			Child(g, "button", Vector3.zero);
+			Child(g, "barrel", new Vector3(0f, 3f, 0f));
+			g.AddComponent<SecretButton>();
+		});
+		GameObject pass = Build("PassBarrel", g => g.AddComponent<PassBarrel>().effectObject = Prefab("Boom", null));
+		Frames(1);
+		GameObject hidden = button.transform.FindChild("barrel").gameObject;
+		Assert.False(hidden.activeSelf);
+		button.SendMessage("BeAttack");
+		Assert.Equal("Untagged", button.tag);
+		Seconds(1.1f);
+		Assert.Equal(-1.66f, button.transform.FindChild("button").position.y, 2);
+		Assert.True(hidden.activeSelf);
+		pass.SendMessage("checkPlayer");
+		Frames(1);
+		Assert.False(pass);
+		Assert.Single(Live("Boom(Clone)"));
+	}
+
+	[Fact]
+	public void BrokenStoneBreaksInTwoHitsAndDropsItsPuzzle()
+	{
+		GameObject puzzle = Prefab("Puzzle", g => g.AddComponent<PuzzleIndex>());
+		GameObject stone = Build("BrokenStone", g =>
+		{
+			Child(g, "StandPlat", Vector3.zero).AddComponent<BoxCollider>();
+			Child(g, "PropStartPos", new Vector3(0f, 1f, 0f));
+			BrokenStone_new b = g.AddComponent<BrokenStone_new>();
+			b.m_iNum = 1;
+			b.m_gPorpsPre = puzzle;
+			b.puzzleIndex = 7;
+		});
+		Frames(1);
+		Assert.Equal("BeAttack", stone.tag);
+		stone.SendMessage("BeAttack");
+		Seconds(1.3f);
+		Assert.True(stone);
+		stone.SendMessage("BeAttack");
+		Seconds(0.6f);
+		Assert.False(stone);
+		GameObject prop = Live("Puzzle(Clone)").Single();
+		Assert.Equal(7, prop.GetComponent<PuzzleIndex>().index);
+		Seconds(0.9f);
+		Assert.True(prop.transform.position.y > 15f);
+		Seconds(2.5f);
+		Near(new Vector3(0f, -1f, 0f), prop.transform.position);
+	}
+
+	[Fact]
+	public void RewardCaseAndRocketsPopOutOneRewardWhenHit()
+	{
+		GameObject gold = Prefab("Gold", g => g.AddComponent<PuzzleIndex>());
+		GameObject box = Build("Rewardscase", g =>
+		{
+			Clips(g, ("rewardscaseBreak", 1f));
+			Child(g, "propStartPos", Vector3.zero);
+			RewardscaseBreak r = g.AddComponent<RewardscaseBreak>();
+			r.effect = Child(g, "Effect", Vector3.zero);
+			r.m_gPorpsPre = gold;
+			r.puzzleIndex = 3;
+		});
+		var rockets = new List<GameObject>();
+		foreach (bool many in new[] { false, true })
+			rockets.Add(Build(many ? "Rockets" : "Rocket", g =>
+			{
+				g.transform.position = new Vector3(many ? 20f : 10f, 0f, 0f);
+				Clips(g, ("Play", 0.6f), ("Standby", 1f));
+				Child(g, "propStartPos", g.transform.position);
+				if (many) g.AddComponent<Rockets>().m_gPorpsPre = gold; else g.AddComponent<Rocket>().m_gPorpsPre = gold;
+			}));
+		Frames(1);
+		foreach (GameObject o in new[] { rockets[0], box, rockets[0], box, rockets[1] }) o.SendMessage("BeAttack");
+		Assert.All(rockets, r => Assert.True(r.animation.IsPlaying("Play")));
+		Assert.All(rockets, r => Assert.False(r.GetComponent<BoxCollider>().enabled));
+		Seconds(0.7f);
+		Assert.Equal(3, Live("Gold(Clone)").Count());
+		Assert.Equal(3, Live("Gold(Clone)").Single(o => o.transform.position.x < 5f).GetComponent<PuzzleIndex>().index);
+		Assert.True(box.animation.IsPlaying("rewardscaseBreak"));
+		rockets[1].SendMessage("ReInstanll");
+		Assert.True(rockets[1].GetComponent<BoxCollider>().enabled);
+		Seconds(3f);
+		Assert.False(box);
+		Assert.All(Live("Gold(Clone)"), o => Assert.True(o.transform.position.y > 0.99f));
+	}
+
+	[Fact]
+	public void ShowHidePlaceSlidesItsCoverAwayWhenTheHeroEnters()
+	{
+		GameObject cover = Build("Cover", g => g.transform.position = new Vector3(0f, 5f, 0f));
+		Build("HidePlace", g =>
+		{
+			g.AddComponent<MeshRenderer>();
+			g.AddComponent<BoxCollider>().isTrigger = true;
+			g.AddComponent<ShowHidePlace>().m_gObjToHide = cover;
+		});
+		Hero(Vector3.zero);
+		Seconds(0.5f);
+		Assert.InRange(cover.transform.position.x, -15f, -8f);
+		Seconds(0.6f);
+		Assert.False(cover.activeSelf);
+		Assert.Equal(-23f, cover.transform.position.x, 1);
+	}
+
+	[Fact]
+	public void HyacinthLeansAsTheHeroPassesAndFliesOffWithItsPropWhenBlown()
+	{
+		Build("Path", g =>
+		{
+			iTweenPath p = g.AddComponent<iTweenPath>();
+			p.pathName = "HyacinthFly";
+			p.nodes = new List<Vector3> { Vector3.zero, new Vector3(0f, 10f, 0f) };
+		});
+		GameObject flower = Build("Hyacinth", g =>
+		{
+			g.AddComponent<BoxCollider>();
+			g.AddComponent<MeshRenderer>();
+			Clips(g, ("FlyUp", 1f), ("FlyLeft", 1f), ("FlyRight", 1f));
+			Child(g, "propPos", new Vector3(0f, 1f, 0f));
+			FlyHyacinth f = g.AddComponent<FlyHyacinth>();
+			f.m_gNewProp = Prefab("Prop", null);
+			f.m_fFinishFlyTime = 1f;
+			GameObject pass = Child(g, "Pass", Vector3.zero);
+			pass.AddComponent<BoxCollider>().isTrigger = true;
+			pass.AddComponent<FlyHyacinthPlayerPass>();
+		});
+		Frames(1);
+		Hero(new Vector3(0.5f, 0f, 0f));
+		Frames(2);
+		Assert.True(flower.animation.IsPlaying("FlyLeft"));
+		flower.SendMessage("BeBlow");
+		GameObject prop = flower.transform.FindChild("Prop(Clone)").gameObject;
+		Assert.True(flower.animation.IsPlaying("FlyUp"));
+		Seconds(0.8f);
+		Assert.InRange(flower.transform.position.y, 3f, 9f);
+		Seconds(0.6f);
+		Assert.Equal(10f, flower.transform.position.y, 2);
+		Assert.False(prop);
+		Assert.Equal(0f, flower.renderer.material.color.a, 2);
+	}
 }
