@@ -151,7 +151,7 @@ public class RewardControl : MonoBehaviour {
 			g_idleEffect.emit = true;
 	}
 	
-	void OnBecameInVisible() {
+	void OnBecameInvisible() {
 		// Moving rewards keep updating off screen so they still reach their DeadPoint.
 		if(!m_bMove) {
 			enabled = false;

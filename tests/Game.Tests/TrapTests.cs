@@ -1008,4 +1008,230 @@ public class TrapTests : GameTest
 		Assert.False(prop);
 		Assert.Equal(0f, flower.renderer.material.color.a, 2);
 	}
+	// ---- T4 collectibles ----
+
+	static GameObject Prop(string name, string tag, Vector3 position, Transform parent = null)
+	{
+		return Build(name, g =>
+		{
+			g.tag = tag;
+			g.transform.position = position;
+			g.AddComponent<MeshRenderer>();
+			g.AddComponent<BoxCollider>().isTrigger = true;
+			Child(g, "ParticleEffect", position).AddComponent<ParticleEmitter>();
+			g.AddComponent<Props>();
+		}, parent);
+	}
+
+	[Fact]
+	public void PropsHideWhenTakenAndComeBackOnTheRespawnKey()
+	{
+		GameObject map = Build("Map", g => g.AddComponent<ReInstallTest>());
+		GameObject[] props = { Prop("Gold", "Gold", new Vector3(2f, 0f, 0f), map.transform), Prop("Piece", "Puzzle_Up", new Vector3(2f, 0f, 0f), map.transform) };
+		GameObject hero = Hero(new Vector3(2f, 0f, 0f));
+		Frames(2);
+		Assert.All(props, p => Assert.False(p.GetComponent<BoxCollider>().enabled));
+		Assert.All(props, p => Assert.Equal(0f, p.renderer.material.color.a));
+		Assert.All(props, p => Assert.False(p.GetComponentInChildren<ParticleEmitter>().emit));
+		hero.transform.position = new Vector3(-20f, 0f, 0f);
+		Key(KeyCode.R);
+		Assert.All(props, p => Assert.True(p.GetComponent<BoxCollider>().enabled));
+		Assert.All(props, p => Assert.True(p.GetComponentInChildren<ParticleEmitter>().emit));
+		Assert.Equal(1f, props[0].renderer.material.color.a);
+		Assert.Equal(0.4f, props[1].renderer.material.color.a);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void PropsActionOrbitsItsPropsDropsThemForTheHeroAndRaisesThemOnRespawn()
+	{
+		var props = new[] { Build("P0", g => { g.AddComponent<BoxCollider>(); g.transform.position = new Vector3(0f, 2f, 0f); }), Build("P1", g => g.AddComponent<BoxCollider>()), Build("P2", g => g.AddComponent<BoxCollider>()) };
+		GameObject action = Build("PropsAction", g =>
+		{
+			g.AddComponent<MeshRenderer>();
+			g.AddComponent<BoxCollider>().isTrigger = true;
+			g.AddComponent<PropsAction>().m_gProps = props;
+		});
+		Frames(10);
+		Assert.All(props, p => Assert.Equal(2f, p.transform.position.magnitude, 3));
+		Assert.True(props[0].transform.position.x < -0.5f);
+		Hero(Vector3.zero);
+		Seconds(1.1f);
+		Assert.All(props, p => Assert.True(p.transform.position.y < -195f));
+		Assert.All(props, p => Assert.False(p.GetComponent<BoxCollider>().enabled || p.GetComponent<RotateItem>().enabled));
+		action.SendMessage("ReInstanll");
+		Frames(3);
+		Assert.All(props, p => Assert.Equal(2f, p.transform.position.magnitude, 3));
+	}
+
+	[Fact]
+	public void FirePropsAndShowPropsSendTheirPropsIntoAnOrbit()
+	{
+		GameObject prop = Prefab("Coin", g => g.AddComponent<BoxCollider>().isTrigger = true);
+		GameObject Marker(string name, Vector3 p) => Build(name, g => { g.AddComponent<MeshRenderer>(); g.transform.position = p; });
+		foreach (bool show in new[] { false, true })
+			Build(show ? "ShowProps" : "FireProps", g =>
+			{
+				g.transform.position = new Vector3(show ? 50f : 0f, 0f, 0f);
+				g.AddComponent<MeshRenderer>();
+				g.AddComponent<BoxCollider>().isTrigger = true;
+				GameObject center = Marker("Center", g.transform.position + new Vector3(0f, 10f, 0f)), target = Marker("Target", g.transform.position + new Vector3(4f, 10f, 0f));
+				if (show)
+				{
+					ShowProps p = g.AddComponent<ShowProps>();
+					(p.m_gPropPre, p.m_gFirePos, p.m_gCircleMoveCenter, p.m_gTargetPoint, p.m_gNewProps, p.m_fTriggerTime) = (prop, g, center, target, new GameObject[4], 1f);
+				}
+				else
+				{
+					FireProps p = g.AddComponent<FireProps>();
+					(p.m_gPropPre, p.m_gFirePos, p.m_gCircleMoveCenter, p.m_gTargetPoint, p.m_gNewProp) = (prop, g, center, target, new GameObject[4]);
+				}
+				Hero(g.transform.position);
+			});
+		Seconds(2f);
+		Assert.Equal(4, Live("Coin(Clone)").Count(c => c.GetComponent<RotateItem>() != null));
+		Assert.Equal(4, Live("Coin(Clone)").Count(c => c.transform.position.x < 10f));
+		Seconds(1f);
+		Assert.Equal(8, Live("Coin(Clone)").Count(c => c.GetComponent<RotateItem>() != null && c.GetComponent<BoxCollider>().enabled));
+		Assert.All(Live("Coin(Clone)"), c => Assert.Equal(4f, Vector3.Distance(c.transform.position, new Vector3(c.transform.position.x < 10f ? 0f : 50f, 10f, 0f)), 2));
+	}
+
+	[Fact]
+	public void MovePropPopsUpAndCanBeTakenOnlyOnceItSettles()
+	{
+		GameObject hero = Build("Hero", g => { g.tag = "Player"; g.AddComponent<BoxCollider>().size = new Vector3(4f, 400f, 4f); });
+		GameObject prop = Build("Banana", g =>
+		{
+			g.AddComponent<Rigidbody>();
+			g.AddComponent<MeshRenderer>();
+			g.AddComponent<BoxCollider>().isTrigger = true;
+			Child(g, "Particle_star2", Vector3.zero).AddComponent<ParticleEmitter>();
+			g.AddComponent<Props>();
+			g.AddComponent<MoveProps>();
+		});
+		Seconds(0.5f);
+		Assert.True(prop.transform.position.y > 5f);
+		Assert.InRange(prop.transform.position.z, 0f, 0.5f);
+		Seconds(0.6f);
+		Assert.True(prop.GetComponent<BoxCollider>().enabled);
+		Assert.False(prop.GetComponentInChildren<ParticleEmitter>().emit);
+		hero.transform.position = new Vector3(50f, 0f, 0f);
+		Frames(2);
+		hero.transform.position = new Vector3(prop.transform.position.x, 0f, 0f);
+		Frames(2);
+		Assert.False(prop.GetComponent<BoxCollider>().enabled);
+	}
+
+	[Fact]
+	public void PropButtonCallsBackWhileItHasKeysAndShowsTheTipWithout()
+	{
+		GameObject receiver = Build("Road", g => g.AddComponent<BreakRoadController>());
+		GameObject tips = Build("Tips", g => g.SetActive(false));
+		UIAtlas[] atlases = { Build("Grey", g => g.AddComponent<UIAtlas>()).GetComponent<UIAtlas>(), Build("Lit", g => g.AddComponent<UIAtlas>()).GetComponent<UIAtlas>() };
+		GameObject button = Build("KeyProp", g =>
+		{
+			PropControl p = g.AddComponent<PropControl>();
+			(p.propLabel, p.propIcon, p.propIconAtlas, p.eventReseaver, p.callbackFunction, p.m_gTipsLayer) = (g.AddComponent<TextMesh>(), g.AddComponent<UISprite>(), atlases, receiver, "checkPlayer", tips);
+			p.propLabel.text = "x0";
+		});
+		Frames(1);
+		Assert.Same(atlases[0], button.GetComponent<UISprite>().atlas);
+		button.SendMessage("OnClick");
+		Assert.True(tips.activeSelf);
+		Assert.False(receiver.GetComponent<BreakRoadController>().enabled);
+		button.GetComponent<TextMesh>().text = "x2";
+		Frames(1);
+		Assert.Same(atlases[1], button.GetComponent<UISprite>().atlas);
+		button.SendMessage("OnClick");
+		Assert.True(receiver.GetComponent<BreakRoadController>().enabled);
+	}
+
+	static GameObject Reward(string tag, Vector3 position)
+	{
+		return Build("Reward", g =>
+		{
+			g.tag = tag;
+			g.transform.position = position;
+			g.AddComponent<MeshRenderer>();
+			g.AddComponent<BoxCollider>().isTrigger = true;
+			g.AddComponent<RewardControl>().g_idleEffect = Child(g, "Idle", position).AddComponent<ParticleEmitter>();
+		});
+	}
+
+	[Fact]
+	public void RewardFliesToItsGameUIIconAndShrinks()
+	{
+		Build("GameGUI", g =>
+		{
+			g.AddComponent<ArchiveManager>();
+			GameUI ui = g.AddComponent<GameUI>();
+			(ui.m_gPropTips, ui.m_gOwl, ui.blood[0]) = (Child(g, "Tips", Vector3.zero), Child(g, "Owl", Vector3.zero), Child(g, "Blood", Vector3.zero));
+			ui.m_gGameTimeLabel = Child(g, "Time", Vector3.zero).AddComponent<TextMesh>();
+			for (int i = 0; i < 4; i++)
+			{
+				ui.icon[i] = Child(g, "Icon" + i, new Vector3(i * 5f, 20f, 0f));
+				ui.rewardNum[i] = Child(g, "Num" + i, Vector3.zero).AddComponent<TextMesh>();
+				ui.rewardNum[i].gameObject.AddComponent<MeshRenderer>();
+			}
+		});
+		GameObject candy = Reward("Candy", Vector3.zero);
+		Hero(Vector3.zero);
+		Seconds(0.5f);
+		Assert.False(candy.GetComponent<BoxCollider>().enabled);
+		Assert.InRange(Vector3.Distance(candy.transform.position, new Vector3(5f, 20f, 0f)), 5f, 15f);
+		Assert.True(candy.transform.localScale.x < 0.5f);
+		Seconds(1f);
+		Assert.False(candy.activeSelf);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void RewardWakesInViewAndSleepsOutOfIt()
+	{
+		Build("Camera", g => { g.tag = "MainCamera"; g.transform.position = new Vector3(0f, 0f, -10f); g.AddComponent<Camera>(); });
+		GameObject gold = Reward("Gold", Vector3.zero);
+		RewardControl reward = gold.GetComponent<RewardControl>();
+		Frames(1);
+		Assert.True(reward.enabled);
+		Assert.True(reward.g_idleEffect.emit);
+		gold.transform.position = new Vector3(500f, 0f, 0f);
+		Frames(1);
+		Assert.False(reward.enabled);
+		Assert.False(reward.g_idleEffect.emit);
+	}
+
+	[Fact]
+	public void BananaPlatformGivesItsPuzzleOnceEveryBananaIsEaten()
+	{
+		Transform banana = Prefab("Banana", g =>
+		{
+			g.AddComponent<MeshRenderer>();
+			g.AddComponent<BoxCollider>().isTrigger = true;
+			g.AddComponent<Props>();
+			Child(g, "ActiveAI", Vector3.zero);
+		}).transform;
+		GameObject puzzle = Prefab("Puzzle", g => g.AddComponent<PuzzleIndex>());
+		Build("BananaPlatform", g =>
+		{
+			Child(g, "RewardPoint", new Vector3(0f, 5f, 0f));
+			BananaPlatformRot b = g.AddComponent<BananaPlatformRot>();
+			(b.bananaPrefab, b.rewardPrefab, b.puzzleIndex, b.num, b.rotSpeed) = (banana, puzzle, 4, 4f, 0f);
+			ActiveArea(g);
+		});
+		GameObject hero = Hero(new Vector3(0f, 3f, 0f));
+		foreach (Vector3 p in new[] { new Vector3(3f, 0f, 0f), new Vector3(0f, -3f, 0f), new Vector3(-20f, 0f, 0f) })
+		{
+			Frames(2);
+			hero.transform.position = p;
+		}
+		Seconds(1f);
+		Assert.Empty(Live("Puzzle(Clone)"));
+		hero.transform.position = new Vector3(-3f, 0f, 0f);
+		Seconds(0.6f);
+		GameObject given = Live("Puzzle(Clone)").Single();
+		Assert.Equal(4, given.GetComponent<PuzzleIndex>().index);
+		Assert.Equal(new Vector3(0f, 5f, 0f), given.transform.position);
+		Seconds(1f);
+		Assert.Single(Live("Puzzle(Clone)"));
+	}
 }
