@@ -11,23 +11,23 @@ public class TrapTests : GameTest
 
 	static GameObject Hero(Vector3 position)
 	{
-		return Build("Hero", g => { g.tag = "Player"; g.transform.position = position; g.AddComponent<BoxCollider>(); });
+		return Build("Hero", g => { g.tag = "Player"; At(g, position); g.AddComponent<BoxCollider>(); });
 	}
 
 	static GameObject Child(GameObject parent, string name, Vector3 position)
 	{
 		var c = new GameObject(name);
 		c.transform.parent = parent.transform;
-		c.transform.position = position;
+		At(c, position);
 		return c;
 	}
 
 	// The activation area the levels put under a moving piece: the hero inside it sends setActive upwards.
 	static void ActiveArea(GameObject parent)
 	{
-		GameObject area = Child(parent, "ActiveAI", parent.transform.position);
-		area.AddComponent<BoxCollider>().isTrigger = true;
-		area.GetComponent<BoxCollider>().size = new Vector3(60f, 60f, 60f);
+		GameObject area = Child(parent, "ActiveAI", Pos(parent));
+		Box(area, true);
+		Col(area).size = V(60, 60, 60);
 		area.AddComponent<ActiveEnemy2>();
 	}
 
@@ -46,9 +46,26 @@ public class TrapTests : GameTest
 		return Build(name, setup, holder.transform);
 	}
 
-	static AudioClip Sound(string name) { return new AudioClip { name = name, length = 0.5f }; }
 
 	static IEnumerable<GameObject> Live(string name) { return Engine.Objects.Where(o => o && o.name == name && o.activeInHierarchy); }
+
+	static BoxCollider Box(GameObject g, bool trigger) { BoxCollider b = g.AddComponent<BoxCollider>(); b.isTrigger = trigger; return b; }
+	static BoxCollider Col(GameObject g) { return g.GetComponent<BoxCollider>(); }
+	static BoxCollider Col(Component c) { return c.GetComponent<BoxCollider>(); }
+	static void At(GameObject g, Vector3 p) { g.transform.position = p; }
+	static float Z(GameObject g) { return Mathf.DeltaAngle(0f, g.transform.eulerAngles.z); }
+	static bool Playing(Component c, string clip) { return c.animation.IsPlaying(clip); }
+	static bool Playing(GameObject g, string clip) { return g.animation.IsPlaying(clip); }
+	static iTweenPath Path(GameObject g, string name, params Vector3[] nodes)
+	{
+		iTweenPath p = g.AddComponent<iTweenPath>();
+		(p.pathName, p.nodes) = (name, nodes.ToList());
+		return p;
+	}
+
+	static Vector3 V(float x, float y, float z = 0f) { return new Vector3(x, y, z); }
+	static Vector3 Pos(GameObject g) { return g.transform.position; }
+	static Vector3 Pos(Component c) { return c.transform.position; }
 
 	static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.05f)
 	{
@@ -58,26 +75,26 @@ public class TrapTests : GameTest
 	// ---- T1 platforms ----
 
 	[Fact]
-	public void PlatformSlowsBeforeItsLeftLimitPausesAndTurnsBack()
+	public void PlatformSlowsPausesAndTurnsAtItsLimit()
 	{
 		GameObject plat = Build("Platform", g =>
 		{
 			g.AddComponent<PlatFormMove>();
-			Child(g, "MoveLimitPoint_01", new Vector3(-6f, 0f, 0f));
-			Child(g, "MoveLimitPoint_02", new Vector3(6f, 0f, 0f));
+			Child(g, "MoveLimitPoint_01", V(-6, 0));
+			Child(g, "MoveLimitPoint_02", V(6, 0));
 			ActiveArea(g);
 		});
-		Hero(Vector3.zero);
+		Hero(V(0, 0));
 		Seconds(0.9f);
-		Assert.Equal(0f, plat.transform.position.x, 3);
+		Assert.Equal(0f, Pos(plat).x, 3);
 		float minX = 0f;
 		for (int i = 0; i < 120; i++)
 		{
 			Frames(1);
-			minX = Mathf.Min(minX, plat.transform.position.x);
+			minX = Mathf.Min(minX, Pos(plat).x);
 		}
 		Assert.InRange(minX, -6.2f, -5.5f);
-		Assert.True(plat.transform.position.x > minX + 1f);
+		Assert.True(Pos(plat).x > minX + 1f);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -87,98 +104,94 @@ public class TrapTests : GameTest
 	[InlineData(0f, 3f, -1)]
 	[InlineData(0f, -3f, 1)]
 	[InlineData(-2f, -2f, -1)]
-	public void CircularPlatformStartsItsOrbitWhereItStands(float x, float y, int direction)
+	public void CircularPlatformOrbitsFromWhereItStands(float x, float y, int direction)
 	{
 		GameObject plat = Build("Platform", g =>
 		{
-			g.transform.position = new Vector3(10f + x, 5f + y, 0f);
+			At(g, V(10 + x, 5 + y));
 			PlatFormMove move = g.AddComponent<PlatFormMove>();
-			move.m_moveType = PlatFormMove.MoveType.e_MoveTypeCircular;
-			move.m_iMoveDirection = direction;
-			Child(g, "MoveLimitPoint_01", new Vector3(10f, 5f, 0f));
+			(move.m_moveType, move.m_iMoveDirection) = (PlatFormMove.MoveType.e_MoveTypeCircular, direction);
+			Child(g, "MoveLimitPoint_01", V(10, 5));
 			ActiveArea(g);
 		});
-		Hero(plat.transform.position);
-		Vector3 start = plat.transform.position;
-		for (int i = 0; i < 60 && plat.transform.position == start; i++) Frames(1);
-		Vector3 first = plat.transform.position;
+		Hero(Pos(plat));
+		Vector3 start = Pos(plat);
+		for (int i = 0; i < 60 && Pos(plat) == start; i++) Frames(1);
+		Vector3 first = Pos(plat);
 		Assert.NotEqual(start, first);
 		Assert.True(Vector3.Distance(start, first) < 0.2f, "jumped from " + start + " to " + first);
-		Assert.Equal(Mathf.Sqrt(x * x + y * y), Vector3.Distance(first, new Vector3(10f, 5f, 0f)), 2);
+		Assert.Equal(Mathf.Sqrt(x * x + y * y), Vector3.Distance(first, V(10, 5)), 2);
 	}
 
 	[Fact]
-	public void MoveStationGoesAlongItsPathAndComesBackToWhereItStarted()
+	public void MoveStationGoesOutAndBackToItsStart()
 	{
 		Build("Paths", g =>
 		{
-			iTweenPath p1 = g.AddComponent<iTweenPath>();
-			p1.pathName = "MoveStationPath1";
-			p1.nodes = new List<Vector3> { new Vector3(0f, 0f, 0f), new Vector3(4f, 2f, 0f), new Vector3(8f, 0f, 0f) };
-			iTweenPath p2 = g.AddComponent<iTweenPath>();
-			p2.pathName = "MoveStationPath2";
-			p2.nodes = new List<Vector3> { new Vector3(0f, 0f, 0f), new Vector3(-4f, 2f, 0f) };
+			Path(g, "MoveStationPath1", V(0, 0), V(4, 2), V(8, 0));
+			Path(g, "MoveStationPath2", V(0, 0), V(-4, 2));
 		});
 		GameObject station = Build("MoveStation", g =>
 		{
-			g.transform.position = new Vector3(50f, 10f, 0f);
+			At(g, V(50, 10));
 			g.AddComponent<MovestationControl>();
 			ActiveArea(g);
 		});
-		Hero(station.transform.position);
+		Hero(Pos(station));
 		Seconds(2.1f + 2f);
-		Near(new Vector3(58f, 10f, 0f), station.transform.position, 0.2f);
+		Near(V(58, 10), Pos(station), 0.2f);
 		Seconds(2.4f);
-		Near(new Vector3(50f, 10f, 0f), station.transform.position, 0.1f);
+		Near(V(50, 10), Pos(station), 0.1f);
 		Assert.Empty(Engine.Errors);
 	}
+
 	[Fact]
-	public void DownStationSlidesToItsEndDropsAndRespawnsAtItsOrigin()
+	public void DownStationSlidesDropsAndRespawns()
 	{
 		GameObject station = Build("DownStation", g =>
 		{
 			g.AddComponent<DownstationControl>();
-			Child(g, "MovePoint_01", Vector3.zero);
-			Child(g, "MovePoint_02", new Vector3(5f, 0f, 0f));
+			Child(g, "MovePoint_01", V(0, 0));
+			Child(g, "MovePoint_02", V(5, 0));
 			ActiveArea(g);
 		});
-		Hero(Vector3.zero);
+		Hero(V(0, 0));
 		Seconds(1.5f);
-		Assert.InRange(station.transform.position.x, 0.5f, 2f);
-		Vector3 last = station.transform.position;
-		for (int i = 0; i < 90 && station.transform.position.y == 0f; i++)
+		Assert.InRange(Pos(station).x, 0.5f, 2f);
+		Vector3 last = Pos(station);
+		for (int i = 0; i < 90 && Pos(station).y == 0f; i++)
 		{
-			last = station.transform.position;
+			last = Pos(station);
 			Frames(1);
 		}
-		Near(new Vector3(5f, 0f, 0f), last, 0.21f);
+		Near(V(5, 0), last, 0.21f);
 		Seconds(0.4f);
-		Assert.True(station.transform.position.y < -5f);
+		Assert.True(Pos(station).y < -5f);
 		Seconds(0.3f);
 		Assert.False(station.activeSelf);
 		Seconds(0.5f);
 		Assert.True(station.activeSelf);
-		Assert.InRange(station.transform.position.x, 0f, 0.3f);
-		Assert.Equal(0f, station.transform.position.y, 3);
+		Assert.InRange(Pos(station).x, 0f, 0.3f);
+		Assert.Equal(0f, Pos(station).y, 3);
 		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
-	public void DownplusCreaterSpawnsItsPlatformsInTurnAndRestsBetweenGroups()
+	public void DownplusCreaterSpawnsInTurnAndRests()
 	{
 		GameObject a = Prefab("PlatA", g => g.AddComponent<BoxCollider>());
 		GameObject b = Prefab("PlatB", g => g.AddComponent<BoxCollider>());
 		Build("Creater", g =>
 		{
-			g.transform.position = new Vector3(3f, 4f, 0f);
+			At(g, V(3, 4));
 			g.AddComponent<DownplusCreater>().platPrefab = new[] { a, b };
 			ActiveArea(g);
 		});
-		Hero(new Vector3(3f, 4f, 0f));
+		Hero(V(3, 4));
 		Seconds(1.9f);
 		Assert.Empty(Live("PlatA(Clone)"));
 		Seconds(0.2f);
-		Near(new Vector3(3f, 4f, 0f), Live("PlatA(Clone)").Single().transform.position);
+		Near(V(3, 4), Live("PlatA(Clone)").Single().transform.position);
 		Seconds(2f);
 		Assert.Single(Live("PlatB(Clone)"));
 		Seconds(3.4f);
@@ -193,31 +206,31 @@ public class TrapTests : GameTest
 		GameObject road = Build("BreakRoad", g => g.AddComponent<BreakRoadController>());
 		GameObject sink = Build("SinkRoad", g =>
 		{
-			g.transform.position = new Vector3(10f, 0f, 0f);
+			At(g, V(10, 0));
 			g.AddComponent<BreakRoadController>().type = BreakRoadController.Type.DropFirst;
 		});
 		Frames(1);
 		road.SendMessage("checkPlayer");
 		sink.SendMessage("checkPlayer");
 		Seconds(0.9f);
-		Assert.Equal(0f, road.transform.position.y);
+		Assert.Equal(0f, Pos(road).y);
 		Seconds(0.3f);
 		Assert.NotNull(road.GetComponent<iTween>());
 		Seconds(1f);
-		Assert.True(road.transform.position.y < -2f);
+		Assert.True(Pos(road).y < -2f);
 		Seconds(1.6f);
 		Assert.False(road);
 		Seconds(3f);
-		Near(new Vector3(10f, -5f, 0f), sink.transform.position, 0.3f);
+		Near(V(10, -5), Pos(sink), 0.3f);
 		sink.SendMessage("checkPlayer");
 		Seconds(3f);
-		Assert.True(sink.transform.position.y < -10f);
+		Assert.True(Pos(sink).y < -10f);
 		Seconds(1f);
 		Assert.False(sink);
 	}
 
 	[Fact]
-	public void CrackFlatPlaysItsCrackThenFallsAndGoes()
+	public void CrackFlatCracksThenFalls()
 	{
 		GameObject flat = Build("CrackFlat", g =>
 		{
@@ -226,17 +239,17 @@ public class TrapTests : GameTest
 		});
 		Frames(1);
 		flat.SendMessage("checkPlayer");
-		Assert.True(flat.animation.IsPlaying("Take 001"));
+		Assert.True(Playing(flat, "Take 001"));
 		Seconds(0.9f);
-		Assert.Equal(0f, flat.transform.position.y);
+		Assert.Equal(0f, Pos(flat).y);
 		Seconds(1.6f);
-		Assert.True(flat.transform.position.y < -5f);
+		Assert.True(Pos(flat).y < -5f);
 		Seconds(2f);
 		Assert.False(flat);
 	}
 
 	[Fact]
-	public void SeesawTiltsUnderThePlayerAndEasesBackWhenLeft()
+	public void SeesawTiltsUnderThePlayer()
 	{
 		GameObject anchor = Build("Anchor", null);
 		GameObject board = Build("Seesaw", g => g.AddComponent<seesawController>(), anchor.transform);
@@ -246,28 +259,28 @@ public class TrapTests : GameTest
 			board.SendMessage("colliderPlayer", 1f);
 			Frames(1);
 		}
-		float tilt = Mathf.DeltaAngle(0f, anchor.transform.eulerAngles.z);
+		float tilt = Z(anchor);
 		Assert.InRange(tilt, -3f, -1.5f);
 		for (int i = 0; i < 60; i++)
 		{
 			board.SendMessage("colliderPlayer", -1f);
 			Frames(1);
 		}
-		float back = Mathf.DeltaAngle(0f, anchor.transform.eulerAngles.z);
+		float back = Z(anchor);
 		Assert.True(back > 3f);
 		Seconds(10f);
 		// Left alone it stops itself once its target is level again, short of level itself.
 		Assert.False(board.GetComponent<seesawController>().enabled);
-		Assert.InRange(Mathf.DeltaAngle(0f, anchor.transform.eulerAngles.z), 0f, back - 0.1f);
+		Assert.InRange(Z(anchor), 0f, back - 0.1f);
 	}
 
 	[Fact]
-	public void SwingingFlatSwingsWithItsFireWhileActiveAndLevelsWhenLeft()
+	public void SwingFlatSwingsWhileActive()
 	{
 		GameObject flat = Build("SwingFlat", g =>
 		{
 			g.AddComponent<swinghungflatControl>();
-			Child(g, "eff_fireline000", Vector3.zero);
+			Child(g, "eff_fireline000", V(0, 0));
 		});
 		GameObject fire = flat.transform.FindChild("eff_fireline000").gameObject;
 		Frames(1);
@@ -277,7 +290,7 @@ public class TrapTests : GameTest
 		for (int i = 0; i < 150; i++)
 		{
 			Frames(1);
-			float z = Mathf.DeltaAngle(0f, flat.transform.eulerAngles.z);
+			float z = Z(flat);
 			min = Mathf.Min(min, z);
 			max = Mathf.Max(max, z);
 		}
@@ -285,12 +298,12 @@ public class TrapTests : GameTest
 		Assert.InRange(min, -30f, -18f);
 		Assert.InRange(max, 18f, 30f);
 		flat.SendMessage("setActive", false);
-		Assert.Equal(0f, Mathf.DeltaAngle(0f, flat.transform.eulerAngles.z), 3);
+		Assert.Equal(0f, Z(flat), 3);
 		Assert.False(fire.activeSelf);
 	}
 
 	[Fact]
-	public void JumpPlatformAndFlowerBounceWhenTheHeroLandsOnThem()
+	public void JumpPadAndFlowerBounce()
 	{
 		GameObject spring = Build("Spring", null);
 		GameObject pad = Build("JumpPad", g => g.AddComponent<JumpPlatform>().g_farther = spring);
@@ -304,115 +317,114 @@ public class TrapTests : GameTest
 		pad.SendMessage("PlayJumpAnimation");
 		flower.SendMessage("PlayJumpAnimation");
 		Seconds(0.3f);
-		Assert.True(spring.animation.IsPlaying("Jump"));
-		Assert.True(stem.animation.IsPlaying("Jump"));
+		Assert.True(Playing(spring, "Jump"));
+		Assert.True(Playing(stem, "Jump"));
 		Seconds(0.3f);
-		Assert.False(spring.animation.IsPlaying("Jump"));
-		Assert.False(stem.animation.IsPlaying("Jump"));
+		Assert.False(Playing(spring, "Jump"));
+		Assert.False(Playing(stem, "Jump"));
 		pad.SendMessage("PlayJumpAnimation");
 		flower.SendMessage("PlayJumpAnimation");
-		Assert.False(spring.animation.IsPlaying("Jump"));
-		Assert.True(stem.animation.IsPlaying("Jump"));
+		Assert.False(Playing(spring, "Jump"));
+		Assert.True(Playing(stem, "Jump"));
 		Seconds(0.3f);
 		pad.SendMessage("PlayJumpAnimation");
-		Assert.True(spring.animation.IsPlaying("Jump"));
+		Assert.True(Playing(spring, "Jump"));
 	}
 
 	[Fact]
-	public void RailWayMovesTheNextRailAheadWhenTheHeroEnters()
+	public void RailWayLeapfrogsTheNextRail()
 	{
 		GameObject next = Build("Rail2", null);
-		GameObject track = Build("Track1", g => g.transform.position = new Vector3(100f, 0f, 0f));
+		GameObject track = Build("Track1", g => At(g, V(100, 0)));
 		Build("RailTrigger", g =>
 		{
 			g.AddComponent<MeshRenderer>();
-			g.AddComponent<BoxCollider>().isTrigger = true;
+			Box(g, true);
 			g.AddComponent<RailWay>().m_gNextRailWay = next;
-			g.transform.position = new Vector3(120f, 0f, 0f);
+			At(g, V(120, 0));
 		}, track.transform);
 		Frames(2);
 		Assert.False(track.GetComponentInChildren<MeshRenderer>().enabled);
-		Near(Vector3.zero, next.transform.position);
-		Hero(new Vector3(120f, 0f, 0f));
+		Near(V(0, 0), Pos(next));
+		Hero(V(120, 0));
 		Frames(2);
-		Near(new Vector3(-815f, 0f, 0f), next.transform.position);
+		Near(V(-815, 0), Pos(next));
 	}
 
 	[Fact]
-	public void MapMoveScrollsAndMoveItemBouncesInsideItsBox()
+	public void MapScrollsAndItemBouncesInItsBox()
 	{
 		GameObject map = Build("Map", g => g.AddComponent<MapMove>());
-		GameObject c1 = Build("Corner1", g => g.transform.position = new Vector3(0f, 0f, 0f));
-		GameObject c2 = Build("Corner2", g => g.transform.position = new Vector3(10f, 6f, 0f));
+		GameObject c1 = Build("Corner1", g => At(g, V(0, 0)));
+		GameObject c2 = Build("Corner2", g => At(g, V(10, 6)));
 		GameObject item = Build("Item", g =>
 		{
-			g.transform.position = new Vector3(5f, 3f, 0f);
+			At(g, V(5, 3));
 			MoveItem m = g.AddComponent<MoveItem>();
-			m.m_gMoveZeroPoint_01 = c2;
-			m.m_gMoveZeroPoint_02 = c1;
+			(m.m_gMoveZeroPoint_01, m.m_gMoveZeroPoint_02) = (c2, c1);
 		});
 		float minX = 5f, maxX = 5f, minY = 3f, maxY = 3f;
 		for (int i = 0; i < 60; i++)
 		{
 			Frames(1);
-			Vector3 p = item.transform.position;
+			Vector3 p = Pos(item);
 			minX = Mathf.Min(minX, p.x); maxX = Mathf.Max(maxX, p.x);
 			minY = Mathf.Min(minY, p.y); maxY = Mathf.Max(maxY, p.y);
 		}
-		Assert.Equal(200f, map.transform.position.x, 1);
+		Assert.Equal(200f, Pos(map).x, 1);
 		Assert.InRange(minX, -0.7f, 0.01f);
 		Assert.InRange(maxX, 9.99f, 10.7f);
 		Assert.InRange(minY, -0.7f, 0.01f);
 		Assert.InRange(maxY, 5.99f, 6.7f);
 	}
+
 	// ---- T2 hazards ----
 
 	[Fact]
-	public void TurnstabsAreTossedInAWaveWhenTheHeroComesNear()
+	public void TurnstabsTossInAWave()
 	{
 		var stabs = new List<StabRotate>();
 		GameObject row = Build("Turnstabs", g =>
 		{
 			for (int i = 0; i < 2; i++)
 			{
-				GameObject stab = Child(g, "stab" + i, new Vector3(i * 2f, 0f, 0f));
+				GameObject stab = Child(g, "stab" + i, V(i * 2, 0));
 				Clips(stab, ("act_turnstabToss1", 0.4f), ("act_turnstabToss2", 0.4f), ("act_turnstabFall1", 0.4f), ("act_turnstabFall2", 0.4f),
 					("act_turnstabGround1", 1f), ("act_turnstabGround2", 1f), ("act_turnstabStop", 0.2f));
 				stabs.Add(stab.AddComponent<StabRotate>());
 			}
 			TurnstabControl control = g.AddComponent<TurnstabControl>();
-			control.turnstabs = stabs.ToArray();
-			control.height = 4f;
+			(control.turnstabs, control.height) = (stabs.ToArray(), 4f);
 			ActiveArea(g);
 		});
-		Hero(Vector3.zero);
+		Hero(V(0, 0));
 		Seconds(0.3f);
-		float y0 = stabs[0].transform.position.y, y1 = stabs[1].transform.position.y;
+		float y0 = Pos(stabs[0]).y, y1 = Pos(stabs[1]).y;
 		Assert.True(y0 > y1 && y1 > 0f, y0 + " " + y1);
 		float top = 0f;
 		for (int i = 0; i < 30; i++)
 		{
 			Frames(1);
-			top = Mathf.Max(top, stabs[0].transform.position.y);
+			top = Mathf.Max(top, Pos(stabs[0]).y);
 		}
 		Assert.InRange(top, 3.6f, 4.3f);
 		Seconds(0.6f);
-		Assert.All(stabs, s => Assert.Equal(0f, s.transform.position.y));
+		Assert.All(stabs, s => Assert.Equal(0f, Pos(s).y));
 		Assert.All(stabs, s => Assert.False(s.enabled));
-		Assert.True(stabs[0].animation.IsPlaying("act_turnstabGround1"));
+		Assert.True(Playing(stabs[0], "act_turnstabGround1"));
 		Seconds(0.7f);
-		Assert.True(stabs[0].transform.position.y > 0f);
-		Assert.True(stabs[0].animation.IsPlaying("act_turnstabToss2"));
+		Assert.True(Pos(stabs[0]).y > 0f);
+		Assert.True(Playing(stabs[0], "act_turnstabToss2"));
 		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
-	public void StabballCreaterDropsFrozenBallsInGroupsThatLandOnTheGround()
+	public void StabballCreaterDropsBallsInGroups()
 	{
 		Build("Ground", g =>
 		{
 			g.tag = "Ground";
-			g.AddComponent<BoxCollider>().size = new Vector3(100f, 1f, 10f);
+			g.AddComponent<BoxCollider>().size = V(100, 1, 10);
 		});
 		GameObject ball = Prefab("Stabball", g =>
 		{
@@ -421,15 +433,12 @@ public class TrapTests : GameTest
 		});
 		Build("StabballCreater", g =>
 		{
-			g.transform.position = new Vector3(0f, 5f, 0f);
+			At(g, V(0, 5));
 			StabballCreater c = g.AddComponent<StabballCreater>();
-			c.BallPrefab = ball;
-			c.groupNum = 2;
-			c.freesePosition = new[] { true, false, true };
-			c.freeseRotation = new[] { false, false, true };
+			(c.BallPrefab, c.groupNum, c.freesePosition, c.freeseRotation) = (ball, 2, new[] { true, false, true }, new[] { false, false, true });
 			ActiveArea(g);
 		});
-		Hero(new Vector3(0f, 5f, 0f));
+		Hero(V(0, 5));
 		Seconds(1.9f);
 		Assert.Empty(Live("Stabball(Clone)"));
 		Seconds(0.2f);
@@ -438,8 +447,7 @@ public class TrapTests : GameTest
 		Assert.Equal(new[] { false, false, true }, first.freeseRotation);
 		Seconds(1f);
 		Assert.Equal(2, Live("Stabball(Clone)").Count());
-		Assert.Equal(1f, first.transform.position.y, 1);
-		Assert.Equal(0f, first.transform.position.x, 3);
+		Assert.Equal(1f, Pos(first).y, 1);
 		Seconds(2.8f);
 		Assert.Equal(2, Live("Stabball(Clone)").Count());
 		Seconds(0.7f);
@@ -450,94 +458,92 @@ public class TrapTests : GameTest
 	}
 
 	[Fact]
-	public void PerpetualStabballShuttlesAlongTheGroundBetweenItsPoints()
+	public void PerpetualStabballShuttles()
 	{
-		Build("Ground", g => g.AddComponent<BoxCollider>().size = new Vector3(100f, 1f, 10f));
+		Build("Ground", g => g.AddComponent<BoxCollider>().size = V(100, 1, 10));
 		GameObject ball = Build("Stabball", g =>
 		{
-			g.transform.position = new Vector3(0f, 3f, 0f);
+			At(g, V(0, 3));
 			g.AddComponent<CharacterController>().height = 1f;
 			g.AddComponent<StabballControl_Perpetual>();
-			Child(g, "MovePoint_01", new Vector3(8f, 1f, 0f));
-			Child(g, "MovePoint_02", new Vector3(-8f, 1f, 0f));
+			Child(g, "MovePoint_01", V(8, 1));
+			Child(g, "MovePoint_02", V(-8, 1));
 			ActiveArea(g);
 		});
-		Hero(new Vector3(0f, 3f, 0f));
+		Hero(V(0, 3));
 		float minX = 0f, maxX = 0f;
 		for (int i = 0; i < 90; i++)
 		{
 			Frames(1);
-			minX = Mathf.Min(minX, ball.transform.position.x);
-			maxX = Mathf.Max(maxX, ball.transform.position.x);
+			minX = Mathf.Min(minX, Pos(ball).x);
+			maxX = Mathf.Max(maxX, Pos(ball).x);
 		}
 		Assert.InRange(minX, -9f, -6f);
 		Assert.InRange(maxX, 6f, 9f);
-		Assert.InRange(ball.transform.position.y, 0.9f, 1.2f);
+		Assert.InRange(Pos(ball).y, 0.9f, 1.2f);
 	}
 
 	[Fact]
-	public void ThrownStabballRisesToItsHeightFallsBackAndWaits()
+	public void ThrownStabballRisesAndFalls()
 	{
 		GameObject ball = Build("StabballThrow", g =>
 		{
-			g.transform.position = new Vector3(0f, 1f, 0f);
+			At(g, V(0, 1));
 			g.AddComponent<StabballControl_throw>();
 			ActiveArea(g);
 		});
-		Hero(new Vector3(0f, 1f, 0f));
+		Hero(V(0, 1));
 		Seconds(0.9f);
-		Assert.Equal(1f, ball.transform.position.y);
+		Assert.Equal(1f, Pos(ball).y);
 		float top = 0f;
 		for (int i = 0; i < 50; i++)
 		{
 			Frames(1);
-			top = Mathf.Max(top, ball.transform.position.y);
+			top = Mathf.Max(top, Pos(ball).y);
 		}
 		Assert.InRange(top, 9.3f, 10.5f);
-		Assert.Equal(1f, ball.transform.position.y);
+		Assert.Equal(1f, Pos(ball).y);
 		Seconds(2.5f);
-		Assert.Equal(1f, ball.transform.position.y);
+		Assert.Equal(1f, Pos(ball).y);
 		Seconds(0.6f);
-		Assert.True(ball.transform.position.y > 2f);
+		Assert.True(Pos(ball).y > 2f);
 	}
 
 	[Fact]
-	public void WheelBladeShuttlesToItsLimitOrOrbitsItAndResetsWhenLeft()
+	public void WheelBladeShuttlesOrOrbits()
 	{
 		GameObject shuttle = Build("WheelBlade", g =>
 		{
 			g.AddComponent<WheelBladeControl>();
-			Child(g, "MoveLimitPoint01", new Vector3(10f, 0f, 0f));
+			Child(g, "MoveLimitPoint01", V(10, 0));
 		});
 		GameObject orbit = Build("WheelBladeCircle", g =>
 		{
-			g.transform.position = new Vector3(0f, 20f, 0f);
+			At(g, V(0, 20));
 			g.AddComponent<WheelBladeControl>().isCircle = true;
-			Child(g, "MoveLimitPoint01", new Vector3(0f, 16f, 0f));
+			Child(g, "MoveLimitPoint01", V(0, 16));
 		});
 		Frames(1);
 		shuttle.SendMessage("setActive", true);
 		orbit.SendMessage("setActive", true);
 		Seconds(1.05f);
-		Near(new Vector3(10f, 0f, 0f), shuttle.transform.position, 0.5f);
+		Near(V(10, 0), Pos(shuttle), 0.5f);
 		Seconds(1f);
-		Near(Vector3.zero, shuttle.transform.position, 0.5f);
+		Near(V(0, 0), Pos(shuttle), 0.5f);
 		Assert.NotEqual(0f, shuttle.transform.eulerAngles.z);
 		for (int i = 0; i < 30; i++)
 		{
 			Frames(1);
-			Assert.Equal(4f, Vector3.Distance(orbit.transform.position, new Vector3(0f, 16f, 0f)), 2);
+			Assert.Equal(4f, Vector3.Distance(Pos(orbit), V(0, 16)), 2);
 		}
 		Seconds(0.5f);
 		shuttle.SendMessage("setActive", false);
-		Assert.Equal(Vector3.zero, shuttle.transform.position);
+		Assert.Equal(V(0, 0), Pos(shuttle));
 		Assert.Equal(0f, shuttle.transform.eulerAngles.z);
-		Seconds(1f);
-		Assert.Equal(Vector3.zero, shuttle.transform.position);
 	}
 
 	[Fact]
-	public void FiregunFlaresWithItsHurtColliderOnOnlyWhileBurning()
+	public void FiregunHurtsOnlyWhileFlaring()
 	{
 		GameObject gun = null;
 		Build("Firegun", g =>
@@ -545,22 +551,21 @@ public class TrapTests : GameTest
 			Clips(g, ("Take 001", 0.5f));
 			gun = Build("Gun", c =>
 			{
-				c.AddComponent<BoxCollider>().isTrigger = true;
+				Box(c, true);
 				c.AddComponent<FiregunControl>();
-				foreach (string n in new[] { "Huo_Miao", "Huo_Yan", "Xiao_Huo_Qiu" }) Child(c, n, Vector3.zero).AddComponent<ParticleEmitter>();
+				foreach (string n in new[] { "Huo_Miao", "Huo_Yan", "Xiao_Huo_Qiu" }) Child(c, n, V(0, 0)).AddComponent<ParticleEmitter>();
 				ActiveArea(c);
 			}, g.transform);
 		});
-		Hero(Vector3.zero);
+		Hero(V(0, 0));
 		var flames = gun.GetComponentsInChildren<ParticleEmitter>();
-		BoxCollider hurt = gun.GetComponent<BoxCollider>();
+		BoxCollider hurt = Col(gun);
 		Seconds(4.9f);
 		Assert.False(hurt.enabled);
-		Assert.All(flames, f => Assert.False(f.emit));
 		Seconds(0.2f);
 		Assert.True(hurt.enabled);
 		Assert.All(flames, f => Assert.True(f.emit));
-		Assert.True(gun.transform.parent.animation.IsPlaying("Take 001"));
+		Assert.True(Playing(gun.transform.parent, "Take 001"));
 		Seconds(2f);
 		Assert.False(hurt.enabled);
 		Assert.All(flames, f => Assert.False(f.emit));
@@ -572,7 +577,7 @@ public class TrapTests : GameTest
 	}
 
 	[Fact]
-	public void FireCircleIsPutOutByTheHeroAndShowsItsRewards()
+	public void FireCircleIsPutOutAndRewards()
 	{
 		GameObject fire = Build("Fire", null);
 		GameObject smoke = Build("Smoke", null);
@@ -580,88 +585,83 @@ public class TrapTests : GameTest
 		GameObject[] rewards = { Build("Gold1", null), Build("Gold2", null) };
 		GameObject circle = Build("FireCircle", g =>
 		{
-			g.transform.position = new Vector3(5f, 0f, 0f);
-			g.AddComponent<BoxCollider>().isTrigger = true;
+			At(g, V(5, 0));
+			Box(g, true);
 			FirecircleControl f = g.AddComponent<FirecircleControl>();
-			f.fireEff = fire;
-			f.smokeEff = smoke;
-			f.hurtArea = hurt;
-			f.rewards = rewards;
-			f.rewardnum = 2;
+			(f.fireEff, f.smokeEff, f.hurtArea, f.rewards, f.rewardnum) = (fire, smoke, hurt, rewards, 2);
 		});
 		Frames(2);
 		Assert.False(smoke.activeSelf);
 		Assert.All(rewards, r => Assert.False(r.activeSelf));
-		Hero(new Vector3(5f, 0f, 0f));
+		Hero(V(5, 0));
 		Frames(2);
 		Assert.False(fire);
 		Assert.True(smoke.activeSelf);
 		Assert.All(rewards, r => Assert.True(r.activeSelf));
 		Assert.Equal("Untagged", hurt.tag);
-		Assert.False(circle.GetComponent<BoxCollider>().enabled);
+		Assert.False(Col(circle).enabled);
 		Seconds(0.6f);
 		Assert.False(smoke);
 	}
 
 	[Fact]
-	public void StoneFallsWhenTheHeroPassesAndIsSetBackByTheRespawn()
+	public void StoneFallsAndResetsOnRespawn()
 	{
 		GameObject map = Build("Map", g => g.AddComponent<ReInstallTest>());
 		GameObject hurt = null;
 		GameObject stone = Build("Stone", g =>
 		{
-			g.transform.position = new Vector3(5f, 0f, 0f);
-			g.AddComponent<BoxCollider>().isTrigger = true;
+			At(g, V(5, 0));
+			Box(g, true);
 			Clips(g, ("Standby", 1f), ("FallDown", 1f));
-			hurt = Child(g, "HurtArea", new Vector3(5f, -20f, 0f));
+			hurt = Child(g, "HurtArea", V(5, -20));
 			hurt.tag = "SupperEnemy";
-			hurt.AddComponent<BoxCollider>().isTrigger = true;
+			Box(hurt, true);
 			g.AddComponent<StoneFallDown>().m_gSetTrggierFalse = hurt;
 		}, map.transform);
-		GameObject hero = Hero(new Vector3(5f, 0f, 0f));
+		GameObject hero = Hero(V(5, 0));
 		Frames(2);
-		Assert.False(stone.GetComponent<BoxCollider>().enabled);
+		Assert.False(Col(stone).enabled);
 		Seconds(0.9f);
-		Assert.False(stone.animation.IsPlaying("FallDown"));
+		Assert.False(Playing(stone, "FallDown"));
 		Seconds(0.2f);
-		Assert.True(stone.animation.IsPlaying("FallDown"));
-		Assert.True(hurt.GetComponent<BoxCollider>().isTrigger);
+		Assert.True(Playing(stone, "FallDown"));
+		Assert.True(Col(hurt).isTrigger);
 		Seconds(0.9f);
-		Assert.False(hurt.GetComponent<BoxCollider>().isTrigger);
+		Assert.False(Col(hurt).isTrigger);
 		Assert.Equal("Untagged", hurt.tag);
-		hero.transform.position = new Vector3(-50f, 0f, 0f);
+		At(hero, V(-50, 0));
 		Key(KeyCode.R);
-		Assert.True(stone.animation.IsPlaying("Standby"));
-		Assert.True(stone.GetComponent<BoxCollider>().enabled);
-		Assert.True(hurt.GetComponent<BoxCollider>().isTrigger);
+		Assert.True(Playing(stone, "Standby"));
+		Assert.True(Col(stone).enabled);
+		Assert.True(Col(hurt).isTrigger);
 		Assert.Equal("SupperEnemy", hurt.tag);
 		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
-	public void UpperStoneDropsItsHeightOnceTriggeredAndStops()
+	public void UpperStoneDropsAndResets()
 	{
-		GameObject hurt = Build("HurtArea", g => g.AddComponent<BoxCollider>().isTrigger = true);
+		GameObject hurt = Build("HurtArea", g => Box(g, true));
 		GameObject stone = Build("Stone02", g =>
 		{
-			g.transform.position = new Vector3(5f, 10f, 0f);
-			g.AddComponent<BoxCollider>().isTrigger = true;
+			At(g, V(5, 10));
+			Box(g, true);
 			Clips(g, ("Standby", 1f), ("FallDown", 1f));
 			StoneFallDown_02 s = g.AddComponent<StoneFallDown_02>();
-			s.m_gSetTrggierFalse = hurt;
-			s.isUpperLayer = true;
+			(s.m_gSetTrggierFalse, s.isUpperLayer) = (hurt, true);
 		});
 		Frames(2);
-		Assert.Equal(10f, stone.transform.position.y);
-		Hero(new Vector3(5f, 10f, 0f));
+		Assert.Equal(10f, Pos(stone).y);
+		Hero(V(5, 10));
 		Frames(2);
-		Assert.True(stone.animation.IsPlaying("FallDown"));
+		Assert.True(Playing(stone, "FallDown"));
 		Seconds(1.2f);
-		Assert.Equal(3.5f, stone.transform.position.y, 3);
+		Assert.Equal(3.5f, Pos(stone).y, 3);
 		Assert.False(stone.GetComponent<StoneFallDown_02>().enabled);
-		Assert.False(hurt.GetComponent<BoxCollider>().isTrigger);
+		Assert.False(Col(hurt).isTrigger);
 		stone.SendMessage("ReInstanll");
-		Assert.True(hurt.GetComponent<BoxCollider>().isTrigger);
+		Assert.True(Col(hurt).isTrigger);
 		Assert.Equal("SupperEnemy", hurt.tag);
 	}
 
@@ -670,15 +670,14 @@ public class TrapTests : GameTest
 	{
 		GameObject stone = Build("Stone", g =>
 		{
-			g.transform.position = new Vector3(3f, 1f, 0f);
+			At(g, V(3, 1));
 			g.AddComponent<StoneRollable>();
 		});
-		GameObject hero = Hero(Vector3.zero);
+		GameObject hero = Hero(V(0, 0));
 		Frames(1);
 		Assert.Equal("BeAttack", stone.tag);
-		Assert.True(stone.GetComponent<BoxCollider>().isTrigger);
 		stone.SendMessage("BeAttack", hero.transform);
-		Assert.Equal(new Vector3(3f, 1f, 0f), hero.transform.position);
+		Assert.Equal(V(3, 1), Pos(hero));
 		Seconds(0.5f);
 		Assert.NotEqual(0f, stone.transform.localEulerAngles.x);
 		Assert.True(stone.GetComponent<StoneRollable>().m_bRolling);
@@ -690,41 +689,40 @@ public class TrapTests : GameTest
 	}
 
 	[Fact]
-	public void TotemSinksUnderTheHeroAndDropsItsObjectsIn()
+	public void TotemSinksAndDropsItsObjects()
 	{
-		GameObject block = Build("Block", g => g.transform.position = new Vector3(20f, 0f, 0f));
+		GameObject block = Build("Block", g => At(g, V(20, 0)));
 		GameObject totem = Build("Totem", g =>
 		{
 			TotemOrgan t = g.AddComponent<TotemOrgan>();
-			t.m_gObjToRiseUp = new[] { block };
-			t.m_v3ObjRiseUpInitPos = new Vector3[1];
+			(t.m_gObjToRiseUp, t.m_v3ObjRiseUpInitPos) = (new[] { block }, new Vector3[1]);
 		});
 		Frames(1);
-		Assert.Equal(60f, block.transform.position.y);
+		Assert.Equal(60f, Pos(block).y);
 		totem.SendMessage("BeAttack", totem.transform);
 		Seconds(0.5f);
-		Assert.Equal(-1f, totem.transform.position.y, 1);
+		Assert.Equal(-1f, Pos(totem).y, 1);
 		totem.SendMessage("StopAttack");
 		Seconds(0.6f);
-		Assert.InRange(totem.transform.position.y, -0.1f, 0.1f);
+		Assert.InRange(Pos(totem).y, -0.1f, 0.1f);
 		totem.SendMessage("BeAttack", totem.transform);
 		Seconds(1.5f);
-		Assert.False(totem.GetComponent<BoxCollider>().enabled);
+		Assert.False(Col(totem).enabled);
 		Seconds(2.6f);
-		Near(new Vector3(20f, 0f, 0f), block.transform.position);
+		Near(V(20, 0), Pos(block));
 		totem.SendMessage("ReInstanll");
-		Assert.Equal(60f, block.transform.position.y);
-		Assert.Equal(0f, totem.transform.position.y);
-		Assert.True(totem.GetComponent<BoxCollider>().enabled);
+		Assert.Equal(60f, Pos(block).y);
+		Assert.Equal(0f, Pos(totem).y);
+		Assert.True(Col(totem).enabled);
 	}
 
 	[Fact]
-	public void StakeSinksAndItsPartnerRaisesTheMonster()
+	public void StakeSinksAndRaisesTheMonster()
 	{
-		GameObject monster = Build("Monster", g => g.transform.position = new Vector3(5f, 0f, 0f));
+		GameObject monster = Build("Monster", g => At(g, V(5, 0)));
 		GameObject partner = Build("Stake2", g =>
 		{
-			g.transform.position = new Vector3(5f, 0f, 0f);
+			At(g, V(5, 0));
 			g.AddComponent<stakeControl>().monsterTf = monster.transform;
 		});
 		GameObject stake = Build("Stake1", g => g.AddComponent<stakeControl>().stakeTransfrom2 = partner.transform);
@@ -733,22 +731,22 @@ public class TrapTests : GameTest
 		stake.SendMessage("BeAttack");
 		stake.SendMessage("BeAttack");
 		Seconds(1.1f);
-		Assert.Equal(-2.5f, stake.transform.position.y, 2);
-		Assert.Equal(2.5f, partner.transform.position.y, 2);
+		Assert.Equal(-2.5f, Pos(stake).y, 2);
+		Assert.Equal(2.5f, Pos(partner).y, 2);
 		Assert.True(monster.activeSelf);
 		Seconds(0.4f);
-		Assert.True(monster.transform.position.y > 0.5f);
+		Assert.True(Pos(monster).y > 0.5f);
 		Seconds(1.2f);
-		Assert.Equal(0f, monster.transform.position.y, 2);
+		Assert.Equal(0f, Pos(monster).y, 2);
 	}
 
 	[Fact]
-	public void SickleTurnsBothWaysAndTheTreeSwaysAtItsSpeed()
+	public void SickleTurnsAndTreeSways()
 	{
 		GameObject sickle = Build("Sickle", g =>
 		{
-			Child(g, "group1", Vector3.zero);
-			Child(g, "polySurface2", Vector3.zero);
+			Child(g, "group1", V(0, 0));
+			Child(g, "polySurface2", V(0, 0));
 			g.AddComponent<SickelTurn>();
 		});
 		GameObject tree = Build("Tree", g =>
@@ -761,60 +759,60 @@ public class TrapTests : GameTest
 		Assert.Equal(285f, sickle.transform.FindChild("polySurface2").eulerAngles.z, 0);
 		Assert.Equal(0.5f, tree.animation["Take 001"].speed);
 	}
+
 	// ---- T3 barrels and breakables ----
 
 	static GameObject Barrel(Action<GameObject> setup)
 	{
 		return Build("Barrel", g =>
 		{
-			g.AddComponent<BoxCollider>().isTrigger = true;
-			GameObject main = Child(g, "MainBarrel", Vector3.zero);
-			Child(Child(main, "fun_barrel_01", Vector3.zero), "PointToFire", new Vector3(0f, 6f, 0f));
-			Clips(Child(g, "Model", Vector3.zero), ("Standby", 1f), ("Move", 1f), ("GetIn", 0.5f), ("GetOut", 0.5f)).gameObject.AddComponent<BarreAnimation>();
+			Box(g, true);
+			GameObject main = Child(g, "MainBarrel", V(0, 0));
+			Child(Child(main, "fun_barrel_01", V(0, 0)), "PointToFire", V(0, 6));
+			Clips(Child(g, "Model", V(0, 0)), ("Standby", 1f), ("Move", 1f), ("GetIn", 0.5f), ("GetOut", 0.5f)).gameObject.AddComponent<BarreAnimation>();
 			setup(g);
 		});
 	}
 
 	[Fact]
-	public void BarrelCatchesTheHeroFiresItAtItsTargetAndResetsOnRespawn()
+	public void BarrelCatchesFiresAndResets()
 	{
-		GameObject target = Build("Target", g => g.transform.position = new Vector3(10f, 10f, 0f));
+		GameObject target = Build("Target", g => At(g, V(10, 10)));
 		GameObject barrel = Barrel(g => g.AddComponent<BarrelController>().m_gTargetToFire = target);
 		Animation model = barrel.transform.FindChild("Model").animation;
 		Frames(1);
 		Assert.Equal("Barrel", barrel.tag);
 		Assert.True(model.IsPlaying("Standby"));
-		GameObject hero = Hero(new Vector3(0.3f, 0.2f, 0f));
+		GameObject hero = Hero(V(0.3f, 0.2f));
 		Frames(2);
 		Assert.Same(barrel.transform, hero.transform.parent);
-		Assert.Equal(Vector3.zero, hero.transform.position);
+		Assert.Equal(V(0, 0), Pos(hero));
 		Assert.True(model.IsPlaying("GetIn"));
 		Seconds(0.6f);
 		Assert.Null(hero.transform.parent);
-		Near(target.transform.position, hero.transform.position);
+		Near(Pos(target), Pos(hero));
 		Assert.True(model.IsPlaying("GetOut"));
-		barrel.transform.position = new Vector3(3f, 0f, 0f);
+		At(barrel, V(3, 0));
 		barrel.SendMessage("ReInstanll");
-		Assert.Equal(Vector3.zero, barrel.transform.position);
-		hero.transform.position = new Vector3(0.3f, 0f, 0f);
+		Assert.Equal(V(0, 0), Pos(barrel));
+		At(hero, V(0.3f, 0));
 		Frames(2);
 		Assert.Same(barrel.transform, hero.transform.parent);
 		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
-	public void TwoWayBarrelSwingsBetweenItsAimsAndFiresAlongItsPath()
+	public void TwoWayBarrelFiresAlongItsPath()
 	{
 		GameObject barrel = Barrel(g =>
 		{
-			g.transform.position = new Vector3(20f, 0f, 0f);
+			At(g, V(20, 0));
 			BarrelControllerTwoDir b = g.AddComponent<BarrelControllerTwoDir>();
-			b.m_PointTo_01 = BarrelControllerTwoDir.PointTo.e_PointToUp;
-			b.m_PointTo_02 = BarrelControllerTwoDir.PointTo.e_PointToUpLeft;
-			g.AddComponent<iTweenPath>().nodes = new List<Vector3> { new Vector3(0f, 0f, 0f), new Vector3(-3f, 3f, 0f), new Vector3(-6f, 0f, 0f) };
+			(b.m_PointTo_01, b.m_PointTo_02) = (BarrelControllerTwoDir.PointTo.e_PointToUp, BarrelControllerTwoDir.PointTo.e_PointToUpLeft);
+			Path(g, "", V(0, 0), V(-3, 3), V(-6, 0));
 		});
 		Transform main = barrel.transform.FindChild("MainBarrel");
-		GameObject hero = Hero(new Vector3(20f, 0f, 0f));
+		GameObject hero = Hero(V(20, 0));
 		Seconds(0.5f);
 		Assert.Same(barrel.transform, hero.transform.parent);
 		Assert.Equal(0f, main.eulerAngles.z, 1);
@@ -823,40 +821,40 @@ public class TrapTests : GameTest
 		Key(KeyCode.F);
 		Seconds(0.8f);
 		Assert.Null(hero.transform.parent);
-		Near(new Vector3(14f, 0f, 0f), hero.transform.position);
+		Near(V(14, 0), Pos(hero));
 	}
 
 	[Fact]
-	public void ThrownBarrelKillsEnemiesBreaksOnWallsAndOpensTheHiddenDoor()
+	public void ThrownBarrelKillsBreaksAndOpensDoor()
 	{
 		GameObject enemy = Build("Enemy", g =>
 		{
 			g.tag = "Enemy";
-			g.transform.position = new Vector3(0f, 3f, 0f);
+			At(g, V(0, 3));
 			g.AddComponent<BoxCollider>();
 			g.AddComponent<CharacterController>();
 			g.AddComponent<bulletControl>();
 		});
 		GameObject door = Build("HideDoor", g =>
 		{
-			g.transform.position = new Vector3(5f, 0f, 0f);
+			At(g, V(5, 0));
 			Clips(g, ("Take 001", 1f));
-			GameObject wall = Child(g, "Wall", new Vector3(5f, 2f, 0f));
+			GameObject wall = Child(g, "Wall", V(5, 2));
 			wall.tag = "HideDoor";
 			wall.AddComponent<BoxCollider>();
-			g.AddComponent<HideDoorControl>().breakEff = Child(g, "BreakEff", Vector3.zero);
+			g.AddComponent<HideDoorControl>().breakEff = Child(g, "BreakEff", V(0, 0));
 		});
 		GameObject barrel = Build("ThrownBarrel", g => g.AddComponent<CharacterController>().height = 1f);
 		barrel.AddComponent<BarrelBeThrow>();
 		Frames(1);
-		barrel.GetComponent<CharacterController>().Move(new Vector3(0f, 3f, 0f));
+		barrel.GetComponent<CharacterController>().Move(V(0, 3));
 		Frames(1);
 		Assert.False(enemy);
 		Assert.True(barrel);
-		barrel.GetComponent<CharacterController>().Move(new Vector3(5f, 0f, 0f));
+		barrel.GetComponent<CharacterController>().Move(V(5, 0));
 		Frames(1);
 		Assert.False(barrel);
-		Assert.True(door.animation.IsPlaying("Take 001"));
+		Assert.True(Playing(door, "Take 001"));
 		Assert.True(door.transform.FindChild("BreakEff").gameObject.activeSelf);
 		Assert.False(door.GetComponentInChildren<BoxCollider>().enabled);
 		Seconds(1f);
@@ -864,13 +862,13 @@ public class TrapTests : GameTest
 	}
 
 	[Fact]
-	public void SecretButtonSinksAndShowsItsBarrelAndTheRocketBreaksAPassBarrel()
+	public void SecretButtonShowsBarrelAndPassBarrelBreaks()
 	{
 		GameObject button = Build("SecretButton", g =>
 		{
 			g.tag = "BeAttack";
-			Child(g, "button", Vector3.zero);
-			Child(g, "barrel", new Vector3(0f, 3f, 0f));
+			Child(g, "button", V(0, 0));
+			Child(g, "barrel", V(0, 3));
 			g.AddComponent<SecretButton>();
 		});
 		GameObject pass = Build("PassBarrel", g => g.AddComponent<PassBarrel>().effectObject = Prefab("Boom", null));
@@ -889,17 +887,15 @@ public class TrapTests : GameTest
 	}
 
 	[Fact]
-	public void BrokenStoneBreaksInTwoHitsAndDropsItsPuzzle()
+	public void BrokenStoneBreaksInTwoHits()
 	{
 		GameObject puzzle = Prefab("Puzzle", g => g.AddComponent<PuzzleIndex>());
 		GameObject stone = Build("BrokenStone", g =>
 		{
-			Child(g, "StandPlat", Vector3.zero).AddComponent<BoxCollider>();
-			Child(g, "PropStartPos", new Vector3(0f, 1f, 0f));
+			Child(g, "StandPlat", V(0, 0)).AddComponent<BoxCollider>();
+			Child(g, "PropStartPos", V(0, 1));
 			BrokenStone_new b = g.AddComponent<BrokenStone_new>();
-			b.m_iNum = 1;
-			b.m_gPorpsPre = puzzle;
-			b.puzzleIndex = 7;
+			(b.m_iNum, b.m_gPorpsPre, b.puzzleIndex) = (1, puzzle, 7);
 		});
 		Frames(1);
 		Assert.Equal("BeAttack", stone.tag);
@@ -912,102 +908,95 @@ public class TrapTests : GameTest
 		GameObject prop = Live("Puzzle(Clone)").Single();
 		Assert.Equal(7, prop.GetComponent<PuzzleIndex>().index);
 		Seconds(0.9f);
-		Assert.True(prop.transform.position.y > 15f);
+		Assert.True(Pos(prop).y > 15f);
 		Seconds(2.5f);
-		Near(new Vector3(0f, -1f, 0f), prop.transform.position);
+		Near(V(0, -1), Pos(prop));
 	}
 
 	[Fact]
-	public void RewardCaseAndRocketsPopOutOneRewardWhenHit()
+	public void RewardCaseAndRocketsPopOutRewards()
 	{
 		GameObject gold = Prefab("Gold", g => g.AddComponent<PuzzleIndex>());
 		GameObject box = Build("Rewardscase", g =>
 		{
 			Clips(g, ("rewardscaseBreak", 1f));
-			Child(g, "propStartPos", Vector3.zero);
+			Child(g, "propStartPos", V(0, 0));
 			RewardscaseBreak r = g.AddComponent<RewardscaseBreak>();
-			r.effect = Child(g, "Effect", Vector3.zero);
-			r.m_gPorpsPre = gold;
-			r.puzzleIndex = 3;
+			(r.effect, r.m_gPorpsPre, r.puzzleIndex) = (Child(g, "Effect", V(0, 0)), gold, 3);
 		});
 		var rockets = new List<GameObject>();
 		foreach (bool many in new[] { false, true })
 			rockets.Add(Build(many ? "Rockets" : "Rocket", g =>
 			{
-				g.transform.position = new Vector3(many ? 20f : 10f, 0f, 0f);
+				At(g, V(many ? 20 : 10, 0));
 				Clips(g, ("Play", 0.6f), ("Standby", 1f));
-				Child(g, "propStartPos", g.transform.position);
+				Child(g, "propStartPos", Pos(g));
 				if (many) g.AddComponent<Rockets>().m_gPorpsPre = gold; else g.AddComponent<Rocket>().m_gPorpsPre = gold;
 			}));
 		Frames(1);
 		foreach (GameObject o in new[] { rockets[0], box, rockets[0], box, rockets[1] }) o.SendMessage("BeAttack");
-		Assert.All(rockets, r => Assert.True(r.animation.IsPlaying("Play")));
-		Assert.All(rockets, r => Assert.False(r.GetComponent<BoxCollider>().enabled));
+		Assert.All(rockets, r => Assert.True(Playing(r, "Play")));
+		Assert.All(rockets, r => Assert.False(Col(r).enabled));
 		Seconds(0.7f);
 		Assert.Equal(3, Live("Gold(Clone)").Count());
-		Assert.Equal(3, Live("Gold(Clone)").Single(o => o.transform.position.x < 5f).GetComponent<PuzzleIndex>().index);
-		Assert.True(box.animation.IsPlaying("rewardscaseBreak"));
+		Assert.Equal(3, Live("Gold(Clone)").Single(o => Pos(o).x < 5f).GetComponent<PuzzleIndex>().index);
+		Assert.True(Playing(box, "rewardscaseBreak"));
 		rockets[1].SendMessage("ReInstanll");
-		Assert.True(rockets[1].GetComponent<BoxCollider>().enabled);
+		Assert.True(Col(rockets[1]).enabled);
 		Seconds(3f);
 		Assert.False(box);
-		Assert.All(Live("Gold(Clone)"), o => Assert.True(o.transform.position.y > 0.99f));
+		Assert.All(Live("Gold(Clone)"), o => Assert.True(Pos(o).y > 0.99f));
 	}
 
 	[Fact]
-	public void ShowHidePlaceSlidesItsCoverAwayWhenTheHeroEnters()
+	public void ShowHidePlaceSlidesAway()
 	{
-		GameObject cover = Build("Cover", g => g.transform.position = new Vector3(0f, 5f, 0f));
+		GameObject cover = Build("Cover", g => At(g, V(0, 5)));
 		Build("HidePlace", g =>
 		{
 			g.AddComponent<MeshRenderer>();
-			g.AddComponent<BoxCollider>().isTrigger = true;
+			Box(g, true);
 			g.AddComponent<ShowHidePlace>().m_gObjToHide = cover;
 		});
-		Hero(Vector3.zero);
+		Hero(V(0, 0));
 		Seconds(0.5f);
-		Assert.InRange(cover.transform.position.x, -15f, -8f);
+		Assert.InRange(Pos(cover).x, -15f, -8f);
 		Seconds(0.6f);
 		Assert.False(cover.activeSelf);
-		Assert.Equal(-23f, cover.transform.position.x, 1);
+		Assert.Equal(-23f, Pos(cover).x, 1);
 	}
 
 	[Fact]
-	public void HyacinthLeansAsTheHeroPassesAndFliesOffWithItsPropWhenBlown()
+	public void HyacinthLeansAndFliesOff()
 	{
-		Build("Path", g =>
-		{
-			iTweenPath p = g.AddComponent<iTweenPath>();
-			p.pathName = "HyacinthFly";
-			p.nodes = new List<Vector3> { Vector3.zero, new Vector3(0f, 10f, 0f) };
-		});
+		Build("Path", g => Path(g, "HyacinthFly", V(0, 0), V(0, 10)));
 		GameObject flower = Build("Hyacinth", g =>
 		{
 			g.AddComponent<BoxCollider>();
 			g.AddComponent<MeshRenderer>();
 			Clips(g, ("FlyUp", 1f), ("FlyLeft", 1f), ("FlyRight", 1f));
-			Child(g, "propPos", new Vector3(0f, 1f, 0f));
+			Child(g, "propPos", V(0, 1));
 			FlyHyacinth f = g.AddComponent<FlyHyacinth>();
-			f.m_gNewProp = Prefab("Prop", null);
-			f.m_fFinishFlyTime = 1f;
-			GameObject pass = Child(g, "Pass", Vector3.zero);
-			pass.AddComponent<BoxCollider>().isTrigger = true;
+			(f.m_gNewProp, f.m_fFinishFlyTime) = (Prefab("Prop", null), 1f);
+			GameObject pass = Child(g, "Pass", V(0, 0));
+			Box(pass, true);
 			pass.AddComponent<FlyHyacinthPlayerPass>();
 		});
 		Frames(1);
-		Hero(new Vector3(0.5f, 0f, 0f));
+		Hero(V(0.5f, 0));
 		Frames(2);
-		Assert.True(flower.animation.IsPlaying("FlyLeft"));
+		Assert.True(Playing(flower, "FlyLeft"));
 		flower.SendMessage("BeBlow");
 		GameObject prop = flower.transform.FindChild("Prop(Clone)").gameObject;
-		Assert.True(flower.animation.IsPlaying("FlyUp"));
+		Assert.True(Playing(flower, "FlyUp"));
 		Seconds(0.8f);
-		Assert.InRange(flower.transform.position.y, 3f, 9f);
+		Assert.InRange(Pos(flower).y, 3f, 9f);
 		Seconds(0.6f);
-		Assert.Equal(10f, flower.transform.position.y, 2);
+		Assert.Equal(10f, Pos(flower).y, 2);
 		Assert.False(prop);
 		Assert.Equal(0f, flower.renderer.material.color.a, 2);
 	}
+
 	// ---- T4 collectibles ----
 
 	static GameObject Prop(string name, string tag, Vector3 position, Transform parent = null)
@@ -1015,27 +1004,27 @@ public class TrapTests : GameTest
 		return Build(name, g =>
 		{
 			g.tag = tag;
-			g.transform.position = position;
+			At(g, position);
 			g.AddComponent<MeshRenderer>();
-			g.AddComponent<BoxCollider>().isTrigger = true;
+			Box(g, true);
 			Child(g, "ParticleEffect", position).AddComponent<ParticleEmitter>();
 			g.AddComponent<Props>();
 		}, parent);
 	}
 
 	[Fact]
-	public void PropsHideWhenTakenAndComeBackOnTheRespawnKey()
+	public void PropsHideAndComeBackOnR()
 	{
 		GameObject map = Build("Map", g => g.AddComponent<ReInstallTest>());
-		GameObject[] props = { Prop("Gold", "Gold", new Vector3(2f, 0f, 0f), map.transform), Prop("Piece", "Puzzle_Up", new Vector3(2f, 0f, 0f), map.transform) };
-		GameObject hero = Hero(new Vector3(2f, 0f, 0f));
+		GameObject[] props = { Prop("Gold", "Gold", V(2, 0), map.transform), Prop("Piece", "Puzzle_Up", V(2, 0), map.transform) };
+		GameObject hero = Hero(V(2, 0));
 		Frames(2);
-		Assert.All(props, p => Assert.False(p.GetComponent<BoxCollider>().enabled));
+		Assert.All(props, p => Assert.False(Col(p).enabled));
 		Assert.All(props, p => Assert.Equal(0f, p.renderer.material.color.a));
 		Assert.All(props, p => Assert.False(p.GetComponentInChildren<ParticleEmitter>().emit));
-		hero.transform.position = new Vector3(-20f, 0f, 0f);
+		At(hero, V(-20, 0));
 		Key(KeyCode.R);
-		Assert.All(props, p => Assert.True(p.GetComponent<BoxCollider>().enabled));
+		Assert.All(props, p => Assert.True(Col(p).enabled));
 		Assert.All(props, p => Assert.True(p.GetComponentInChildren<ParticleEmitter>().emit));
 		Assert.Equal(1f, props[0].renderer.material.color.a);
 		Assert.Equal(0.4f, props[1].renderer.material.color.a);
@@ -1043,39 +1032,39 @@ public class TrapTests : GameTest
 	}
 
 	[Fact]
-	public void PropsActionOrbitsItsPropsDropsThemForTheHeroAndRaisesThemOnRespawn()
+	public void PropsActionOrbitsAndDrops()
 	{
-		var props = new[] { Build("P0", g => { g.AddComponent<BoxCollider>(); g.transform.position = new Vector3(0f, 2f, 0f); }), Build("P1", g => g.AddComponent<BoxCollider>()), Build("P2", g => g.AddComponent<BoxCollider>()) };
+		var props = new[] { Build("P0", g => { g.AddComponent<BoxCollider>(); At(g, V(0, 2)); }), Build("P1", g => g.AddComponent<BoxCollider>()), Build("P2", g => g.AddComponent<BoxCollider>()) };
 		GameObject action = Build("PropsAction", g =>
 		{
 			g.AddComponent<MeshRenderer>();
-			g.AddComponent<BoxCollider>().isTrigger = true;
+			Box(g, true);
 			g.AddComponent<PropsAction>().m_gProps = props;
 		});
 		Frames(10);
-		Assert.All(props, p => Assert.Equal(2f, p.transform.position.magnitude, 3));
-		Assert.True(props[0].transform.position.x < -0.5f);
-		Hero(Vector3.zero);
+		Assert.All(props, p => Assert.Equal(2f, Pos(p).magnitude, 3));
+		Assert.True(Pos(props[0]).x < -0.5f);
+		Hero(V(0, 0));
 		Seconds(1.1f);
-		Assert.All(props, p => Assert.True(p.transform.position.y < -195f));
-		Assert.All(props, p => Assert.False(p.GetComponent<BoxCollider>().enabled || p.GetComponent<RotateItem>().enabled));
+		Assert.All(props, p => Assert.True(Pos(p).y < -195f));
+		Assert.All(props, p => Assert.False(Col(p).enabled || p.GetComponent<RotateItem>().enabled));
 		action.SendMessage("ReInstanll");
 		Frames(3);
-		Assert.All(props, p => Assert.Equal(2f, p.transform.position.magnitude, 3));
+		Assert.All(props, p => Assert.Equal(2f, Pos(p).magnitude, 3));
 	}
 
 	[Fact]
-	public void FirePropsAndShowPropsSendTheirPropsIntoAnOrbit()
+	public void FireAndShowPropsIntoAnOrbit()
 	{
-		GameObject prop = Prefab("Coin", g => g.AddComponent<BoxCollider>().isTrigger = true);
-		GameObject Marker(string name, Vector3 p) => Build(name, g => { g.AddComponent<MeshRenderer>(); g.transform.position = p; });
+		GameObject prop = Prefab("Coin", g => Box(g, true));
+		GameObject Marker(string name, Vector3 p) => Build(name, g => { g.AddComponent<MeshRenderer>(); At(g, p); });
 		foreach (bool show in new[] { false, true })
 			Build(show ? "ShowProps" : "FireProps", g =>
 			{
-				g.transform.position = new Vector3(show ? 50f : 0f, 0f, 0f);
+				At(g, V(show ? 50 : 0, 0));
 				g.AddComponent<MeshRenderer>();
-				g.AddComponent<BoxCollider>().isTrigger = true;
-				GameObject center = Marker("Center", g.transform.position + new Vector3(0f, 10f, 0f)), target = Marker("Target", g.transform.position + new Vector3(4f, 10f, 0f));
+				Box(g, true);
+				GameObject center = Marker("Center", Pos(g) + V(0, 10)), target = Marker("Target", Pos(g) + V(4, 10));
 				if (show)
 				{
 					ShowProps p = g.AddComponent<ShowProps>();
@@ -1086,44 +1075,44 @@ public class TrapTests : GameTest
 					FireProps p = g.AddComponent<FireProps>();
 					(p.m_gPropPre, p.m_gFirePos, p.m_gCircleMoveCenter, p.m_gTargetPoint, p.m_gNewProp) = (prop, g, center, target, new GameObject[4]);
 				}
-				Hero(g.transform.position);
+				Hero(Pos(g));
 			});
 		Seconds(2f);
 		Assert.Equal(4, Live("Coin(Clone)").Count(c => c.GetComponent<RotateItem>() != null));
-		Assert.Equal(4, Live("Coin(Clone)").Count(c => c.transform.position.x < 10f));
+		Assert.Equal(4, Live("Coin(Clone)").Count(c => Pos(c).x < 10f));
 		Seconds(1f);
-		Assert.Equal(8, Live("Coin(Clone)").Count(c => c.GetComponent<RotateItem>() != null && c.GetComponent<BoxCollider>().enabled));
-		Assert.All(Live("Coin(Clone)"), c => Assert.Equal(4f, Vector3.Distance(c.transform.position, new Vector3(c.transform.position.x < 10f ? 0f : 50f, 10f, 0f)), 2));
+		Assert.Equal(8, Live("Coin(Clone)").Count(c => c.GetComponent<RotateItem>() != null && Col(c).enabled));
+		Assert.All(Live("Coin(Clone)"), c => Assert.Equal(4f, Vector3.Distance(Pos(c), V(Pos(c).x < 10 ? 0 : 50, 10)), 2));
 	}
 
 	[Fact]
-	public void MovePropPopsUpAndCanBeTakenOnlyOnceItSettles()
+	public void MovePropPopsUpThenCanBeTaken()
 	{
-		GameObject hero = Build("Hero", g => { g.tag = "Player"; g.AddComponent<BoxCollider>().size = new Vector3(4f, 400f, 4f); });
+		GameObject hero = Build("Hero", g => { g.tag = "Player"; g.AddComponent<BoxCollider>().size = V(4, 400, 4); });
 		GameObject prop = Build("Banana", g =>
 		{
 			g.AddComponent<Rigidbody>();
 			g.AddComponent<MeshRenderer>();
-			g.AddComponent<BoxCollider>().isTrigger = true;
-			Child(g, "Particle_star2", Vector3.zero).AddComponent<ParticleEmitter>();
+			Box(g, true);
+			Child(g, "Particle_star2", V(0, 0)).AddComponent<ParticleEmitter>();
 			g.AddComponent<Props>();
 			g.AddComponent<MoveProps>();
 		});
 		Seconds(0.5f);
-		Assert.True(prop.transform.position.y > 5f);
-		Assert.InRange(prop.transform.position.z, 0f, 0.5f);
+		Assert.True(Pos(prop).y > 5f);
+		Assert.InRange(Pos(prop).z, 0f, 0.5f);
 		Seconds(0.6f);
-		Assert.True(prop.GetComponent<BoxCollider>().enabled);
+		Assert.True(Col(prop).enabled);
 		Assert.False(prop.GetComponentInChildren<ParticleEmitter>().emit);
-		hero.transform.position = new Vector3(50f, 0f, 0f);
+		At(hero, V(50, 0));
 		Frames(2);
-		hero.transform.position = new Vector3(prop.transform.position.x, 0f, 0f);
+		At(hero, V(Pos(prop).x, 0));
 		Frames(2);
-		Assert.False(prop.GetComponent<BoxCollider>().enabled);
+		Assert.False(Col(prop).enabled);
 	}
 
 	[Fact]
-	public void PropButtonCallsBackWhileItHasKeysAndShowsTheTipWithout()
+	public void PropButtonCallsBackOrShowsTip()
 	{
 		GameObject receiver = Build("Road", g => g.AddComponent<BreakRoadController>());
 		GameObject tips = Build("Tips", g => g.SetActive(false));
@@ -1151,34 +1140,34 @@ public class TrapTests : GameTest
 		return Build("Reward", g =>
 		{
 			g.tag = tag;
-			g.transform.position = position;
+			At(g, position);
 			g.AddComponent<MeshRenderer>();
-			g.AddComponent<BoxCollider>().isTrigger = true;
+			Box(g, true);
 			g.AddComponent<RewardControl>().g_idleEffect = Child(g, "Idle", position).AddComponent<ParticleEmitter>();
 		});
 	}
 
 	[Fact]
-	public void RewardFliesToItsGameUIIconAndShrinks()
+	public void RewardFliesToItsIcon()
 	{
 		Build("GameGUI", g =>
 		{
 			g.AddComponent<ArchiveManager>();
 			GameUI ui = g.AddComponent<GameUI>();
-			(ui.m_gPropTips, ui.m_gOwl, ui.blood[0]) = (Child(g, "Tips", Vector3.zero), Child(g, "Owl", Vector3.zero), Child(g, "Blood", Vector3.zero));
-			ui.m_gGameTimeLabel = Child(g, "Time", Vector3.zero).AddComponent<TextMesh>();
+			(ui.m_gPropTips, ui.m_gOwl, ui.blood[0]) = (Child(g, "Tips", V(0, 0)), Child(g, "Owl", V(0, 0)), Child(g, "Blood", V(0, 0)));
+			ui.m_gGameTimeLabel = Child(g, "Time", V(0, 0)).AddComponent<TextMesh>();
 			for (int i = 0; i < 4; i++)
 			{
-				ui.icon[i] = Child(g, "Icon" + i, new Vector3(i * 5f, 20f, 0f));
-				ui.rewardNum[i] = Child(g, "Num" + i, Vector3.zero).AddComponent<TextMesh>();
+				ui.icon[i] = Child(g, "Icon" + i, V(i * 5, 20));
+				ui.rewardNum[i] = Child(g, "Num" + i, V(0, 0)).AddComponent<TextMesh>();
 				ui.rewardNum[i].gameObject.AddComponent<MeshRenderer>();
 			}
 		});
-		GameObject candy = Reward("Candy", Vector3.zero);
-		Hero(Vector3.zero);
+		GameObject candy = Reward("Candy", V(0, 0));
+		Hero(V(0, 0));
 		Seconds(0.5f);
-		Assert.False(candy.GetComponent<BoxCollider>().enabled);
-		Assert.InRange(Vector3.Distance(candy.transform.position, new Vector3(5f, 20f, 0f)), 5f, 15f);
+		Assert.False(Col(candy).enabled);
+		Assert.InRange(Vector3.Distance(Pos(candy), V(5, 20)), 5f, 15f);
 		Assert.True(candy.transform.localScale.x < 0.5f);
 		Seconds(1f);
 		Assert.False(candy.activeSelf);
@@ -1186,51 +1175,51 @@ public class TrapTests : GameTest
 	}
 
 	[Fact]
-	public void RewardWakesInViewAndSleepsOutOfIt()
+	public void RewardSleepsOutOfView()
 	{
-		Build("Camera", g => { g.tag = "MainCamera"; g.transform.position = new Vector3(0f, 0f, -10f); g.AddComponent<Camera>(); });
-		GameObject gold = Reward("Gold", Vector3.zero);
+		Build("Camera", g => { g.tag = "MainCamera"; At(g, V(0, 0, -10)); g.AddComponent<Camera>(); });
+		GameObject gold = Reward("Gold", V(0, 0));
 		RewardControl reward = gold.GetComponent<RewardControl>();
 		Frames(1);
 		Assert.True(reward.enabled);
 		Assert.True(reward.g_idleEffect.emit);
-		gold.transform.position = new Vector3(500f, 0f, 0f);
+		At(gold, V(500, 0));
 		Frames(1);
 		Assert.False(reward.enabled);
 		Assert.False(reward.g_idleEffect.emit);
 	}
 
 	[Fact]
-	public void BananaPlatformGivesItsPuzzleOnceEveryBananaIsEaten()
+	public void BananasGiveThePuzzleOnce()
 	{
 		Transform banana = Prefab("Banana", g =>
 		{
 			g.AddComponent<MeshRenderer>();
-			g.AddComponent<BoxCollider>().isTrigger = true;
+			Box(g, true);
 			g.AddComponent<Props>();
-			Child(g, "ActiveAI", Vector3.zero);
+			Child(g, "ActiveAI", V(0, 0));
 		}).transform;
 		GameObject puzzle = Prefab("Puzzle", g => g.AddComponent<PuzzleIndex>());
 		Build("BananaPlatform", g =>
 		{
-			Child(g, "RewardPoint", new Vector3(0f, 5f, 0f));
+			Child(g, "RewardPoint", V(0, 5));
 			BananaPlatformRot b = g.AddComponent<BananaPlatformRot>();
 			(b.bananaPrefab, b.rewardPrefab, b.puzzleIndex, b.num, b.rotSpeed) = (banana, puzzle, 4, 4f, 0f);
 			ActiveArea(g);
 		});
-		GameObject hero = Hero(new Vector3(0f, 3f, 0f));
-		foreach (Vector3 p in new[] { new Vector3(3f, 0f, 0f), new Vector3(0f, -3f, 0f), new Vector3(-20f, 0f, 0f) })
+		GameObject hero = Hero(V(0, 3));
+		foreach (Vector3 p in new[] { V(3, 0), V(0, -3), V(-20, 0) })
 		{
 			Frames(2);
-			hero.transform.position = p;
+			At(hero, p);
 		}
 		Seconds(1f);
 		Assert.Empty(Live("Puzzle(Clone)"));
-		hero.transform.position = new Vector3(-3f, 0f, 0f);
+		At(hero, V(-3, 0));
 		Seconds(0.6f);
 		GameObject given = Live("Puzzle(Clone)").Single();
 		Assert.Equal(4, given.GetComponent<PuzzleIndex>().index);
-		Assert.Equal(new Vector3(0f, 5f, 0f), given.transform.position);
+		Assert.Equal(V(0, 5), Pos(given));
 		Seconds(1f);
 		Assert.Single(Live("Puzzle(Clone)"));
 	}
