@@ -7,11 +7,10 @@ public static class NGUITools
 
 	public static AudioSource PlaySound(AudioClip clip) { return PlaySound(clip, 1f); }
 
-	// Plays the clip once; nothing plays when the game's Sound setting (PlayerPrefs "Sound") is 0.
+	// Plays the clip once.
 	public static AudioSource PlaySound(AudioClip clip, float volume)
 	{
 		if (clip == null || volume <= 0.01f) return null;
-		if (PlayerPrefs.HasKey("Sound") && PlayerPrefs.GetInt("Sound") == 0) return null;
 		if (!s_Source)
 		{
 			var listener = (AudioListener)Object.FindObjectOfType(typeof(AudioListener));
