@@ -27,6 +27,8 @@ public abstract class GameTest : IDisposable
 	{
 		Engine.Reset();
 		try { Directory.Delete(m_Folder, true); } catch (IOException) { }
+		// Scripts that join paths with a backslash off the phone leave files beside the folder.
+		foreach (string file in Directory.GetFiles(Path.GetTempPath(), Path.GetFileName(m_Folder) + "\\*")) File.Delete(file);
 	}
 
 	protected string PersistentFolder { get { return m_Folder; } }
