@@ -18,18 +18,18 @@ public class RideTests : GameTest
 		"act_brinono_move_06", "act_brinono_move_07", "act_brinono_barrel_out_1"
 	};
 
-	static void Clips(GameObject go, params string[] names)
+	internal static void Clips(GameObject go, params string[] names)
 	{
 		Animation a = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();
 		foreach (string n in names) a.AddClip(new AnimationClip { name = n, length = 0.5f }, n);
 	}
 
-	static GameObject Child(Transform parent, string name, System.Action<GameObject> setup = null)
+	internal static GameObject Child(Transform parent, string name, System.Action<GameObject> setup = null)
 	{
 		return Build(name, setup, parent);
 	}
 
-	static GameObject Box(string name, string tag, Vector3 pos, Vector3 size, bool trigger = false)
+	internal static GameObject Box(string name, string tag, Vector3 pos, Vector3 size, bool trigger = false)
 	{
 		return Build(name, g =>
 		{
@@ -41,7 +41,7 @@ public class RideTests : GameTest
 		});
 	}
 
-	static Camera MainCamera(Vector3 pos)
+	internal static Camera MainCamera(Vector3 pos)
 	{
 		// The world's left is +x: the camera looks down -z.
 		return Build("Main Camera", g =>
@@ -65,7 +65,7 @@ public class RideTests : GameTest
 		}).GetComponent<PlayerTouchPad>();
 	}
 
-	static PlayerTouchKeys2 ControlIos()
+	internal static PlayerTouchKeys2 ControlIos()
 	{
 		return Build("ControlIos", g =>
 		{
@@ -90,15 +90,20 @@ public class RideTests : GameTest
 	}
 
 	/// <summary>The on-foot hero of a level: ControlPad, PlayingGUI with GameCollection, a SaveList with one checkpoint.</summary>
-	static GameObject Hero<T>(Vector3 pos) where T : MonoBehaviour
+	internal static GameObject Hero<T>(Vector3 pos) where T : MonoBehaviour
 	{
 		if (!GameObject.Find("ControlPad")) ControlPad();
 		if (!GameObject.Find("PlayingGUI")) Build("PlayingGUI", g => g.AddComponent<GameCollection>());
 		GameObject save = Build("SaveList", g =>
 		{
 			GameObject point = Child(g.transform, "Born", p => { p.transform.position = pos - new Vector3(0f, 8f, 8f); Clips(p, "act_savePointIdle", "act_savePointSaving"); p.AddComponent<BornLimit>(); });
-			g.AddComponent<SaveList>().m_ObjSavePoint = new[] { point };
+			var list = g.AddComponent<SaveList>();
+			list.m_ObjSavePoint = new[] { point };
+			list.m_iChangeViewLimit = new[] { 0 };
 		});
+		// The on-foot hero is born into the view of the level's CameraScrolling.
+		if (typeof(T) == typeof(HeroController) && !Object.FindObjectOfType(typeof(CameraScrolling)))
+			Camera.main.gameObject.AddComponent<CameraScrolling>().m_objViewLimitList = new[] { Build("View", v => v.AddComponent<ViewLimit>()) };
 		return Build("Brinono", g =>
 		{
 			g.tag = "Player";
@@ -109,7 +114,7 @@ public class RideTests : GameTest
 			Child(g.transform, "Body", b => b.AddComponent<MeshRenderer>());
 			T hero = g.AddComponent<T>();
 			SaveList own = g.GetComponent<SaveList>();
-			if (own) own.m_ObjSavePoint = save.GetComponent<SaveList>().m_ObjSavePoint;
+			if (own) { own.m_ObjSavePoint = save.GetComponent<SaveList>().m_ObjSavePoint; own.m_iChangeViewLimit = new[] { 0 }; }
 			typeof(T).GetField("m_ObjSaveList").SetValue(hero, own ? g : save);
 		});
 	}
@@ -126,7 +131,7 @@ public class RideTests : GameTest
 	}
 
 	/// <summary>The level HUD (GameGUI with GameUI) on a named save slot, in a level whose name is "LevelW-S".</summary>
-	static GameUI GameGUI()
+	internal static GameUI GameGUI()
 	{
 		Application.LoadLevel("Level2-6");
 		Frames(1);
@@ -153,14 +158,14 @@ public class RideTests : GameTest
 		}).GetComponent<GameUI>();
 	}
 
-	static void NoErrors()
+	internal static void NoErrors()
 	{
 		Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
 	}
 
 	// ---- R1: the tub ride ----
 
-	static GameObject Tub(GameObject hero, Vector3 pos)
+	internal static GameObject Tub(GameObject hero, Vector3 pos)
 	{
 		return Build("Tub", g =>
 		{
@@ -370,7 +375,7 @@ public class RideTests : GameTest
 
 	// ---- R3: the boss stage on mine carts ----
 
-	sealed class BossScene
+	internal sealed class BossScene
 	{
 		public Boss01_Stage Stage;
 		public MineCarHead Head;
@@ -379,13 +384,13 @@ public class RideTests : GameTest
 		public GameObject SpeedUpPrefab, HeartPrefab;
 	}
 
-	static GameObject Prefab(string name, System.Action<GameObject> setup)
+	internal static GameObject Prefab(string name, System.Action<GameObject> setup)
 	{
 		// A prefab in the stand-in's world: kept far out of every view and reach.
 		return Build(name, g => { g.transform.position = new Vector3(0f, -5000f, 0f); setup(g); });
 	}
 
-	static BossScene Boss(float headX)
+	internal static BossScene Boss(float headX)
 	{
 		var s = new BossScene();
 		Random.InitState(3);
