@@ -388,6 +388,8 @@ public class Enemy_Mole : MonoBehaviour
 		// A height of 30 gives sqrt(12000), about 109.5 units/s. Physics and the controller resume
 		// here.
 		m_tfPlatform = m_tfTargets[5];
+		m_vec3PlatformGlobal = transform.position;
+		m_vec3PlatformLocal = m_tfPlatform.InverseTransformPoint (transform.position);
 		m_tfAITarget = m_tfTargets[0];
 		m_fJumpHeight = 30.0f;
 		m_bAIActionJumpDown = true;

@@ -85,4 +85,93 @@ public class RideBossTests : GameTest
 		}
 		NoErrors();
 	}
+
+	// ---- R3: carts, the boss mole, bombs, the little moles ----
+
+	static Color LightOf(GameObject cart)
+	{
+		return cart.transform.Find("Light").GetComponent<Light>().color;
+	}
+
+	static float Tilt(GameObject cart)
+	{
+		return Quaternion.Angle(Quaternion.identity, cart.transform.rotation);
+	}
+
+	[Fact]
+	public void TippedCartsSettleOntoTheRailWhileTheirFrontProbeFindsIt()
+	{
+		MainCamera(new Vector3(0f, 20f, 150f));
+		BossScene boss = Boss(0f);
+		boss.Head.transform.eulerAngles = new Vector3(0f, 0f, 30f);
+		boss.Carts[2].transform.eulerAngles = new Vector3(0f, 0f, 30f);
+		Frames(2);
+		float head = Tilt(boss.Head.gameObject), cart = Tilt(boss.Carts[2]);
+		Assert.InRange(cart, 15f, 29f);
+		Frames(1);
+		// Each frame a fifth of the way to the rail's normal.
+		Assert.Equal(head * 0.8f, Tilt(boss.Head.gameObject), 2);
+		Assert.Equal(cart * 0.8f, Tilt(boss.Carts[2]), 2);
+		Seconds(1f);
+		Assert.True(Tilt(boss.Head.gameObject) < 0.1f);
+		Assert.True(Tilt(boss.Carts[2]) < 0.1f);
+
+		// Past the rail's end only the back probe finds it: the tilt holds.
+		GameObject rail = GameObject.Find("Rail");
+		rail.transform.position = new Vector3(boss.Carts[2].transform.position.x + 2000f, -5f, 0f);
+		boss.Head.transform.eulerAngles = new Vector3(0f, 0f, 30f);
+		Frames(1);
+		Assert.Equal(30f, Tilt(boss.Head.gameObject), 1);
+		NoErrors();
+	}
+
+	static GameObject BossMole(BossScene boss)
+	{
+		// The boss mole rides the head; its targets are the head, then the carts from the tail.
+		boss.Head.GetComponent<CharacterController>().radius = 3f;
+		return Build("Mole", g =>
+		{
+			g.AddComponent<CharacterController>().center = new Vector3(0f, 1f, 0f);
+			Clips(g, "act_mole_standby", "act_mole_closeattack", "act_mole_throw_spade", "act_mole_throw_manyweapons", "act_mole_throw_bigboom",
+				"act_mole_comeout", "act_mole_comeback", "act_mole_jump", "act_mole_jumpdown_01", "act_mole_jumpdown_02", "act_mole_jumpup_01",
+				"act_mole_jumpup_02", "act_mole_injury", "act_mole_injury_comeback", "act_mole_die", "act_mole_comeup");
+			Child(g.transform, "Body", b => b.AddComponent<MeshRenderer>());
+			g.AddComponent<Enemy_Mole>().m_tfTargets = new[] { boss.Head.transform }.Concat(boss.Carts.Select(c => c.transform)).ToArray();
+			g.AddComponent<SendMessageTool>();
+			g.transform.position = boss.Head.transform.position + new Vector3(0f, 4.05f, 0f);
+		});
+	}
+
+	[Fact]
+	public void TheBossMoleJumpsOnF4PopsOutOfAFlashingCartHidesAndOnF5RidesBackFromWhereItStood()
+	{
+		MainCamera(new Vector3(0f, 20f, 150f));
+		BossScene boss = Boss(0f);
+		GameObject mole = BossMole(boss);
+		CharacterController cc = mole.GetComponent<CharacterController>();
+		Seconds(0.5f);
+		Assert.Equal(boss.Head.transform.position.x, mole.transform.position.x, 1);
+
+		Key(KeyCode.F4);
+		for (int i = 0; i < 30 && cc.enabled; i++) Frames(1);
+		// Close to the last cart it drops out of sight, and three carts flash red.
+		Assert.False(cc.enabled);
+		Assert.Equal(Vector3.zero, mole.transform.localScale);
+		Seconds(0.5f);
+		GameObject[] red = boss.Carts.Where(c => LightOf(c).g == 0f).ToArray();
+		Assert.Equal(3, red.Length);
+		Seconds(1.7f);
+		Assert.Equal(Vector3.one, mole.transform.localScale);
+		GameObject under = red.Single(c => Mathf.Abs(c.transform.position.x - mole.transform.position.x) < 4f);
+		Assert.Equal(under.transform.position.y + 7f, mole.transform.position.y, 2);
+		Seconds(5f);
+		Assert.Equal(Vector3.zero, mole.transform.localScale);
+		Assert.All(boss.Carts, c => Assert.Equal(Color.green, LightOf(c)));
+
+		// F5 hands it back its controller, carried on from where it stood.
+		Key(KeyCode.F5);
+		Assert.True(cc.enabled);
+		Assert.InRange(mole.transform.position.x - under.transform.position.x, -30f, 30f);
+		NoErrors();
+	}
 }
