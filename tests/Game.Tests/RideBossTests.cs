@@ -174,4 +174,58 @@ public class RideBossTests : GameTest
 		Assert.InRange(mole.transform.position.x - under.transform.position.x, -30f, 30f);
 		NoErrors();
 	}
+
+	static GameObject Bomb()
+	{
+		PathOf("Path_Bomb", Vector3.zero, new Vector3(-20f, 10f, 0f), new Vector3(-40f, -20f, 0f));
+		// The blast hurts whoever stands in it, as an enemy's attack box does.
+		GameObject blast = Prefab("Blast", g => { g.AddComponent<BoxCollider>().isTrigger = true; g.GetComponent<BoxCollider>().size = new Vector3(20f, 20f, 20f); g.AddComponent<EnemyAttack>(); });
+		return Prefab("Bomb", g =>
+		{
+			g.AddComponent<MeshRenderer>();
+			g.AddComponent<SphereCollider>().isTrigger = true;
+			g.AddComponent<Rigidbody>().useGravity = false;
+			g.AddComponent<WeaponBomb>().m_gBombExplosionEffect = blast;
+		});
+	}
+
+	[Fact]
+	public void AMoleThrowsABombThatFliesLandsOnTheRailAndBlowsUpOnTheHero()
+	{
+		MainCamera(new Vector3(5000f, 5000f, 1000f));
+		BossScene boss = Boss(0f);
+		Enemy_Molelittle thrower = boss.Moles[0];
+		thrower.m_AttackType = Enemy_Molelittle.AttackType.e_AttackType_Bomb;
+		thrower.m_gBomb = Bomb();
+		thrower.m_gWeaponPos.transform.localPosition = Vector3.zero;
+		thrower.m_gWeaponPos.transform.Find("WeaponPos").localPosition = new Vector3(0f, 10f, 0f);
+		GameObject bomb = null;
+		for (int i = 0; i < 150 && !bomb; i++) { Frames(1); bomb = Engine.Objects.FirstOrDefault(o => o.name == "Bomb(Clone)"); }
+		Assert.True(bomb);
+		Assert.Equal(thrower.m_gWeaponPos.transform, bomb.transform.parent);
+		Vector3 from = bomb.transform.position;
+		Seconds(0.6f);
+		// Thrown: off the cart, ahead and up along its path.
+		Assert.Null(bomb.transform.parent);
+		Assert.True(bomb.transform.position.y > from.y + 2f, "y " + bomb.transform.position.y);
+		Assert.True(bomb.transform.position.x < from.x - 20f, "x " + bomb.transform.position.x);
+		Seconds(0.7f);
+		// Landed on the rail it waits, its reach widened.
+		Vector3 at = bomb.transform.position;
+		Frames(3);
+		Assert.Equal(at, bomb.transform.position);
+		Assert.Equal(12.5f, bomb.GetComponent<SphereCollider>().radius);
+
+		GameObject hero = Hero<HeroController_Boss1>(new Vector3(at.x + 20f, 0.05f, 0f));
+		Frames(2);
+		Assert.True(bomb);
+		Input.SetAxis("Horizontal", 1f);
+		for (int i = 0; i < 60 && bomb; i++) Frames(1);
+		Input.SetAxis("Horizontal", 0f);
+		Assert.False(bomb);
+		Assert.Contains(Engine.Objects, o => o.name == "Blast(Clone)");
+		Frames(3);
+		Assert.Equal(2, GameCollection.GetLifeCount());
+		NoErrors();
+	}
 }
