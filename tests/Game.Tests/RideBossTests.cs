@@ -228,4 +228,31 @@ public class RideBossTests : GameTest
 		Assert.Equal(2, GameCollection.GetLifeCount());
 		NoErrors();
 	}
+
+	[Fact]
+	public void AKillAfterATimedOutStageBringsTheDetachedCartBackIntoLine()
+	{
+		MainCamera(new Vector3(0f, 20f, 150f));
+		BossScene boss = Boss(0f);
+		boss.Stage.m_fKillEnemyTime = new[] { 1f, 1f, 1f };
+		boss.Stage.m_iKillEnemyNumAtStage = new[] { 1, 1, 1 };
+		MineCar cart = boss.Carts[0].GetComponent<MineCar>();
+		boss.Stage.SendMessage("GotoSecondStage");
+		Seconds(8.5f);
+		Assert.True(boss.Carts[0].transform.position.x - boss.Head.transform.position.x > 250f);
+		Enemy_Molelittle mole = null;
+		for (int i = 0; i < 90 && !mole; i++) { Frames(1); mole = boss.Moles.FirstOrDefault(m => m.m_bIsOuting && m.GetComponent<BoxCollider>().enabled); }
+		// What the hero's stomp sends.
+		mole.gameObject.SendMessage("BeHurt", 1);
+		Frames(1);
+		// The cart comes back 200 behind the head, faster, and its mole may get out again.
+		Assert.InRange(boss.Carts[0].transform.position.x - boss.Head.transform.position.x, 195f, 200.5f);
+		Assert.Equal(150f, cart.m_fWalkSpeed);
+		Assert.True(boss.Moles[0].m_bCanGetOut);
+		Assert.Equal(2, boss.Stage.m_iNowStage);
+		Seconds(4f);
+		Assert.Equal(88.5f, boss.Carts[0].transform.position.x - boss.Head.transform.position.x, 2);
+		Assert.Equal(100f, cart.m_fWalkSpeed);
+		NoErrors();
+	}
 }
