@@ -255,4 +255,35 @@ public class RideBossTests : GameTest
 		Assert.Equal(100f, cart.m_fWalkSpeed);
 		NoErrors();
 	}
+
+	[Fact]
+	public void ALittleMoleFlashesItsCartRisesStandsSinksBackAndHides()
+	{
+		MainCamera(new Vector3(0f, 20f, 150f));
+		BossScene boss = Boss(0f);
+		boss.Stage.SendMessage("GotoSecondStage");
+		Enemy_Molelittle mole = null;
+		for (int i = 0; i < 150 && !mole; i++) { Frames(1); mole = boss.Moles.FirstOrDefault(m => m.m_bIsOuting); }
+		GameObject cart = mole.m_gMineCar;
+		BoxCollider body = mole.GetComponent<BoxCollider>();
+		Renderer skin = mole.transform.Find("Body").GetComponent<Renderer>();
+		Assert.Equal(0f, LightOf(cart).g);
+		Seconds(1.6f);
+		// Out of the flashing cart it rises, open to a stomp, up to its standby height.
+		Assert.True(body.enabled);
+		Assert.True(skin.enabled);
+		Assert.True(mole.transform.position.y > cart.transform.position.y);
+		Seconds(1f);
+		Assert.Equal(cart.transform.Find("StandbyPos").position.y, mole.transform.position.y, 0);
+		Seconds(3.5f);
+		Assert.False(body.enabled);
+		Seconds(1.5f);
+		// Back in, hidden; the cart's light turns green and a second later it may come out again.
+		Assert.False(skin.enabled);
+		Assert.Equal(Color.green, LightOf(cart));
+		Assert.True(mole.m_bIsOuting);
+		Seconds(1f);
+		Assert.False(mole.m_bIsOuting);
+		NoErrors();
+	}
 }
