@@ -54,7 +54,6 @@ namespace UnityEngine
 	public static class Gizmos
 	{
 		public static Color color { get; set; }
-		public static Matrix4x4 matrix { get; set; }
 		public static void DrawRay(Vector3 from, Vector3 direction) { }
 		public static void DrawRay(Ray r) { }
 		public static void DrawLine(Vector3 from, Vector3 to) { }
