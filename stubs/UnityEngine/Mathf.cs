@@ -13,18 +13,14 @@ namespace UnityEngine
         public static float Sin(float f) { return System.MathF.Sin(f); }
         public static float Cos(float f) { return System.MathF.Cos(f); }
         public static float Tan(float f) { return System.MathF.Tan(f); }
-        public static float Asin(float f) { return System.MathF.Asin(f); }
         public static float Acos(float f) { return System.MathF.Acos(f); }
         public static float Atan(float f) { return System.MathF.Atan(f); }
         public static float Atan2(float y, float x) { return System.MathF.Atan2(y, x); }
         public static float Sqrt(float f) { return System.MathF.Sqrt(f); }
         public static float Abs(float f) { return System.MathF.Abs(f); }
         public static int Abs(int value) { return System.Math.Abs(value); }
-        public static float Pow(float f, float p) { return System.MathF.Pow(f, p); }
-        public static float Exp(float power) { return System.MathF.Exp(power); }
         public static float Log(float f) { return System.MathF.Log(f); }
         public static float Log(float f, float p) { return System.MathF.Log(f, p); }
-        public static float Log10(float f) { return System.MathF.Log10(f); }
 
         public static float Min(float a, float b) { return a < b ? a : b; }
         public static int Min(int a, int b) { return a < b ? a : b; }
@@ -62,10 +58,8 @@ namespace UnityEngine
         // Unity rounds half to even (System.Math.Round's default).
         public static float Round(float f) { return (float)System.Math.Round(f); }
         public static float Floor(float f) { return System.MathF.Floor(f); }
-        public static float Ceil(float f) { return System.MathF.Ceiling(f); }
         public static int RoundToInt(float f) { return (int)System.Math.Round(f); }
         public static int FloorToInt(float f) { return (int)System.MathF.Floor(f); }
-        public static int CeilToInt(float f) { return (int)System.MathF.Ceiling(f); }
 
         // Unity's Sign answers 1 for zero.
         public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
@@ -91,11 +85,6 @@ namespace UnityEngine
 
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
         public static float LerpUnclamped(float a, float b, float t) { return a + (b - a) * t; }
-        public static float InverseLerp(float a, float b, float value)
-        {
-            if (a != b) return Clamp01((value - a) / (b - a));
-            return 0f;
-        }
         public static float LerpAngle(float a, float b, float t)
         {
             float delta = Repeat(b - a, 360f);
@@ -106,22 +95,6 @@ namespace UnityEngine
         {
             if (Abs(target - current) <= maxDelta) return target;
             return current + Sign(target - current) * maxDelta;
-        }
-        public static float MoveTowardsAngle(float current, float target, float maxDelta)
-        {
-            float delta = DeltaAngle(current, target);
-            if (-maxDelta < delta && delta < maxDelta) return target;
-            return MoveTowards(current, current + delta, maxDelta);
-        }
-        public static float SmoothStep(float from, float to, float t)
-        {
-            t = Clamp01(t);
-            t = -2f * t * t * t + 3f * t * t;
-            return to * t + from * (1f - t);
-        }
-        public static bool Approximately(float a, float b)
-        {
-            return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f);
         }
         public static float Repeat(float t, float length)
         {
@@ -137,46 +110,6 @@ namespace UnityEngine
             float delta = Repeat(target - current, 360f);
             if (delta > 180f) delta -= 360f;
             return delta;
-        }
-
-        public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
-        {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
-        }
-        public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed)
-        {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-        }
-        // Critically damped spring (the Game Programming Gems 4 approximation of exp).
-        public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-        {
-            smoothTime = Max(0.0001f, smoothTime);
-            float omega = 2f / smoothTime;
-            float x = omega * deltaTime;
-            float decay = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-            float change = current - target;
-            float goal = target;
-            float maxChange = maxSpeed * smoothTime;
-            change = Clamp(change, -maxChange, maxChange);
-            target = current - change;
-            float temp = (currentVelocity + omega * change) * deltaTime;
-            currentVelocity = (currentVelocity - omega * temp) * decay;
-            float output = target + (change + temp) * decay;
-            if ((goal - current > 0f) == (output > goal))
-            {
-                output = goal;
-                currentVelocity = deltaTime > 0f ? (output - goal) / deltaTime : 0f;
-            }
-            return output;
-        }
-
-        public static bool IsPowerOfTwo(int value) { return value > 0 && (value & (value - 1)) == 0; }
-        public static int NextPowerOfTwo(int value)
-        {
-            if (value <= 0) return 0;
-            int p = 1;
-            while (p < value && p > 0) p <<= 1;
-            return p;
         }
     }
 }

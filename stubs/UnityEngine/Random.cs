@@ -4,15 +4,12 @@ namespace UnityEngine
     public static class Random
     {
         private static System.Random s_rng = new System.Random();
-        private static int s_seed = System.Environment.TickCount;
 
         // Seeds the generator; the same seed gives the same sequence.
         public static void InitState(int seed)
         {
-            s_seed = seed;
             s_rng = new System.Random(seed);
         }
-        public static int seed { get { return s_seed; } set { InitState(value); } }
 
         // A float in [0, 1], both ends included.
         public static float value { get { return s_rng.Next(0, 16777217) / 16777216f; } }
@@ -28,34 +25,6 @@ namespace UnityEngine
             return (int)(min - (long)(s_rng.NextDouble() * ((long)min - max)));
         }
 
-        public static Vector3 insideUnitSphere
-        {
-            get
-            {
-                Vector3 d = onUnitSphere;
-                float r = System.MathF.Cbrt(value);
-                return d * r;
-            }
-        }
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                float zc = Range(-1f, 1f);
-                float angle = Range(0f, 2f * Mathf.PI);
-                float rr = System.MathF.Sqrt(1f - zc * zc);
-                return new Vector3(rr * System.MathF.Cos(angle), rr * System.MathF.Sin(angle), zc);
-            }
-        }
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float angle = Range(0f, 2f * Mathf.PI);
-                float r = System.MathF.Sqrt(value);
-                return new Vector2(r * System.MathF.Cos(angle), r * System.MathF.Sin(angle));
-            }
-        }
         public static Quaternion rotation
         {
             get

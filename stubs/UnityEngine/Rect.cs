@@ -13,7 +13,6 @@ namespace UnityEngine
         public Rect(Rect source) { x = source.x; y = source.y; width = source.width; height = source.height; }
 
         public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
-        public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) { return new Rect(xmin, ymin, xmax - xmin, ymax - ymin); }
 
         public void Set(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 
@@ -53,16 +52,6 @@ namespace UnityEngine
             if (r.width < 0f) { r.x += r.width; r.width = -r.width; }
             if (r.height < 0f) { r.y += r.height; r.height = -r.height; }
             return r;
-        }
-
-        public bool Overlaps(Rect other)
-        {
-            return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
-        }
-        public bool Overlaps(Rect other, bool allowInverse)
-        {
-            if (!allowInverse) return Overlaps(other);
-            return Normalized(this).Overlaps(Normalized(other));
         }
 
         public static bool operator ==(Rect lhs, Rect rhs)
