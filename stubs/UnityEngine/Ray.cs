@@ -1,24 +1,24 @@
 // Engine stand-in: UnityEngine.Ray, computed for real (Unity is not on these machines).
 namespace UnityEngine
 {
-    public struct Ray
-    {
-        private Vector3 m_Origin;
-        private Vector3 m_Direction;
+	public struct Ray
+	{
+		private Vector3 m_Origin;
+		private Vector3 m_Direction;
 
-        // The direction is kept normalized, as in Unity.
-        public Ray(Vector3 origin, Vector3 direction)
-        {
-            m_Origin = origin;
-            m_Direction = direction.normalized;
-        }
+		// The direction is kept normalized, as in Unity.
+		public Ray(Vector3 origin, Vector3 direction)
+		{
+			m_Origin = origin;
+			m_Direction = direction.normalized;
+		}
 
-        public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
-        public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
+		public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
+		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
 
-        public override string ToString()
-        {
-            return "Origin: " + m_Origin.ToString() + ", Dir: " + m_Direction.ToString();
-        }
-    }
+		public override string ToString()
+		{
+			return "Origin: " + m_Origin.ToString() + ", Dir: " + m_Direction.ToString();
+		}
+	}
 }
