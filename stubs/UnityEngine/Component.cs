@@ -58,7 +58,7 @@ namespace UnityEngine
 		internal virtual void EngineActivated() { }
 
 		// Stand-in components that hold per-instance containers copy them here when instantiated.
-		internal virtual void CopyFrom(Component source, Func<object, object> remap) { Engine.CopyFields(source, this, remap, true); }
+		internal virtual void CopyFrom(Component source, Func<object, object> remap) { Engine.CopyFields(source, this, remap); }
 	}
 
 	public class Behaviour : Component

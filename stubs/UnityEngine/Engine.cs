@@ -530,7 +530,7 @@ namespace UnityEngine
 		static readonly Type[] s_BaseTypes = { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour) };
 
 		/// <summary>Copies the fields a scene would keep: all of the stand-in's own, and the public or [SerializeField] ones of scripts.</summary>
-		internal static void CopyFields(object source, object target, Func<object, object> remap, bool engineType)
+		internal static void CopyFields(object source, object target, Func<object, object> remap)
 		{
 			bool allFields = source.GetType().Assembly == typeof(Engine).Assembly;
 			for (Type t = source.GetType(); t != null && Array.IndexOf(s_BaseTypes, t) < 0; t = t.BaseType)
