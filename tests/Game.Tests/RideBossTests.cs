@@ -239,7 +239,11 @@ public class RideBossTests : GameTest
 		MineCar cart = boss.Carts[0].GetComponent<MineCar>();
 		boss.Stage.SendMessage("GotoSecondStage");
 		Seconds(8.5f);
+		// Cart 0 falls 200 behind the line, breaking, and its mole may no longer get out.
 		Assert.True(boss.Carts[0].transform.position.x - boss.Head.transform.position.x > 250f);
+		Assert.False(boss.Moles[0].m_bCanGetOut);
+		Assert.True(boss.Moles[1].m_bCanGetOut);
+		Assert.Contains(Engine.Objects, o => o.name == "Effect(Clone)");
 		Enemy_Molelittle mole = null;
 		for (int i = 0; i < 90 && !mole; i++) { Frames(1); mole = boss.Moles.FirstOrDefault(m => m.m_bIsOuting && m.GetComponent<BoxCollider>().enabled); }
 		// What the hero's stomp sends.

@@ -555,26 +555,6 @@ public class RideTests : GameTest
 	}
 
 	[Fact]
-	public void ATimedOutStageDetachesTheFirstCart()
-	{
-		MainCamera(new Vector3(0f, 20f, 150f));
-		BossScene boss = Boss(0f);
-		boss.Stage.m_fKillEnemyTime = new[] { 1f, 1f, 1f };
-		boss.Stage.SendMessage("GotoSecondStage");
-		Seconds(1.5f);
-		float gap = boss.Carts[0].transform.position.x - boss.Head.transform.position.x;
-		Assert.Equal(88.5f, gap, 2);
-		Seconds(7f);
-		// Cart 0 falls 200 behind the line and its mole may no longer get out.
-		gap = boss.Carts[0].transform.position.x - boss.Head.transform.position.x;
-		Assert.True(gap > 250f, "gap " + gap);
-		Assert.False(boss.Moles[0].m_bCanGetOut);
-		Assert.True(boss.Moles[1].m_bCanGetOut);
-		Assert.Contains(Engine.Objects, o => o.name == "Effect(Clone)");
-		NoErrors();
-	}
-
-	[Fact]
 	public void TheBossHeroDiesInADeathAreaAndRevivesAtTheCheckpointForABamboo()
 	{
 		Box("Ground", "Ground", new Vector3(0f, -1f, 0f), new Vector3(400f, 2f, 50f));
