@@ -27,12 +27,18 @@ public class UIInput : MonoBehaviour
 	public GameObject eventReceiver;
 	public string functionName = "OnSubmit";
 	[SerializeField] string m_Text = "";
+	bool m_Selected;
 
 	public string text
 	{
 		get { return m_Text; }
-		set { m_Text = value ?? ""; if (label != null) label.text = m_Text; }
+		set { m_Text = value ?? ""; UpdateLabel(); }
 	}
+
+	// NGUI sends OnSelect to the object touched; while selected the label shows the text with the cursor "|" after it.
+	void OnSelect(bool isSelected) { m_Selected = isSelected && enabled; UpdateLabel(); }
+	void OnDisable() { OnSelect(false); }
+	void UpdateLabel() { if (label != null) label.text = m_Selected ? m_Text + "|" : m_Text; }
 
 	// The host or a test calls this where the player presses Enter: functionName goes with the text to eventReceiver, or to this object.
 	public void Submit()

@@ -190,6 +190,7 @@ public class NguiTests : GameTest
 		UIInput slotInput = slots[1].GetComponent<UIInput>();
 		slotInput.label = new GameObject("TypedLabel").AddComponent<UILabel>();
 		slotInput.eventReceiver = slots[1].gameObject;
+		Build("TypedText", g => { InputText t = g.AddComponent<InputText>(); (t.label, t.textmesh) = (slotInput.label, slots[1].btnName); });
 		InputFinish ok = Add<InputFinish>("OK", c => c.input = slotInput);
 		GameObject confirm = Layer("EraseTips", "Yes", "No");
 		EraseArchive erase = Add<EraseArchive>("Erase", e => { e.m_gTipsLayer = confirm; e.m_gArchives = slots; });
@@ -220,9 +221,19 @@ public class NguiTests : GameTest
 
 		Send(inputButton, "OnClick");
 		Assert.True(inputLayer.transform.Find("Keyboard").gameObject.activeInHierarchy);
+		// NGUI selects the touched slot, then clicks it; OK with nothing typed leaves it empty.
+		Send(slots[1], "OnSelect", true);
 		Send(slots[1], "OnClick");
+		Frames(1);
 		Assert.Equal("|", slots[1].btnName.text);
-		slots[1].btnName.text = "Ann|";
+		Send(ok, "OnClick");
+		Frames(1);
+		Assert.True(!slots[1].isCreated && !Saved(1));
+		Assert.Equal("New Game", slots[1].btnName.text);
+		Send(slots[1], "OnClick");
+		slotInput.text = "Ann";
+		Frames(1);
+		Assert.Equal("Ann|", slots[1].btnName.text);
 		Send(ok, "OnClick");
 		Frames(1);
 		Assert.True(slots[1].isCreated && Saved(1) && !Saved(0));
