@@ -101,6 +101,8 @@ public class LevelSelectCheck : MonoBehaviour
 			ArchiveManager.setGoldNum(int.Parse(goldLabel.text));
 			ArchiveManager.setKeyNum(int.Parse(keyLabel.text));
 			ArchiveManager.setBalloonNum(int.Parse(lifeLabel.text));
+			ArchiveManager.setBloodNum(int.Parse(archiveManager.GetXMLData(8)));
+			ArchiveManager.setOwlNum(int.Parse(archiveManager.GetXMLData(10)));
 			
 			keyLabel.text = "x" + keyLabel.text;
 			

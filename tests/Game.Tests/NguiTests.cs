@@ -392,15 +392,15 @@ public class NguiTests : GameTest
 	[Fact]
 	public void BankCarouselMovesOneGoodPerDragAndBuysHpAndKeyWithGold()
 	{
-		Select(0, (5, "400"));
-		ArchiveManager.setGoldNum(400);
+		// Level select loads the slot's counts, which the bank shows and writes back.
+		Select(0, (5, "400"), (8, "2"), (10, "1"));
+		LevelSelectScene(false);
 		(selectGoods goods, IAP buy) = BankScene();
 		Frames(1);
 		Assert.Equal(4, PlayerPrefs.GetInt("SelectGood"));
 		Send(goods, "InitGoods");
-		Assert.Equal("HP", goods.goodsName.text);
-		Assert.Equal("400", goods.goldNumLabel.text);
-		Assert.Equal("400", Field(0, 5));
+		Assert.Equal(new[] { "HP", "2", "400" }, new[] { goods.goodsName.text, goods.goodsNumLabel.text, goods.goldNumLabel.text });
+		Assert.Equal(new[] { "400", "2", "1" }, new[] { Field(0, 5), Field(0, 8), Field(0, 10) });
 
 		Send(goods, "OnDrag", new Vector2(-80, 0));
 		Send(goods, "OnDrag", new Vector2(-80, 0));
@@ -424,7 +424,7 @@ public class NguiTests : GameTest
 		Seconds(0.5f);
 		Assert.Equal(4, PlayerPrefs.GetInt("SelectGood"));
 		Send(buy, "OnClick");
-		Assert.Equal("1", Field(0, 8));
+		Assert.Equal("3", Field(0, 8));
 		Assert.Equal("70", Field(0, 5));
 		Assert.Equal("70", buy.goldNumLabel.text);
 		Assert.Empty(Engine.Errors);
