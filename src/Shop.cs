@@ -544,7 +544,6 @@ public class Shop : MonoBehaviour {
 		if(m_magPlayerProp[0].Decrypt() > 0)
 		{
 			GameCollection.BuyKey();
-			m_magPlayerProp[0] = new MagicNum(0);
 		}
 		// The owned counts and the gold left are written back to GameCollection before the game is saved, so the
 		// save includes this purchase.

@@ -328,7 +328,7 @@ public class SaveTests : GameTest
 		GameCollection.InitMissionDate(0, "Ann");
 		GameCollection.s_iMissionBigNow.Encrypt(2);
 		GameCollection.s_bPlayGameFirstTime = false;
-		GameCollection.s_iGold.Encrypt(90);
+		GameCollection.s_iGold.Encrypt(140);
 		GameObject shop = BuildShop();
 		Frames(2);
 
@@ -339,13 +339,13 @@ public class SaveTests : GameTest
 		Assert.Equal("2", shop.transform.FindChild("BuyNumber").guiText.text);
 		ClickOn("m_btnBuy");
 		Assert.Equal(5, (int)GameCollection.s_iOil3);
-		Assert.Equal(70, (int)GameCollection.s_iGold);
+		Assert.Equal(120, (int)GameCollection.s_iGold);
 		Assert.False(GameCollection.IsMissionActive(2, 6));
 
 		ClickOn("m_btnProps[0]");
 		ClickOn("m_btnBuy");
 		Assert.True(GameCollection.IsMissionActive(2, 6));
-		Assert.Equal(20, (int)GameCollection.s_iGold);
+		Assert.Equal(70, (int)GameCollection.s_iGold);
 		ConfirmGUI confirm = shop.GetComponent<ConfirmGUI>();
 		Assert.True(confirm.enabled);
 		Assert.Equal(ConfirmGUI.ConfirmWhat.e_confirmBuyKey, confirm.m_confirmWhat);
@@ -353,11 +353,17 @@ public class SaveTests : GameTest
 		ClickOn("m_btnYes");
 		Assert.False(confirm.enabled);
 
+		// The key is owned now: picking it again and buying charges nothing and asks nothing.
+		ClickOn("m_btnProps[0]");
+		ClickOn("m_btnBuy");
+		Assert.Equal(70, (int)GameCollection.s_iGold);
+		Assert.False(confirm.enabled);
+
 		// Too little gold: the count starts at 0 and the buy does nothing.
 		ClickOn("m_btnProps[3]");
 		ClickOn("m_btnBuy");
 		Assert.Equal(3, (int)GameCollection.s_iOil9);
-		Assert.Equal(20, (int)GameCollection.s_iGold);
+		Assert.Equal(70, (int)GameCollection.s_iGold);
 
 		ClickOn("m_btnExit");
 		Assert.Equal(new[] { "ShortLoading" }, Engine.LevelsLoaded);
@@ -366,7 +372,7 @@ public class SaveTests : GameTest
 
 		NewRun();
 		GameCollection.InitMissionDate(0, "Ann");
-		Assert.Equal(new[] { 20, 5, 3 }, new int[] { GameCollection.s_iGold, GameCollection.s_iOil3, GameCollection.s_iOil9 });
+		Assert.Equal(new[] { 70, 5, 3 }, new int[] { GameCollection.s_iGold, GameCollection.s_iOil3, GameCollection.s_iOil9 });
 		Assert.True(GameCollection.IsMissionActive(2, 6));
 	}
 
