@@ -536,7 +536,7 @@ public class GameUI : MonoBehaviour {
 		int HPNum = int.Parse(HPPropLabel.text.Substring(1,HPPropLabel.text.Length-1));
 		if(HPNum>0)
 		{
-			addBlood();
+			GameCollection.BloodAdd(GameCollection.GetLifeCount() < 3 ? 1 : 0);
 			HPNum--;
 			HPPropLabel.text = "x"+HPNum;
 			ArchiveManager.setBloodNum(HPNum);

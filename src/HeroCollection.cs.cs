@@ -72,7 +72,7 @@ public class HeroCollection : MonoBehaviour
             
 			if (m_gameUI) {//在ICon上显示新配额的血条
                 
-				m_gameUI.addBlood ();
+				GameCollection.BloodAdd (GameCollection.GetLifeCount () < 3 ? 1 : 0);
 			}
             
 		} else if (_collider.CompareTag ("Balloon")) {//捡到气球

@@ -750,27 +750,40 @@ public class NguiTests : GameTest
 		Select(1, (5, "10"), (3, "5"), (4, "2"), (8, "1"), (10, "1"), (2, "1"), (6, new string(puzzles)));
 		LevelClear clear = ClearScene();
 		GameUI hud = HudScene(clear);
-		Build("Hero", g => { g.AddComponent<BoxCollider>(); g.AddComponent<HeroCollection>(); g.transform.position = new Vector3(0, 0, 50); });
+		Build("PlayingGUI", g => g.AddComponent<GameCollection>());
+		GameObject hero = Build("Hero", g => { g.AddComponent<playerController>(); g.AddComponent<HeroCollection>(); g.transform.position = new Vector3(0, 0, 50); });
 		Frames(1);
-		hud.startGame();
+		GameCollection.StartGame();
 		Assert.Equal("10,5,1,2", Counts(hud));
 		Assert.Equal(new[] { "x1", "x1" }, new[] { hud.HPPropLabel.text, hud.owlPropLable.text });
 
 		Pickup("Gold", new Vector3(0, 0, 50));
 		Pickup("Candy", new Vector3(0, 0, 50));
 		Pickup("Puzzle", new Vector3(0, 0, 50));
+		Pickup("Life", new Vector3(0, 0, 50));
 		Seconds(1.5f);
 		Assert.Equal("11,6,2,2", Counts(hud));
 		Assert.Equal(11, ArchiveManager.getGoldNum());
+		// A heart at full life keeps the three.
+		Assert.Equal(3, GameCollection.GetLifeCount());
 
-		Assert.Equal(2, hud.subBlood(1));
+		// A hit takes a heart and a life; the HP prop gives both back, and after the protection so does a heart.
+		hero.SendMessage("DidInjury", 1);
 		Seconds(0.3f);
 		Assert.Equal(Vector3.zero, hud.blood[2].transform.localScale);
 		Assert.True(hud.m_gHPProp.animation.IsPlaying("propTipAnimate"));
+		Assert.Equal(2, GameCollection.GetLifeCount());
 		Send(hud, "useHPProp");
 		Seconds(0.3f);
 		Assert.Equal(Vector3.one, hud.blood[2].transform.localScale);
 		Assert.Equal(new[] { "x0", "0" }, new[] { hud.HPPropLabel.text, Field(1, 8) });
+		Assert.Equal(3, GameCollection.GetLifeCount());
+		Seconds(4f);
+		hero.SendMessage("DidInjury", 1);
+		Pickup("Life", new Vector3(0, 0, 50));
+		Seconds(0.3f);
+		Assert.Equal(Vector3.one, hud.blood[2].transform.localScale);
+		Assert.Equal(3, GameCollection.GetLifeCount());
 		Send(hud, "useHPProp");
 		Assert.True(GameState.isPause() && hud.propTipsLabel.gameObject.activeInHierarchy);
 		Assert.Equal("no HP", hud.propTipsLabel.text);
