@@ -20,11 +20,13 @@ public class CameraArea : MonoBehaviour {
 		// Stores the offset active before entering, so LeaveCamera can restore it.
 		m_vec3LastCameraArgs = _vec3LastCameraArgs;
 		HeroCamera.SetCameraOffset(m_vec3CameraOffset);
+		CameraScrolling.SetCameraOffset(m_vec3CameraOffset);
 	}
 
 	void LeaveCamera()
 	{
 		HeroCamera.SetCameraOffset(m_vec3LastCameraArgs);
+		CameraScrolling.SetCameraOffset(m_vec3LastCameraArgs);
 	}
 
 	void OnDrawGizmos()

@@ -686,7 +686,8 @@ public class HeroTests : GameTest
 		Assert.Equal(cam, m_Camera.transform.position);
 		CameraScrolling.s_bCameraUpdate = true;
 
-		// A camera area applies its offset while the hero is inside and restores the one before.
+		// A camera area applies its offset to both cameras while the hero is inside and restores the one before.
+		float goal = scrolling.GetGoalPosition().y;
 		Build("Zone", go =>
 		{
 			go.transform.position = new Vector3(-100, 5, 0);
@@ -694,11 +695,13 @@ public class HeroTests : GameTest
 			go.AddComponent<CameraArea>().m_vec3CameraOffset = new Vector3(0, 15, 0);
 		});
 		m_Ctrl.SetPosition(new Vector3(-100, 1, 0));
-		Frames(3);
+		Seconds(0.5f);
 		Assert.Equal(new Vector3(0, 15, 0), HeroCamera.GetCameraOffset());
+		Assert.Equal(m_Hero.transform.position.y + 25f, scrolling.GetGoalPosition().y, 1);
 		m_Ctrl.SetPosition(new Vector3(-150, 1, 0));
-		Frames(3);
+		Seconds(0.5f);
 		Assert.Equal(Vector3.zero, HeroCamera.GetCameraOffset());
+		Assert.Equal(goal, scrolling.GetGoalPosition().y, 1);
 		Assert.Empty(Engine.Errors);
 	}
 
