@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The on-foot hero's state, read by playerAnimation, HeroCamera, HeroGrovelCollider and BeCatched.
-/// grounded, isJumping, isFalling, playerFacing and playerVelovity follow the CharacterController
+/// grounded, isJumping, isFalling, playerFacing, playerVelovity and moveDir follow the CharacterController
 /// each frame; DidInjury takes damage as HeroController_Boss1 does.
 /// </summary>
 [RequireComponent(typeof(CharacterController))]
@@ -27,6 +27,7 @@ public class playerController : MonoBehaviour {
 	{
 		grounded = m_controller.isGrounded;
 		playerVelovity = m_controller.velocity;
+		moveDir = new Vector3(playerVelovity.x, 0, 0).normalized;
 		isJumping = !grounded && playerVelovity.y > 0;
 		isFalling = !grounded && playerVelovity.y < 0;
 		if (playerVelovity.x != 0)

@@ -615,19 +615,20 @@ public class HeroTests : GameTest
 		Assert.True(anim.IsPlaying("act_herostand0000"));
 		Assert.False(dust.activeSelf);
 
-		// Walking on the ground: the run clip and the dust.
-		player.moveDir = new Vector3(1, 0, 0);
+		// Walking on the ground: the run clip and the dust; standing again: the stand clip.
 		for (int i = 0; i < 10; i++)
 		{
-			cc.Move(new Vector3(10, -5, 0) * Time.deltaTime);
+			cc.Move(new Vector3(12, -5, 0) * Time.deltaTime);
 			Frames(1);
 		}
 		Assert.True(player.grounded);
 		Assert.True(anim.IsPlaying("act_herorun0000"));
 		Assert.True(dust.activeSelf);
+		cc.Move(new Vector3(0, -5, 0) * Time.deltaTime);
+		Frames(1);
+		Assert.True(anim.IsPlaying("act_herostand0000"));
 
 		// A hit: the hurt clip over everything, the hurt effect, the life taken, 4 s of protection.
-		player.moveDir = Vector3.zero;
 		hero.SendMessage("DidInjury", 1);
 		Frames(1);
 		Assert.True(player.isHurting);
