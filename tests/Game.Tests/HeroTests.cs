@@ -615,19 +615,20 @@ public class HeroTests : GameTest
 		Assert.True(anim.IsPlaying("act_herostand0000"));
 		Assert.False(dust.activeSelf);
 
-		// Walking on the ground: the run clip and the dust.
-		player.moveDir = new Vector3(1, 0, 0);
+		// Walking on the ground: the run clip and the dust; standing again: the stand clip.
 		for (int i = 0; i < 10; i++)
 		{
-			cc.Move(new Vector3(10, -5, 0) * Time.deltaTime);
+			cc.Move(new Vector3(12, -5, 0) * Time.deltaTime);
 			Frames(1);
 		}
 		Assert.True(player.grounded);
 		Assert.True(anim.IsPlaying("act_herorun0000"));
 		Assert.True(dust.activeSelf);
+		cc.Move(new Vector3(0, -5, 0) * Time.deltaTime);
+		Frames(1);
+		Assert.True(anim.IsPlaying("act_herostand0000"));
 
 		// A hit: the hurt clip over everything, the hurt effect, the life taken, 4 s of protection.
-		player.moveDir = Vector3.zero;
 		hero.SendMessage("DidInjury", 1);
 		Frames(1);
 		Assert.True(player.isHurting);
@@ -686,7 +687,8 @@ public class HeroTests : GameTest
 		Assert.Equal(cam, m_Camera.transform.position);
 		CameraScrolling.s_bCameraUpdate = true;
 
-		// A camera area applies its offset while the hero is inside and restores the one before.
+		// A camera area applies its offset to both cameras while the hero is inside and restores the one before.
+		float goal = scrolling.GetGoalPosition().y;
 		Build("Zone", go =>
 		{
 			go.transform.position = new Vector3(-100, 5, 0);
@@ -694,11 +696,13 @@ public class HeroTests : GameTest
 			go.AddComponent<CameraArea>().m_vec3CameraOffset = new Vector3(0, 15, 0);
 		});
 		m_Ctrl.SetPosition(new Vector3(-100, 1, 0));
-		Frames(3);
+		Seconds(0.5f);
 		Assert.Equal(new Vector3(0, 15, 0), HeroCamera.GetCameraOffset());
+		Assert.Equal(m_Hero.transform.position.y + 25f, scrolling.GetGoalPosition().y, 1);
 		m_Ctrl.SetPosition(new Vector3(-150, 1, 0));
-		Frames(3);
+		Seconds(0.5f);
 		Assert.Equal(Vector3.zero, HeroCamera.GetCameraOffset());
+		Assert.Equal(goal, scrolling.GetGoalPosition().y, 1);
 		Assert.Empty(Engine.Errors);
 	}
 
