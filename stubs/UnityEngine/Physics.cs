@@ -346,8 +346,8 @@ namespace UnityEngine
 				{
 					if (!OverlapOthers(min, max, b.m_Min, b.m_Max, a)) continue;
 					float gap = d > 0f ? b.m_Min[a] - max[a] : min[a] - b.m_Max[a];
-					if (gap < -Skin) continue;
-					gap = Mathf.Max(gap, 0f);
+					// A box overlapped short of the mover's middle still blocks: the negative gap pushes the mover back out.
+					if (gap < -Skin && ((d > 0f ? b.m_Min[a] : b.m_Max[a]) - (min[a] + max[a]) * 0.5f) * d < 0f) continue;
 					if (gap < allowed - 1e-6f) { allowed = gap; blockers.Clear(); blockers.Add(b); }
 					else if (blockers.Count > 0 && gap <= allowed + 1e-6f) blockers.Add(b);
 				}

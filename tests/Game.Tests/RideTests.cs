@@ -364,6 +364,10 @@ public class RideTests : GameTest
 		Assert.Equal(check.transform.position.x, PlayerPrefs.GetFloat("savePointX"), 3);
 		Assert.Equal(check.transform.position.y + 5f, PlayerPrefs.GetFloat("savePointY"), 3);
 		Assert.True(rocket.activeSelf);
+		// Let go, it lands nose down and stays on the ground while it turns.
+		Seconds(3f);
+		Assert.InRange(rocket.transform.position.y, -0.1f, 0.5f);
+		Assert.Equal(45f, rocket.transform.eulerAngles.x, 1f);
 
 		Box("Wall", "Untagged", rocket.transform.position + new Vector3(-2f, 0f, 0f), new Vector3(2f, 40f, 50f));
 		Seconds(1f);
