@@ -42,6 +42,7 @@ public class HideMission_03 : MonoBehaviour {
 					Mathf.Sin(thetaPitch * i) * myRadius,
 					Mathf.Cos(thetaPitch * i) * myRadius, 0) + v3Start;
             GameObject temp = Instantiate(m_gCandyPrefab, v3Pos, new Quaternion(0, 0, 0, 0)) as GameObject;
+            temp.transform.parent = transform;
 
             RotateItem temp_m_RotateItem = temp.GetComponent<RotateItem>();
             // The angle must match the spawn position, or RotateItem snaps the copy elsewhere on
@@ -59,6 +60,7 @@ public class HideMission_03 : MonoBehaviour {
                     Mathf.Sin(thetaPitch * i) * myRadius,
                     Mathf.Cos(thetaPitch * i) * myRadius, 0) + v3Start;
             GameObject temp = Instantiate(m_gGoldPrefab, v3Pos, new Quaternion(0, 0, 0, 0)) as GameObject;
+            temp.transform.parent = transform;
 
             RotateItem temp_m_RotateItem = temp.GetComponent<RotateItem>();
             temp_m_RotateItem.SetNowAngle(thetaPitch * i);

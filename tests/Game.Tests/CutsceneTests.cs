@@ -486,6 +486,12 @@ public class CutsceneTests : GameTest
 		Assert.Empty(Engine.Errors);
 	}
 
+	static GameObject Ring(GameObject prop, GameObject centre)
+	{
+		prop.AddComponent<RotateItem>().m_gRotateCenter = centre;
+		return prop;
+	}
+
 	static MonoBehaviour Round(int n, string name)
 	{
 		return Build(name, go =>
@@ -497,9 +503,9 @@ public class CutsceneTests : GameTest
 			m.m_iTotalProps = 2;
 			if (n == 3)
 			{
-				m.m_gRotateCenter = Point("Centre", Vector3.zero, go.transform);
-				m.m_gCandyPrefab = Build("Candy", c => { c.transform.position = new Vector3(0, 2, 0); c.AddComponent<RotateItem>(); }, go.transform);
-				m.m_gGoldPrefab = Build("Gold", c => { c.transform.position = new Vector3(0, 3, 0); c.AddComponent<RotateItem>(); }, go.transform);
+				GameObject centre = m.m_gRotateCenter = Point("Centre", Vector3.zero, go.transform);
+				m.m_gCandyPrefab = Ring(Prop("Candy", new Vector3(0, 2, 0), go.transform), centre);
+				m.m_gGoldPrefab = Ring(Prop("Gold", new Vector3(0, 3, 0), go.transform), centre);
 				m.m_iCandyNumber = 2;
 				m.m_iGoldNumber = 1;
 			}
@@ -530,6 +536,27 @@ public class CutsceneTests : GameTest
 		Seconds(1.2f);
 		Assert.False((bool)timed.m_bStartingGame);
 		Assert.Equal("0.00", (string)timed.m_gtGameTime.guiText.text);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void RoundThreeEndsWhenTheHeroHasTakenEveryRingProp()
+	{
+		GameObject hero = Hero(new Vector3(-10, 0, 0));
+		var round = (HideMission_03)Round(3, "HideMission03");
+		(round.m_iGoldNumber, round.m_iTotalProps, round.m_fGameTime) = (2, 4, 30f);
+		Frames(1);
+		round.StartGame();
+		Props[] ring = Object.FindObjectsOfType<Props>();
+		Assert.Equal(4, ring.Length);
+		foreach (Props prop in ring)
+		{
+			hero.transform.position = prop.transform.position;
+			Frames(2);
+		}
+		Assert.All(ring, p => Assert.False(p.collider.enabled));
+		Assert.False(round.m_bStartingGame);
+		Assert.True(round.m_fGameTime > 29f);
 		Assert.Empty(Engine.Errors);
 	}
 
