@@ -1510,6 +1510,7 @@ public class HeroController : MonoBehaviour
 			if (_hit.normal.y > 0.9f)
 			{
 				m_tfPlatformStandOn = _hit.collider.transform;
+				_hit.gameObject.SendMessage("colliderPlayer", transform.position.x - _hit.transform.position.x, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 		else if (_hit.gameObject.CompareTag("Enemy"))

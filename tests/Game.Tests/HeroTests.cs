@@ -423,6 +423,29 @@ public class HeroTests : GameTest
 		Assert.Empty(Engine.Errors);
 	}
 
+	[Fact]
+	public void StandingOnASeesawEndTiltsItThatWayAndTheMiddleOrSteppingOffLetsItEaseBack()
+	{
+		Level();
+		GameObject anchor = Build("Anchor", go => go.transform.position = new Vector3(100, 1, 0));
+		Box("Seesaw", new Vector3(100, 1, 0), new Vector3(12, 1, 40), "MovePlatform", parent: anchor.transform).AddComponent<seesawController>();
+		float Tilt() => Mathf.DeltaAngle(0f, anchor.transform.eulerAngles.z);
+		float Stand(float x, float seconds = 2f)
+		{
+			m_Ctrl.SetPosition(new Vector3(100 + x, 2, 0));
+			Seconds(seconds);
+			return Tilt();
+		}
+		// Each end tilts the board its way; the middle or stepping off lets it ease more than halfway back.
+		float right = Stand(2f);
+		Assert.True(right < -3f, "tilt " + right);
+		Assert.InRange(Stand(0f), right / 2f, 0f);
+		float left = Stand(-2f);
+		Assert.True(left > 3f, "tilt " + left);
+		Assert.InRange(Stand(-50f, 3f), -1f, left / 2f);
+		Assert.Empty(Engine.Errors);
+	}
+
 	// Walking into an enemy's side: its centre code 1 takes 1, 8-12 take code-7, 13 kills, 14 is ignored.
 	[Theory]
 	[InlineData(EnemyAttack.eAttackMaskCenter.e_AttackMaskCenter_1, 2)]

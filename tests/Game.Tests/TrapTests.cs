@@ -226,32 +226,6 @@ public class TrapTests : GameTest
 	}
 
 	[Fact]
-	public void SeesawTiltsUnderThePlayer()
-	{
-		GameObject anchor = Build("Anchor", null);
-		GameObject board = Build("Seesaw", g => g.AddComponent<seesawController>(), anchor.transform);
-		Frames(1);
-		for (int i = 0; i < 60; i++)
-		{
-			board.SendMessage("colliderPlayer", 1f);
-			Frames(1);
-		}
-		float tilt = Z(anchor);
-		Assert.InRange(tilt, -3f, -1.5f);
-		for (int i = 0; i < 60; i++)
-		{
-			board.SendMessage("colliderPlayer", -1f);
-			Frames(1);
-		}
-		float back = Z(anchor);
-		Assert.True(back > 3f);
-		Seconds(10f);
-		// Left alone it stops itself once its target is level again, short of level itself.
-		Assert.False(board.GetComponent<seesawController>().enabled);
-		Assert.InRange(Z(anchor), 0f, back - 0.1f);
-	}
-
-	[Fact]
 	public void SwingFlatSwingsWhileActive()
 	{
 		GameObject flat = Build("SwingFlat", g => { g.AddComponent<swinghungflatControl>(); Child(g, "eff_fireline000", V(0, 0)); });
