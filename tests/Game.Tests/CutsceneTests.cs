@@ -546,7 +546,7 @@ public class CutsceneTests : GameTest
 		var round = (HideMission_03)Round(3, "HideMission03");
 		(round.m_iGoldNumber, round.m_iTotalProps, round.m_fGameTime) = (2, 4, 30f);
 		Frames(1);
-		round.StartGame();
+		round.SendMessage("StartGame");
 		Props[] ring = Object.FindObjectsOfType<Props>();
 		Assert.Equal(4, ring.Length);
 		foreach (Props prop in ring)
