@@ -49,7 +49,8 @@ public class HeroDetectEnemy : MonoBehaviour {
     {
         foreach (GameObject enemy in m_DetectEnemyList)
         {
-            enemy.SendMessage(_funtionName, _arg, SendMessageOptions.DontRequireReceiver);
+            if (enemy)
+                enemy.SendMessage(_funtionName, _arg, SendMessageOptions.DontRequireReceiver);
         }
     }
 
@@ -61,7 +62,7 @@ public class HeroDetectEnemy : MonoBehaviour {
         RemoveReleaseEnemy();
         foreach (GameObject enemy in m_DetectEnemyList)
         {
-            EnemyHealth health = enemy.GetComponent<EnemyHealth>();
+            EnemyHealth health = enemy ? enemy.GetComponent<EnemyHealth>() : null;
             if (health)
             {
                 if (health.m_iCurrentHealth <= 0)
@@ -97,7 +98,8 @@ public class HeroDetectEnemy : MonoBehaviour {
     {
         foreach (GameObject enemy in m_DetectEnemyList)
         {
-            enemy.SendMessage(_funtionName, _iArg, SendMessageOptions.DontRequireReceiver);
+            if (enemy)
+                enemy.SendMessage(_funtionName, _iArg, SendMessageOptions.DontRequireReceiver);
         }
     }
 
@@ -105,7 +107,8 @@ public class HeroDetectEnemy : MonoBehaviour {
     {
         foreach (GameObject enemy in m_DetectEnemyList)
         {
-            enemy.SendMessage(_funtionName, _fArg, SendMessageOptions.DontRequireReceiver);
+            if (enemy)
+                enemy.SendMessage(_funtionName, _fArg, SendMessageOptions.DontRequireReceiver);
         }
     }
 
@@ -113,7 +116,8 @@ public class HeroDetectEnemy : MonoBehaviour {
     {
         foreach (GameObject enemy in m_DetectEnemyList)
         {
-            enemy.SendMessage(_funtionName, SendMessageOptions.DontRequireReceiver);
+            if (enemy)
+                enemy.SendMessage(_funtionName, SendMessageOptions.DontRequireReceiver);
         }
     }
 }

@@ -423,7 +423,8 @@ namespace UnityEngine
 		static void Dispatch(Dictionary<(int, int), (Collider, Collider)> last, Dictionary<(int, int), (Collider, Collider)> now, string prefix, bool trigger)
 		{
 			foreach (var kv in now) Send(kv.Value, prefix + (last.ContainsKey(kv.Key) ? "Stay" : "Enter"), trigger);
-			foreach (var kv in last) if (!now.ContainsKey(kv.Key)) Send(kv.Value, prefix + "Exit", trigger);
+			// As in Unity, a collider destroyed while touching sends no exit.
+			foreach (var kv in last) if (!now.ContainsKey(kv.Key) && kv.Value.Item1 && kv.Value.Item2) Send(kv.Value, prefix + "Exit", trigger);
 			last.Clear();
 			foreach (var kv in now) last[kv.Key] = kv.Value;
 		}

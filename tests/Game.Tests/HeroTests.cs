@@ -339,6 +339,15 @@ public class HeroTests : GameTest
 		Assert.Equal(HeroController.eMotion.e_Motion_Attack, m_Ctrl.m_eMotion);
 		Assert.Equal(0, near.m_iCurrentHealth);
 		Seconds(2f);
+		// An enemy removed while in range (one that does not come back) leaves the next in range still hit.
+		GameObject gone = Enemy(at + new Vector3(-5, 1, 0));
+		Frames(2);
+		Object.Destroy(gone);
+		EnemyHealth next = Enemy(at + new Vector3(-4, 1, 0)).GetComponent<EnemyHealth>();
+		Frames(2);
+		Tap("Fire2", 2);
+		Assert.Equal(0, next.m_iCurrentHealth);
+		Seconds(2f);
 
 		EnemyHealth below = Enemy(new Vector3(60, 1, 0)).GetComponent<EnemyHealth>();
 		Frames(1);
