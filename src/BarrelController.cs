@@ -46,8 +46,9 @@ public class BarrelController : MonoBehaviour {
 	public BarrelType m_barrelType;
 
 	/// <summary>
-	/// Null (-1) means a manual barrel keeps its current aim when the player gets in; zero and
-	/// above forces that aim and resets the sweep range around it.
+	/// Null (-1) means a manual barrel, or an auto-fire one without a target, keeps its current
+	/// aim when the player gets in; zero and above forces that aim and resets the sweep range
+	/// around it.
 	/// </summary>
 	public PointTo m_WithPlayerPointTo = PointTo.e_PointToNull;	//当玩家自己坐上炮口的方向
 
@@ -280,7 +281,7 @@ public class BarrelController : MonoBehaviour {
 						}
 					    iTween.RotateTo(m_barre.gameObject, iTween.Hash("x", 0, "y", 0, "z", _fAngle, "time", m_fAngleTurnSpeed));
 					}
-				}else{
+				}else if( (int)m_WithPlayerPointTo >= 0){
 					if(m_gLookAtTargetAwak)
 						SetBarrelNomalAngle(false);
 					iTween.RotateTo(m_barre.gameObject, iTween.Hash("x", 0, "y", 0, "z", (int)(m_WithPlayerPointTo) * 45, "time", m_fAngleTurnSpeed));

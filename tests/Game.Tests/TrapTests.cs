@@ -697,6 +697,19 @@ public class TrapTests : GameTest
 		At(hero, V(0.3f, 0));
 		Frames(2);
 		Assert.Same(barrel.transform, hero.transform.parent);
+
+		// A one-shot barrel with no target keeps its aim, and hands the hero back after a flight that outlasts the barrel.
+		GameObject once = Barrel(g =>
+		{
+			At(g, V(-50, 0));
+			BarrelController b = g.AddComponent<BarrelController>();
+			(b.m_barrelType, b.m_bReleasePlayer, b.m_fFireSpeed) = (BarrelController.BarrelType.e_BarrelEmphasize, true, 3f);
+		});
+		HeroProbe rider = Hero(V(-50, 0)).AddComponent<HeroProbe>();
+		Seconds(1.5f);
+		Assert.False(once.activeSelf);
+		Near(V(-50, 6), Pos(rider.gameObject));
+		Assert.Equal(new[] { "ReleaseControl" }, rider.Got);
 		Assert.Empty(Engine.Errors);
 	}
 
