@@ -449,8 +449,9 @@ public class BarrelController : MonoBehaviour {
 	
 	public void DestroyBarrel(){
 		Debug.Log("Release");
-		// Only while someone is still held; otherwise m_gPlayer may be null by now.
-		if(m_bPlayerHasIn && m_gPlayer){
+		// Only while someone is still held, or still on a releasing flight whose end the barrel,
+		// inactive by then, will not hear; otherwise m_gPlayer may be null by now.
+		if(m_gPlayer && (m_bPlayerHasIn || m_bReleasePlayer)){
 			OnCompleteFire();
 		}
 		GetComponent<BoxCollider>().enabled = false;

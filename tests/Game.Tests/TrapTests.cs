@@ -698,7 +698,7 @@ public class TrapTests : GameTest
 		Frames(2);
 		Assert.Same(barrel.transform, hero.transform.parent);
 
-		// A one-shot barrel with no target keeps its aim, and hands the hero back after a flight that outlasts the barrel.
+		// A one-shot barrel with no target keeps its aim, and hands the hero back although the flight outlasts the barrel.
 		GameObject once = Barrel(g =>
 		{
 			At(g, V(-50, 0));
