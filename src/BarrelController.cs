@@ -456,7 +456,7 @@ public class BarrelController : MonoBehaviour {
 		}
 		GetComponent<BoxCollider>().enabled = false;
 		if(m_gBarrelExplosionEffect){
-			GameObject explosion = Instantiate(m_gBarrelExplosionEffect, selfTransfrom.position, new Quaternion(0f, 0f, 0f, 0f)) as GameObject;
+			GameObject explosion = Instantiate(m_gBarrelExplosionEffect, selfTransfrom.position, Quaternion.identity) as GameObject;
 
 			Destroy(explosion, 2f);
 		}

@@ -112,6 +112,7 @@ public class BarrelControllerTwoDir : MonoBehaviour {
 			
 			
 			// Firing is held until the turn to m_PointTo_01 has had time to finish.
+			m_bCanFireNow = false;
 			Invoke("CanFireNow", m_fAutoTurnSpeed);
 			
 			//玩家自己坐上时，自动把炮口转到第一个方向
@@ -215,7 +216,7 @@ public class BarrelControllerTwoDir : MonoBehaviour {
 		}
 		GetComponent<BoxCollider>().enabled = false;
 		if(m_gBarrelExplosionEffect){
-			GameObject explosion = Instantiate(m_gBarrelExplosionEffect, transform.position, new Quaternion(0f, 0f, 0f, 0f)) as GameObject;
+			GameObject explosion = Instantiate(m_gBarrelExplosionEffect, transform.position, Quaternion.identity) as GameObject;
 
 			Destroy(explosion, 2f);
 		}

@@ -295,6 +295,9 @@ public class PlayerTouchPad : MonoBehaviour
 		                // touch.tapCount is added only while the window is still open.
 		                m_iTapCount += touch.tapCount;
 		            }
+		            // Only the finger this pad latched releases it.
+		            if (touch.fingerId != m_iLastFingerID)
+		                break;
 		            m_iLastFingerID = -1;
 		            m_vec2Position = Vector2.zero;
 		            m_vec2FingerPos = Vector2.zero;
