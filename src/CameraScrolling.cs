@@ -81,15 +81,15 @@ public class CameraScrolling : MonoBehaviour {
         // The listed object must carry a ViewLimit component.
         m_ViewLimit = m_objViewLimitList[m_iViewLimitIndex].GetComponent<ViewLimit>();
 
-        // The snap inside SetTarget runs before the distance and bounds below are replaced, so it
-        // uses the previous view's values.
+        m_fDistance = m_ViewLimit.GetCameraDistance();
+        m_rectViewBounds = m_ViewLimit.m_rectArea;
+
+        // The distance and bounds are replaced first, so the snap inside SetTarget uses this
+        // view's values.
         if (null != m_ViewLimit.GetCameraFouse())
         {
             SetTarget(m_ViewLimit.GetCameraFouse(), true);
         }
-
-        m_fDistance = m_ViewLimit.GetCameraDistance();
-        m_rectViewBounds = m_ViewLimit.m_rectArea;
     }
 
     public void SetTarget(Transform _tfTarget, bool _bSnap)
@@ -129,9 +129,9 @@ public class CameraScrolling : MonoBehaviour {
 	        m_TargetRigidbody = m_tfTarget.GetComponent<Rigidbody>();
         }
 
-        // snap to goal
+        // snap to goal, its z flipped as LateUpdate does
         if (_bSnap)
-            transform.position = GetGoalPosition();
+            transform.position = Vector3.Scale(GetGoalPosition(), new Vector3(1.0f, 1.0f, -1.0f));
     }
 
     public void SetTarget(Transform _tfTarget)

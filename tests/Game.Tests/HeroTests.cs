@@ -708,8 +708,9 @@ public class HeroTests : GameTest
 		m_Ctrl.SetPosition(new Vector3(0, 1, 0));
 		Seconds(1f);
 
-		// The second view is 70 back; while the camera is locked it stays put.
+		// The second view is 70 back, and its snap puts the camera there at once; while the camera is locked it stays put.
 		scrolling.SetView(1);
+		Assert.Equal(70f, m_Camera.transform.position.z, 1);
 		Seconds(2f);
 		Assert.Equal(70f, m_Camera.transform.position.z, 1);
 		CameraScrolling.s_bCameraUpdate = false;
