@@ -402,7 +402,7 @@ public class GameUI : MonoBehaviour {
         int startIndex = ((level1Number - 1) * 6 + level2Number - 1) * puzzleTotalNum;
         Debug.Log("oldPuzzle:"+puzzleStr);
         // Only the current level's 10 characters are replaced; other levels' flags are kept.
-        if (puzzleStr.Length > startIndex && puzzleStr.Length>1)
+        if (puzzleStr.Length >= startIndex && puzzleStr.Length>1)
         {
             if (puzzleStr.Length > startIndex + 10)
             {

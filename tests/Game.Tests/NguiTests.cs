@@ -816,6 +816,16 @@ public class NguiTests : GameTest
 		Assert.True(Globe.loadName == "MainMenu" && GameState.getMenuIndex() == 3);
 		Seconds(5.2f);
 		Assert.Equal(new[] { "Level1-2", "LoadingBackMission" }, Engine.LevelsLoaded);
+
+		// The challenge level's slot starts where the 180 flags end: clearing it keeps them.
+		string before = Field(1, 6);
+		Application.LoadLevel("Level3-7");
+		Frames(1);
+		hud = HudScene(null);
+		Frames(1);
+		hud.startGame();
+		hud.showClearLayer();
+		Assert.Equal(before + "0000000000", Field(1, 6));
 		Assert.Empty(Engine.Errors);
 	}
 
