@@ -79,9 +79,10 @@ public class ArchiveControl : MonoBehaviour {
 	{
 		isSelected=state;
 		GetComponent<UICheckbox>().Set(state);
-		if(!state)
+		if(!state && PlayerPrefs.GetInt("SelectedArchive") == ArchiveNum)
 		{
-			// Clearing the key leaves no slot selected, which EnterSelLevel checks with HasKey.
+			// Clearing this slot's key leaves no slot selected, which EnterSelLevel checks with
+			// HasKey; another slot's key stays.
 			PlayerPrefs.DeleteKey("SelectedArchive");
 		}
 	}

@@ -241,6 +241,10 @@ public class NguiTests : GameTest
 		Assert.Equal("Ann", slots[1].btnName.text);
 		Assert.Equal(1, PlayerPrefs.GetInt("SelectedArchive"));
 		Assert.Equal(new[] { "0", "0", "3", "0.00%" }, new[] { slots[1].bananaNum.text, slots[1].goldNum.text, slots[1].balloonNum.text, slots[1].gameProcess.text });
+		// Cancelling a name on another slot keeps this one selected.
+		Send(slots[2], "OnClick");
+		Send(slots[2], "OnSubmit");
+		Assert.True(slots[1].isSelected && PlayerPrefs.HasKey("SelectedArchive"));
 
 		Send(enter, "OnClick");
 		Assert.False(menuCamera.activeSelf);
