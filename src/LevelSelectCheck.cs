@@ -179,10 +179,10 @@ public class LevelSelectCheck : MonoBehaviour
 	{ 
 		int levelInitNum = int.Parse(archiveManager.GetXMLData(2));
 		levelInitNum++;
-		// Caps at 18; past that, nothing changes and no key is spent.
-		if(levelInitNum > 18)
+		// Caps at 17, the last level; past that, nothing changes and no key is spent.
+		if(levelInitNum > 17)
 		{
-			levelInitNum = 18;
+			levelInitNum = 17;
 			return;
 		}
 		archiveManager.SetXmlData(2,levelInitNum.ToString());

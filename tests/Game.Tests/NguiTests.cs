@@ -343,6 +343,12 @@ public class NguiTests : GameTest
 		Send(levels, "OnDrag", new Vector2(120, 0));
 		Seconds(1.2f);
 		Assert.Equal(1000f, levels.camera.transform.position.x, 1);
+
+		// A slot with all eighteen levels open: the key unlocks nothing more and is kept.
+		Select(1, (2, "17"), (9, "1"));
+		levels.initData();
+		Send(levels, "UnLockNextLevel");
+		Assert.Equal(new[] { "17", "1", "x1" }, new[] { Field(1, 2), Field(1, 9), levels.keyLabel.text });
 		Assert.Empty(Engine.Errors);
 	}
 
