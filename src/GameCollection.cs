@@ -412,8 +412,8 @@ public class GameCollection : MonoBehaviour {
 	
 	public static bool SetMissionTimeNow(int _iTime)
 	{
-		// the smaller the better
-		if (_iTime < s_Missions[s_iMissionBigNow, s_iMissionLittelNow].m_iTime)
+		// the smaller the better; zero means no time is recorded yet
+		if (s_Missions[s_iMissionBigNow, s_iMissionLittelNow].m_iTime == 0 || _iTime < s_Missions[s_iMissionBigNow, s_iMissionLittelNow].m_iTime)
 		{
 			s_Missions[s_iMissionBigNow, s_iMissionLittelNow].m_iTime.Encrypt(_iTime);
 			return true;
@@ -638,7 +638,7 @@ public class GameCollection : MonoBehaviour {
 
 	/// <summary>
 	/// Takes at most 2 points from the base pool and returns the part it could not absorb. The UI
-	/// is passed the count that is still left after each step.
+	/// loses one heart for each point taken.
 	/// </summary>
 	public static int LifeBaseSub(int _iCnt)
 	{
@@ -648,7 +648,7 @@ public class GameCollection : MonoBehaviour {
 			_iCnt --;
 			if (s_gameUI)
 			{
-				s_gameUI.subBlood(_iCnt);
+				s_gameUI.subBlood(1);
 			}
 		}
 		if (_iCnt > 0 && s_iLifeBase > 0)
@@ -657,7 +657,7 @@ public class GameCollection : MonoBehaviour {
 			_iCnt --;
 			if (s_gameUI)
 			{
-				s_gameUI.subBlood(_iCnt);
+				s_gameUI.subBlood(1);
 			}
 		}
 		
