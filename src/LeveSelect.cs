@@ -44,8 +44,8 @@ public class LeveSelect : MonoBehaviour
 		{
 			Debug.Log("CH");
 		}
-		// Writes a string under the same key the int readers use.
-		PlayerPrefs.SetString("Lauguage", str);
+		// Stored as the int the readers use: 0 for English, 1 for Chinese.
+		PlayerPrefs.SetInt("Lauguage", str.Equals("CH") ? 1 : 0);
 	}
 	
 	void OnClick()
