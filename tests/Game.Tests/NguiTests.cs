@@ -241,6 +241,10 @@ public class NguiTests : GameTest
 		Assert.Equal("Ann", slots[1].btnName.text);
 		Assert.Equal(1, PlayerPrefs.GetInt("SelectedArchive"));
 		Assert.Equal(new[] { "0", "0", "3", "0.00%" }, new[] { slots[1].bananaNum.text, slots[1].goldNum.text, slots[1].balloonNum.text, slots[1].gameProcess.text });
+		// Cancelling a name on another slot keeps this one selected.
+		Send(slots[2], "OnClick");
+		Send(slots[2], "OnSubmit");
+		Assert.True(slots[1].isSelected && PlayerPrefs.HasKey("SelectedArchive"));
 
 		Send(enter, "OnClick");
 		Assert.False(menuCamera.activeSelf);
@@ -339,6 +343,12 @@ public class NguiTests : GameTest
 		Send(levels, "OnDrag", new Vector2(120, 0));
 		Seconds(1.2f);
 		Assert.Equal(1000f, levels.camera.transform.position.x, 1);
+
+		// A slot with all eighteen levels open: the key unlocks nothing more and is kept.
+		Select(1, (2, "17"), (9, "1"));
+		levels.initData();
+		Send(levels, "UnLockNextLevel");
+		Assert.Equal(new[] { "17", "1", "x1" }, new[] { Field(1, 2), Field(1, 9), levels.keyLabel.text });
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -816,6 +826,16 @@ public class NguiTests : GameTest
 		Assert.True(Globe.loadName == "MainMenu" && GameState.getMenuIndex() == 3);
 		Seconds(5.2f);
 		Assert.Equal(new[] { "Level1-2", "LoadingBackMission" }, Engine.LevelsLoaded);
+
+		// The challenge level's slot starts where the 180 flags end: clearing it keeps them.
+		string before = Field(1, 6);
+		Application.LoadLevel("Level3-7");
+		Frames(1);
+		hud = HudScene(null);
+		Frames(1);
+		hud.startGame();
+		hud.showClearLayer();
+		Assert.Equal(before + "0000000000", Field(1, 6));
 		Assert.Empty(Engine.Errors);
 	}
 
