@@ -554,11 +554,13 @@ public class PlayingGUI : MonoBehaviour {
 		}
 		else
 		{
-			// The button at element 0 loads scene index 0 rather than opening the pause screen, so
-			// nothing shown here ever sets m_bShowPauseScreen.
+			// The button at element 0 opens the pause screen, stopping time and camera updates until
+			// resume.
 			if(GUI.Button(m_rectUIElement[0], string.Empty, m_PlayingGUISkin.customStyles[0]))
 			{
-				Application.LoadLevel(0);
+				m_bShowPauseScreen = true;
+				Time.timeScale = 0;
+				CameraScrolling.s_bCameraUpdate = false;
 			}
 		}
 	}

@@ -499,7 +499,7 @@ public class SaveTests : GameTest
 	// ---- S6: HUD ----
 
 	[Fact]
-	public void PlayingHudShowsCountersAndHeartsAndCornerButtonLoadsLevelZero()
+	public void PlayingHudShowsCountersAndHeartsAndCornerButtonPauses()
 	{
 		GameCollection.InitMissionDate(0, "Ann");
 		GameCollection.s_iGold.Encrypt(42);
@@ -521,6 +521,7 @@ public class SaveTests : GameTest
 			gui.m_PlayingGUISkin = Skin("hud", 14, 64, 64);
 			gui.m_rectUIElement = new Rect[14];
 			gui.m_rectUIElement[0] = new Rect(10f, 10f, 0f, 0f);
+			gui.m_rectUIElement[2] = new Rect(100f, 0f, 0f, 0f);
 			gui.m_GUIHeartLittel = new Texture2D[5];
 			gui.m_GUIHeartMiddle = new Texture2D[5];
 			gui.m_GUIHeartBig = new Texture2D[5];
@@ -537,8 +538,18 @@ public class SaveTests : GameTest
 		Seconds(0.5f);
 		Assert.Equal("m_GUIHeartMiddle[0]", blood1.guiTexture.texture.name);
 
+		// The corner button pauses; resume fades the pause screen out, save and quit goes to mission select.
 		ClickOn("hud[0]");
-		Assert.Equal(new[] { "0" }, Engine.LevelsLoaded);
+		Assert.Empty(Engine.LevelsLoaded);
+		Assert.Equal(0f, Time.timeScale);
+		Frames(1);
+		ClickOn("hud[1]");
+		Frames(60);
+		Assert.Equal(1f, Time.timeScale);
+		ClickOn("hud[0]");
+		Frames(1);
+		ClickOn("hud[2]");
+		Assert.Equal(new[] { "ShortLoading" }, Engine.LevelsLoaded);
 		Assert.Empty(Engine.Errors);
 	}
 
