@@ -58,9 +58,9 @@ public class MainMenuGUI : MonoBehaviour {
 		m_guiLogo_01 = transform.FindChild("Logo_01").GetComponent<GUITexture>();
 		m_guiLogo_02 = transform.FindChild("Logo_02").GetComponent<GUITexture>();
 		
-		// The logos are skipped in the Windows editor, and since OnEnable already ran before
-		// Start, it is called again to start the slide-in.
-		if(Application.platform == RuntimePlatform.WindowsEditor) {
+		// The logos are skipped in the Windows editor, or played already when the menu loads again,
+		// and since OnEnable already ran before Start, it is called again to start the slide-in.
+		if(Application.platform == RuntimePlatform.WindowsEditor || s_bHadPlayLogo) {
 			s_bHadPlayLogo = true;
 			OnEnable();
 		}
@@ -143,9 +143,10 @@ public class MainMenuGUI : MonoBehaviour {
 	}
 	
 	public void OnEnable() {
-		// Also runs whenever the menu is re-enabled, replaying the slide-in. On the first load it
-		// runs before Start, so it must wait until the logos are done.
-		if(s_bHadPlayLogo == false)
+		// Also runs whenever the menu is re-enabled, replaying the slide-in. On a load it runs
+		// before Start, so it must wait for Start's layout (the logos are found there) and until
+		// the logos are done.
+		if(s_bHadPlayLogo == false || m_guiLogo_01 == null)
 			return;
 		// Each button stays hidden until its tween's first update sets its flag, so it cannot be
 		// clicked before it starts moving.

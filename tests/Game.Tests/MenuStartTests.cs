@@ -20,6 +20,13 @@ public class MenuStartTests : GameTest
 		Assert.True(menu.GetComponent<StartGameGUI>().enabled);
 		Seconds(2f);
 		Assert.Contains(GUI.LastFrame, c => c.Style == "m_btnPlayer[0]");
+
+		// Loaded again in the same run, the menu skips the logos and its buttons slide to the same centred spots.
+		Application.LoadLevel("MainMenu");
+		Frames(1);
+		MenuScene.Build();
+		Seconds(2f);
+		Assert.Contains(GUI.LastFrame, c => c.Style == "m_btnStartGame" && c.Rect.x == 336 && c.Rect.y == 35);
 		Assert.Empty(Engine.Errors);
 	}
 

@@ -9,9 +9,8 @@ using Xunit;
 /// </summary>
 public class MenuTests : GameTest
 {
-	// Main menu buttons, slot screen, keyboard and confirm dialog, in GUI coordinates. With the logos already played, the
-	// buttons slide to their inspector spots (Start at x 168) as OnEnable runs before Start.
-	const float MainX = 400, StartX = 232, StartY = 67, SettingY = 232, HelpY = 312, AboutY = 392;
+	// Main menu buttons, slot screen, keyboard and confirm dialog, in GUI coordinates.
+	const float MainX = 400, StartY = 67, SettingY = 232, HelpY = 312, AboutY = 392;
 	const float SlotX = 400, Slot0Y = 275, Slot1Y = 345, StartBtnY = 415;
 	const float BackX = 731, BackY = 37;
 
@@ -26,7 +25,7 @@ public class MenuTests : GameTest
 	static GameObject MenuOnSlots()
 	{
 		GameObject menu = Menu();
-		Click(StartX, StartY);
+		Click(MainX, StartY);
 		Seconds(2f);
 		return menu;
 	}
