@@ -85,17 +85,22 @@ public class HideMissionComplete : MonoBehaviour
         }
         else if (m_bOut)
         {
+            m_bOut = false;
+            enabled = false;
+            HideAllObjectNow();
 			HeroCamera.SetFixed(false, Vector3.zero);
         }
     }
 
     /// <summary>
-    /// Timeline: the overlay rises, hero-in callback after 1 s, scene hidden after 5 s.
+    /// Timeline: the overlay rises with this round's counts, hero-in callback after 1 s, scene
+    /// hidden after 5 s.
     /// </summary>
     public void ShowHideMissionComplete()
     {
         enabled = true;
         m_bIn = true;
+        SetFontsNow();
         Invoke("HeroComeOut", 1f);
         Invoke("HideAllObject", 5f);
     }

@@ -465,6 +465,8 @@ public class CutsceneTests : GameTest
 			c.m_tfFont = new[] { Part("Font0", 0.2f, true), Part("Font1", 0.4f, true), Part("Font2", 0.6f, true) };
 		});
 		mission.m_objCompleteScene = overlay;
+		GameCollection.InitMissionDate(0, "Ann");
+		GameCollection.s_iTempGold.Encrypt(5);
 		Frames(1);
 		Assert.Equal(0.9f - 3f, logo.position.y, 3);
 		mission.StartGame();
@@ -480,9 +482,14 @@ public class CutsceneTests : GameTest
 		Assert.Equal(new[] { "DestroyBarrel" }, Got(barrel));
 		Seconds(3.5f);
 		Assert.Equal(0.9f, logo.position.y, 3);
+		Assert.Equal("5", overlay.transform.Find("Font0").guiText.text);
 		Assert.True(mission.gameObject.activeSelf);
 		Seconds(1.5f);
 		Assert.False(mission.gameObject.activeSelf);
+		// Three seconds after the reveal the overlay drops away again and stops updating.
+		Seconds(1f);
+		Assert.Equal(0.9f - 3f, logo.position.y, 3);
+		Assert.False(overlay.GetComponent<HideMissionComplete>().enabled);
 		Assert.Empty(Engine.Errors);
 	}
 
