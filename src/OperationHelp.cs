@@ -112,6 +112,8 @@ public class OperationHelp : MonoBehaviour
 				m_temp += m_bMoveWay?m_PicHelp[0].width:0;
 				m_temp = m_temp>m_fMaxMove?m_fMaxMove:m_temp;
 				iTween.ValueTo(gameObject, iTween.Hash("from", m_v2ScrollView.x, "to", m_temp, "onupdate", "MoveView", "onupdateparams", "float", "time", 0.5, "easetype", "spring"));
+				// The direction belongs to this touch, so a later tap does not snap forward.
+				m_bMoveWay = false;
 			}
 		}
 	}

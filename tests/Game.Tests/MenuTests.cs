@@ -290,6 +290,10 @@ public class MenuTests : GameTest
 		Drag(700, 400, 500, 400);
 		Seconds(0.6f);
 		Assert.Equal(474 - 419, Control("page0").Rect.x);
+		// A tap after a forward swipe leaves the page where it is.
+		Click(600, 400);
+		Seconds(0.6f);
+		Assert.Equal(474 - 419, Control("page0").Rect.x);
 		Drag(700, 400, 500, 400);
 		Seconds(0.6f);
 		Assert.Equal(474 - 838, Control("page0").Rect.x);
