@@ -137,7 +137,7 @@ public class HideMission_03 : MonoBehaviour {
 
         // 24 candies plus 3 gold is 27, below the default total of 28, so the count must also
         // include props from elsewhere or the round ends only by timeout.
-        if (m_iHowManyHadGot >= m_iTotalProps)
+        if (m_iHowManyHadGot >= m_iTotalProps && !m_bGameOver)
         {
             GameOver();
         }

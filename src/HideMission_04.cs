@@ -74,8 +74,8 @@ public class HideMission_04 : MonoBehaviour {
     {
         m_iHowManyHadGot++;
 
-        // Any further report past the total calls GameOver again.
-        if (m_iHowManyHadGot >= m_iTotalProps)
+        // Reports after the round has ended do not end it again.
+        if (m_iHowManyHadGot >= m_iTotalProps && !m_bGameOver)
         {
             GameOver();
         }

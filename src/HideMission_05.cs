@@ -85,8 +85,8 @@ public class HideMission_05 : MonoBehaviour
     {
         m_iHowManyHadGot++;
 
-        // Since >= is used, each report after the total calls GameOver again.
-        if (m_iHowManyHadGot >= m_iTotalProps)
+        // Reports after the round has ended do not end it again.
+        if (m_iHowManyHadGot >= m_iTotalProps && !m_bGameOver)
         {
             GameOver();
         }

@@ -25,6 +25,9 @@ public class InfoBroad : MonoBehaviour
 		
 		m_DirectPad = m_ObjPad.GetComponent<PlayerTouchPad>();
 		m_bDirectPadLoad = true;
+		
+		m_HeroTub = m_ObjTub ? m_ObjTub.GetComponent<HeroTubController>() : null;
+		m_bHeroTubLoad = m_HeroTub != null;
 	}
 	
 	void OnGUI()
@@ -43,7 +46,8 @@ public class InfoBroad : MonoBehaviour
 	
 	void DoInfoWindow( int _iWindowID )
 	{
-		GUI.DragWindow( m_rectInfoBroadSize );
+		// The drag area is in the window's own coordinates: the whole panel.
+		GUI.DragWindow( new Rect(0, 0, m_rectInfoBroadSize.width, m_rectInfoBroadSize.height) );
 		
 		// This is the rate of the last frame only, e.g. a 0.02 s frame shows 50. It is not
 		// averaged.
