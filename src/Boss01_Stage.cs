@@ -555,6 +555,9 @@ public class Boss01_Stage : MonoBehaviour
 		else if( m_iNowStage == 0 || m_iNowStage == 2 || m_iNowStage == 4 )
 		{
 			m_fUseTime = 0.0f;
+			// A stage that timed out before its first detach may time out again, and rider 0 may get out.
+			m_bHadBeginDestroyMineCar = false;
+			m_molelittle[0].m_bCanGetOut = true;
 
 			CancelInvoke( "EnemyRandomGetOut" );
 			Invoke( "EnemyRandomGetOut", 1.5f );

@@ -257,6 +257,18 @@ public class RideBossTests : GameTest
 		Seconds(4f);
 		Assert.Equal(88.5f, boss.Carts[0].transform.position.x - boss.Head.transform.position.x, 2);
 		Assert.Equal(100f, cart.m_fWalkSpeed);
+
+		// Stage 2 has timed out too; a kill before its first detach cancels it, and stage 4's
+		// timeout detaches cart 0 again.
+		Assert.False(boss.Moles[0].m_bCanGetOut);
+		mole = null;
+		for (int i = 0; i < 90 && !mole; i++) { Frames(1); mole = boss.Moles.FirstOrDefault(m => m.m_bIsOuting && m.GetComponent<BoxCollider>().enabled); }
+		mole.gameObject.SendMessage("BeHurt", 1);
+		Frames(1);
+		Assert.Equal(4, boss.Stage.m_iNowStage);
+		Assert.True(boss.Moles[0].m_bCanGetOut);
+		Seconds(8f);
+		Assert.True(boss.Carts[0].transform.position.x - boss.Head.transform.position.x > 250f);
 		NoErrors();
 	}
 
