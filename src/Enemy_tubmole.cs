@@ -161,8 +161,8 @@ public class Enemy_tubmole: MonoBehaviour
     private Quaternion m_qTubomleInitRotion;
     
     /// <summary>
-    /// Captures the spawn position once; ReInstanll later restores position from this value but
-    /// never restores rotation.
+    /// Captures the spawn position and the car's and rider's places once; ReInstanll later restores
+    /// them but never the enemy's own rotation.
     /// </summary>
     void Start()
     {
@@ -172,10 +172,10 @@ public class Enemy_tubmole: MonoBehaviour
         m_Controller.slopeLimit = 90f;
         
         m_v3AwakePos = transform.position;
-        m_v3CarInitPos = transform.position;
-        m_v3TubomleInitPos = transform.position;
-        m_qCarInitRotion = transform.rotation;
-        m_qTubomleInitRotion = transform.rotation;
+        m_v3CarInitPos = m_gObjCar.transform.localPosition;
+        m_v3TubomleInitPos = m_gObjTubomle.transform.localPosition;
+        m_qCarInitRotion = m_gObjCar.transform.localRotation;
+        m_qTubomleInitRotion = m_gObjTubomle.transform.localRotation;
         // Transforming a zero vector always gives zero, so the enemy starts with no movement
         // direction until ApplyMove sets one.
         m_vec3Direcion = transform.InverseTransformDirection(Vector3.zero);
@@ -189,6 +189,11 @@ public class Enemy_tubmole: MonoBehaviour
     {
         m_bCanAttack = true;
         transform.position = m_v3AwakePos;
+        // Car and rider come back from the ends of their death paths.
+        m_gObjCar.transform.localPosition = m_v3CarInitPos;
+        m_gObjCar.transform.localRotation = m_qCarInitRotion;
+        m_gObjTubomle.transform.localPosition = m_v3TubomleInitPos;
+        m_gObjTubomle.transform.localRotation = m_qTubomleInitRotion;
         m_bActive = false;
         m_iCurrentHealth = m_iHealth;
         m_bReadToDeath = false;

@@ -22,6 +22,8 @@ public class RideBossTests : GameTest
 			g.AddComponent<CharacterController>().center = new Vector3(0f, 1f, 0f);
 			g.AddComponent<BoxCollider>().isTrigger = true;
 			Child(g.transform, "EffectPos");
+			Child(g.transform, "ActiveThis", a => a.AddComponent<BoxCollider>().isTrigger = true);
+			Clips(g, "Take 001");
 			var m = g.AddComponent<Enemy_tubmole>();
 			m.m_objWheels = new GameObject[4];
 			for (int i = 0; i < 4; i++) m.m_objWheels[i] = Child(g.transform, "Wheel" + i);
@@ -74,6 +76,12 @@ public class RideBossTests : GameTest
 			Assert.All(shown, r => Assert.False(r.enabled));
 			Assert.True(tub.activeSelf);
 			Assert.False(ui.deadAnimateSp.activeSelf);
+			// The hero's rebirth broadcasts ReInstanll: car and rider are back on the mole, shown.
+			mole.BroadcastMessage("ReInstanll");
+			Assert.Equal(Vector3.zero, mole.transform.Find("Car").localPosition);
+			Assert.Equal(Vector3.zero, mole.transform.Find("Rider").localPosition);
+			Assert.Equal(Quaternion.identity, mole.transform.Find("Rider").localRotation);
+			Assert.All(shown, r => Assert.True(r.enabled));
 		}
 		else
 		{
