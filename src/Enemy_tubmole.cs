@@ -273,8 +273,8 @@ public class Enemy_tubmole: MonoBehaviour
         }
         
         // While dying, the tween owns the transform; running movement here would fight iTween over
-        // position.
-        if(m_EnemyState == EnemyState.e_EnemyStateDying || !m_bActive)
+        // position. A dead enemy waiting for rebirth has its controller off and does not move.
+        if(m_EnemyState == EnemyState.e_EnemyStateDying || m_EnemyState == EnemyState.e_EnemyStateRebirth || !m_bActive)
         {
             return;
         }
