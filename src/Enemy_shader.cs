@@ -169,8 +169,8 @@ public class Enemy_shader : MonoBehaviour {
 			
 			// Each landing schedules the next hop after m_fJumpInterval, and Jump adds 0.1 s more
 			// before the upward speed is set. With the defaults a new hop starts 0.3 s after
-			// landing.
-			if(m_EnemyState == EnemyState.e_EnemyStateJump)
+			// landing. The grounded frames of that wait schedule nothing more.
+			if(m_EnemyState == EnemyState.e_EnemyStateJump && !IsInvoking("Jump") && !IsInvoking("ApplyJump"))
 				Invoke("Jump", m_fJumpInterval);
 		}
 		

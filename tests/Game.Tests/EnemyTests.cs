@@ -551,6 +551,10 @@ public class EnemyTests : GameTest
 		Seconds(4f);
 		Assert.Equal(Enemy_shader.EnemyState.e_EnemyStateJump, shader.GetComponent<Enemy_shader>().GetEnemyState());
 		Assert.True(shader.transform.position.x > 3f);
+		// Each hop starts at 15 upward against gravity 150: under a unit high.
+		float low = 99f, high = -99f;
+		for (int i = 0; i < 30; i++) { Frames(1); low = Mathf.Min(low, shader.transform.position.y); high = Mathf.Max(high, shader.transform.position.y); }
+		Assert.InRange(high - low, 0.3f, 1f);
 
 		shader.SendMessage("BeHurt", 1);
 		Seconds(1.5f);
