@@ -51,13 +51,12 @@ public class Enemy_Balloonbird : MonoBehaviour
         // Movement box spanned by the two child limit points, whichever order they sit in; only
         // its y range drives the motion.
         m_rMoveSpace = new Rect(Mathf.Min(a.position.x, b.position.x), Mathf.Min(a.position.y, b.position.y), Mathf.Abs(b.position.x - a.position.x), Mathf.Abs(b.position.y - a.position.y));
-        // Per-frame step fixed from the first frame's deltaTime, so later speed follows frame rate
-        // rather than real time.
-        m_v3MoveStep = new Vector3(0, m_fSpeed * Time.deltaTime, 0);
+        // Speed in units per second; Move scales it by each frame's deltaTime.
+        m_v3MoveStep = new Vector3(0, m_fSpeed, 0);
         // The top quarter of the range is the braking zone; with height 40 the slowdown starts 10
         // below yMax.
         m_fSlowTimeDistance = m_rMoveSpace.height * 0.25f;
-        // Deceleration per frame, taken so the speed falls to zero over the braking zone; x step
+        // Deceleration per second, taken so the speed falls to zero over the braking zone; x step
         // is 0 here, which makes the x part 0/0 (NaN) but x is never used.
         m_v2SlowStep = new Vector2(m_v3MoveStep.x / (m_fSlowTimeDistance / m_v3MoveStep.x) * 0.5f, m_v3MoveStep.y / (m_fSlowTimeDistance / m_v3MoveStep.y) * 0.5f);
         // Starts just above yMin so the first downward check does not fire before the bird has
@@ -310,13 +309,13 @@ public class Enemy_Balloonbird : MonoBehaviour
 
         if (m_bSlowMoveTime)
         {
-            m_v2SlowSpeed.y += m_v2SlowStep.y;
-            // Speed shrinks by m_v2SlowStep each frame; once negative the bird halts at the top
+            m_v2SlowSpeed.y += m_v2SlowStep.y * Time.deltaTime;
+            // Speed shrinks by m_v2SlowStep each second; once negative the bird halts at the top
             // and waits.
             float speed = (m_v3MoveStep.y - m_v2SlowSpeed.y);
             if (speed >= 0)
             {
-                transform.Translate(0, speed * m_iMoveDirection, 0);
+                transform.Translate(0, speed * m_iMoveDirection * Time.deltaTime, 0);
             }
             else
             {
@@ -333,9 +332,9 @@ public class Enemy_Balloonbird : MonoBehaviour
             {
                 // Rising is 1.5 times faster below the braking zone.
                 if (transform.position.y > m_rMoveSpace.yMax - m_fSlowTimeDistance)
-                    transform.Translate(0, m_v3MoveStep.y, 0);
+                    transform.Translate(0, m_v3MoveStep.y * Time.deltaTime, 0);
                 else
-                    transform.Translate(0, m_v3MoveStep.y * 1.5f, 0);
+                    transform.Translate(0, m_v3MoveStep.y * 1.5f * Time.deltaTime, 0);
             }
             else
             {
@@ -343,7 +342,7 @@ public class Enemy_Balloonbird : MonoBehaviour
                 // yMin so the landing check fires.
                 if (Mathf.Abs(transform.position.y - m_rMoveSpace.yMax) > m_fSlowTimeDistance)
                 {
-                    transform.Translate(0, -m_v3MoveStep.y * 3.0f, 0);
+                    transform.Translate(0, -m_v3MoveStep.y * 3.0f * Time.deltaTime, 0);
                     if (transform.position.y < m_rMoveSpace.yMin)
                     {
                         transform.position = new Vector3(transform.position.x, m_rMoveSpace.yMin - 0.1f, transform.position.z);
@@ -351,7 +350,7 @@ public class Enemy_Balloonbird : MonoBehaviour
                 }
                 else
                 {
-                    transform.Translate(0, -m_v3MoveStep.y, 0);
+                    transform.Translate(0, -m_v3MoveStep.y * Time.deltaTime, 0);
                 }
             }
         }

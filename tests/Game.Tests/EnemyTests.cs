@@ -459,7 +459,13 @@ public class EnemyTests : GameTest
 			go.transform.Find("Body").gameObject.AddComponent<ActiveEnemy>();
 			go.AddComponent<Enemy_Balloonbird>().m_bCanRebirth = true;
 		});
-		Seconds(4f);
+		// Frames at 60 a second after a first at 30: 2.5 s on its perch, then half a second rising
+		// at 37.5 a second.
+		Frames(1);
+		Engine.FrameTime = 1f / 60f;
+		try { Seconds(3f); } finally { Engine.FrameTime = 1f / 30f; }
+		Assert.InRange(bird.transform.position.y, 16f, 20f);
+		Seconds(1f);
 		Assert.True(bird.transform.position.y > 10f);
 		bird.SendMessage("BeHurt", 1);
 		Seconds(2.5f);
