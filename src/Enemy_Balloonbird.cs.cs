@@ -201,6 +201,7 @@ public class Enemy_Balloonbird : MonoBehaviour
             m_BridState = BalloonbirdState.e_BalloonbirdStateFlyDown;
             m_iMoveDirection = -1;
             m_fStopTimeStep = 0;
+            m_bStopTime = false;
             m_bSlowMoveTime = false;
 
             //自己碰撞盒打开
