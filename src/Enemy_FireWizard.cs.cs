@@ -49,8 +49,8 @@ public class Enemy_FireWizard : MonoBehaviour
 
     void ReInstanll()
     {
-        // Active test runs before the move back to spawn, so it uses the death position.
-        m_bActive = Mathf.Abs(transform.position.x - m_player.position.x) <= m_v2RebirthDisForPlayer.x || Mathf.Abs(transform.position.y - m_player.position.y) <= m_v2RebirthDisForPlayer.y;
+        // Active when the player is near the spawn point, the inverse of the rebirth test in Update.
+        m_bActive = Mathf.Abs(m_v3SpawnPos.x - m_player.position.x) <= m_v2RebirthDisForPlayer.x && Mathf.Abs(m_v3SpawnPos.y - m_player.position.y) <= m_v2RebirthDisForPlayer.y;
         m_iCurrentHealth = m_iHealth;
         transform.position = m_v3SpawnPos;
         m_bHasPlayBeAttackEffect = false;
