@@ -342,7 +342,7 @@ public class Enemy_Molelittle : MonoBehaviour
 			SetAttackState();
 			
 			Vector3 pos = m_gWeaponPos.transform.FindChild("WeaponPos").position;
-			GameObject bomb = (GameObject)Instantiate(m_gBomb,pos,new Quaternion(0.0f,0.0f,0.0f,0.0f));
+			GameObject bomb = (GameObject)Instantiate(m_gBomb,pos,Quaternion.identity);
 			bomb.transform.parent = m_gWeaponPos.transform;
 			
 			animation.CrossFade("Attack");
@@ -472,7 +472,7 @@ public class Enemy_Molelittle : MonoBehaviour
 		// The mole is a child of the cart, so the 180-degree yaw is set while the cart's rotation
 		// is swapped out, then the cart's rotation is restored.
 		Quaternion q = m_gMineCar.transform.rotation;
-		m_gMineCar.transform.rotation = new Quaternion(0.0f,0.0f,0.0f,0.0f);			
+		m_gMineCar.transform.rotation = Quaternion.identity;			
 		transform.eulerAngles = new Vector3(0.0f,180.0f,0.0f);
 		m_gMineCar.transform.rotation = q;
 	}
