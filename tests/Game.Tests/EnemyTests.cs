@@ -459,7 +459,13 @@ public class EnemyTests : GameTest
 			go.transform.Find("Body").gameObject.AddComponent<ActiveEnemy>();
 			go.AddComponent<Enemy_Balloonbird>().m_bCanRebirth = true;
 		});
-		Seconds(4f);
+		// Frames at 60 a second after a first at 30: 2.5 s on its perch, then half a second rising
+		// at 37.5 a second.
+		Frames(1);
+		Engine.FrameTime = 1f / 60f;
+		try { Seconds(3f); } finally { Engine.FrameTime = 1f / 30f; }
+		Assert.InRange(bird.transform.position.y, 16f, 20f);
+		Seconds(1f);
 		Assert.True(bird.transform.position.y > 10f);
 		bird.SendMessage("BeHurt", 1);
 		Seconds(2.5f);
@@ -551,6 +557,10 @@ public class EnemyTests : GameTest
 		Seconds(4f);
 		Assert.Equal(Enemy_shader.EnemyState.e_EnemyStateJump, shader.GetComponent<Enemy_shader>().GetEnemyState());
 		Assert.True(shader.transform.position.x > 3f);
+		// Each hop starts at 15 upward against gravity 150: under a unit high.
+		float low = 99f, high = -99f;
+		for (int i = 0; i < 30; i++) { Frames(1); low = Mathf.Min(low, shader.transform.position.y); high = Mathf.Max(high, shader.transform.position.y); }
+		Assert.InRange(high - low, 0.3f, 1f);
 
 		shader.SendMessage("BeHurt", 1);
 		Seconds(1.5f);

@@ -22,6 +22,8 @@ public class RideBossTests : GameTest
 			g.AddComponent<CharacterController>().center = new Vector3(0f, 1f, 0f);
 			g.AddComponent<BoxCollider>().isTrigger = true;
 			Child(g.transform, "EffectPos");
+			Child(g.transform, "ActiveThis", a => a.AddComponent<BoxCollider>().isTrigger = true);
+			Clips(g, "Take 001");
 			var m = g.AddComponent<Enemy_tubmole>();
 			m.m_objWheels = new GameObject[4];
 			for (int i = 0; i < 4; i++) m.m_objWheels[i] = Child(g.transform, "Wheel" + i);
@@ -74,6 +76,12 @@ public class RideBossTests : GameTest
 			Assert.All(shown, r => Assert.False(r.enabled));
 			Assert.True(tub.activeSelf);
 			Assert.False(ui.deadAnimateSp.activeSelf);
+			// The hero's rebirth broadcasts ReInstanll: car and rider are back on the mole, shown.
+			mole.BroadcastMessage("ReInstanll");
+			Assert.Equal(Vector3.zero, mole.transform.Find("Car").localPosition);
+			Assert.Equal(Vector3.zero, mole.transform.Find("Rider").localPosition);
+			Assert.Equal(Quaternion.identity, mole.transform.Find("Rider").localRotation);
+			Assert.All(shown, r => Assert.True(r.enabled));
 		}
 		else
 		{
@@ -257,6 +265,18 @@ public class RideBossTests : GameTest
 		Seconds(4f);
 		Assert.Equal(88.5f, boss.Carts[0].transform.position.x - boss.Head.transform.position.x, 2);
 		Assert.Equal(100f, cart.m_fWalkSpeed);
+
+		// Stage 2 has timed out too; a kill before its first detach cancels it, and stage 4's
+		// timeout detaches cart 0 again.
+		Assert.False(boss.Moles[0].m_bCanGetOut);
+		mole = null;
+		for (int i = 0; i < 90 && !mole; i++) { Frames(1); mole = boss.Moles.FirstOrDefault(m => m.m_bIsOuting && m.GetComponent<BoxCollider>().enabled); }
+		mole.gameObject.SendMessage("BeHurt", 1);
+		Frames(1);
+		Assert.Equal(4, boss.Stage.m_iNowStage);
+		Assert.True(boss.Moles[0].m_bCanGetOut);
+		Seconds(8f);
+		Assert.True(boss.Carts[0].transform.position.x - boss.Head.transform.position.x > 250f);
 		NoErrors();
 	}
 
