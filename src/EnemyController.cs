@@ -579,9 +579,11 @@ public class EnemyController : MonoBehaviour {
 	public void SetEnemyState(EnemyState _state )
 	{
 		// Rebirth hides the enemy and halts Update; Update then waits for the player to go out of
-		// range before resetting.
+		// range before resetting. A pending attack, turn or dizzy end is dropped so it cannot
+		// overwrite the state.
 		if(_state == EnemyState.e_EnemyStateRebirth)
 		{
+			CancelInvoke();
 			SetActive (false);
 			Renderer[] meshs = GetComponentsInChildren<Renderer>();
 			foreach(Renderer m in meshs)

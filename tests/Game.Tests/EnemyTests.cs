@@ -721,15 +721,27 @@ public class EnemyTests : GameTest
 	public void E3_WalkerLeavingTheScreenRemovesItselfUntilItsRespawn()
 	{
 		Ground(0f, 0f);
-		Hero(new Vector3(100f, 1f, 0f));
+		Probe hero = Hero(new Vector3(100f, 1f, 0f));
 		Camera cam = MainCamera(new Vector3(0f, 0f, -50f));
-		EnemyController enemy = Walker(0f, 0f, go => go.transform.Find("Body").gameObject.AddComponent<DestroyObj>());
+		EnemyController enemy = Walker(0f, 0f, go => { go.transform.Find("Body").gameObject.AddComponent<DestroyObj>(); go.GetComponent<EnemyController>().m_bCanRebirth = true; });
 		Frames(3);
 		Assert.Equal(EnemyController.EnemyState.e_EnemyStateMove, enemy.GetEnemyState());
+		hero.transform.position = enemy.transform.position + new Vector3(1f, 0f, 0f);
+		Frames(2);
+		Assert.Equal(EnemyController.EnemyState.e_EnemyStateAttack, enemy.GetEnemyState());
 		cam.transform.position = new Vector3(500f, 0f, -50f);
 		Frames(1);
 		Assert.Equal(EnemyController.EnemyState.e_EnemyStateRebirth, enemy.GetEnemyState());
 		Assert.False(Body(enemy.gameObject).enabled);
+
+		// The attack begun before it left stays cancelled, and it comes back once the hero is far.
+		hero.transform.position = new Vector3(100f, 1f, 0f);
+		Seconds(1.5f);
+		Assert.Equal(EnemyController.EnemyState.e_EnemyStateRebirth, enemy.GetEnemyState());
+		hero.transform.position = new Vector3(1000f, 1f, 0f);
+		Frames(1);
+		Assert.Equal(EnemyController.EnemyState.e_EnemyStateMove, enemy.GetEnemyState());
+		Assert.True(Body(enemy.gameObject).enabled);
 	}
 
 	[Fact]
