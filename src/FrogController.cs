@@ -175,9 +175,13 @@ public class FrogController : MonoBehaviour{
 
 	/// <summary>
 	/// Clip events call back when each clip ends and advance the jump and dizzy states. Events are
-	/// appended to the shared clip, so this must run only once per clip.
+	/// appended to the shared clips, so only the first frog to start adds them.
 	/// </summary>
 	void setAnimation(){
+		foreach (AnimationEvent e in animation["act_frogJumpUp_ready"].clip.events){
+			if (e.functionName == "jumpReadyFinish") return;
+		}
+
 		AnimationEvent evt = new AnimationEvent();
 		evt.functionName = "jumpReadyFinish";
 		evt.floatParameter = 1.0f;
@@ -463,7 +467,7 @@ public class FrogController : MonoBehaviour{
             isDizzy = true;
             dizzyState = 0;
 
-            velocity.y = 0;
+            velocity = Vector3.zero;
             isGrounded = true;
             m_bIsJumping = false;
         }
@@ -510,11 +514,14 @@ public class FrogController : MonoBehaviour{
     /// <summary>
     /// 9999 is the value that selects the fly-off death. Any other value plays the break-apart
     /// death. CancelInvoke first drops every pending timer, including dizzy, colour reset and
-    /// rebirth.
+    /// rebirth, so the dizzy state and its sound throttle are cleared here.
     /// </summary>
     public void BeHurt(int _subBlood)
     {
         CancelInvoke();
+        isDizzy = false;
+        dizzyState = -1;
+        dizzysoundPlaying = false;
         if (_subBlood == 9999)
         {
             Invoke("Death", 0f);

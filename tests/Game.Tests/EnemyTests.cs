@@ -13,6 +13,7 @@ public class EnemyTests : GameTest
 		public List<string> m_Got = new List<string>();
 		void DidInjury(int n) { m_iInjury += n; m_Got.Add("DidInjury"); }
 		void ActiveEnemyTrigger() { m_Got.Add("ActiveEnemyTrigger"); }
+		void jumpReadyFinish() { m_Got.Add("jumpReadyFinish"); }
 	}
 
 	static GameObject Node(string name, Transform parent, Vector3 pos, Action<GameObject> setup = null)
@@ -281,9 +282,22 @@ public class EnemyTests : GameTest
 			"act_frogJumpForward_ground", "act_frogDizzy_start", "act_frogDizzy_loop", "act_frogDizzy_end", "act_frogJumpUp_uping",
 			"act_frogJumpForward_uping", "act_frogIdle", "act_frogDead", "rot");
 		frog.GetComponent<FrogController>().type = FrogController.Type.JumpForward;
+		Probe heard = frog.AddComponent<Probe>();
+		// A second frog of the same prefab shares the clips.
+		UnityEngine.Object.Instantiate(frog, new Vector3(0f, 1f, -5f), Quaternion.identity);
+		for (int i = 0; i < 300 && frog.transform.position.y < 1.5f; i++) Engine.Step();
+		Assert.Equal(new[] { "jumpReadyFinish" }, heard.m_Got);
+
+		// Stunned while rising, it drops where it is and hops on once the stun ends.
+		frog.SendMessage("BeAttack");
+		float x = frog.transform.position.x;
+		Seconds(1f);
+		Assert.Equal(x, frog.transform.position.x, 0);
 		Seconds(5f);
 		Assert.InRange(frog.transform.position.x, 8f, 11f);
 
+		// Stunned then stomped, the revived frog hops again.
+		frog.SendMessage("BeAttack");
 		frog.SendMessage("BeHurt", 1);
 		Seconds(1f);
 		Assert.False(Body(frog).enabled);
@@ -294,6 +308,8 @@ public class EnemyTests : GameTest
 		Assert.True(Body(frog).enabled);
 		Assert.True(frog.GetComponent<BoxCollider>().enabled);
 		Assert.True(frog.GetComponent<FrogController>().enabled);
+		Seconds(5f);
+		Assert.InRange(frog.transform.position.x, 8f, 11f);
 		Assert.Empty(Engine.Errors);
 	}
 
