@@ -156,7 +156,7 @@ public class SmallDevil : MonoBehaviour {
 
     void FixedUpdate()
     {
-        if (GameState.isPause())
+        if (GameState.isPause() || isDead)
         {
             return;
         }

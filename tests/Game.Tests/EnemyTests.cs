@@ -437,6 +437,13 @@ public class EnemyTests : GameTest
 		Seconds(3.3f);
 		Assert.Equal(1, hero.m_iInjury);
 		Assert.Single(Array.FindAll(balls, b => b));
+
+		// Struck in flight, it stays where it was hit until it is hidden.
+		Seconds(0.3f);
+		float x = devil.transform.position.x;
+		devil.SendMessage("BeHurt", 1);
+		Seconds(0.6f);
+		Assert.Equal(x, devil.transform.position.x);
 		Assert.Empty(Engine.Errors);
 	}
 
