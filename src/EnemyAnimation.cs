@@ -26,8 +26,8 @@ public class EnemyAnimation : MonoBehaviour
 		state.wrapMode = WrapMode.Default;
 
 		DidWalk();
-		// The base colour is read late, and from the first renderer only, so hit flashes restore
-		// that one colour to every material.
+		// The base colour is read late (or at a first hit before then), and from the first renderer
+		// only, so hit flashes restore that one colour to every material.
 		Invoke( "GetInitColor", 0.5f );
 	}
 
@@ -63,6 +63,11 @@ public class EnemyAnimation : MonoBehaviour
 
 	void DidBeAttack()
 	{
+		if (IsInvoking("GetInitColor"))
+		{
+			CancelInvoke("GetInitColor");
+			GetInitColor();
+		}
 		Renderer[] rends = GetComponentsInChildren<Renderer>();
 		foreach (var r in rends)
 		{

@@ -218,7 +218,7 @@ public class MudheadControl : MonoBehaviour {
 		}
 		else if(isAttack)
 		{
-			animation.CrossFade("act_mudheadMove");
+			animation.CrossFade("act_mudheadAttack");
 		}
 		else if(isDizzy)
 		{
