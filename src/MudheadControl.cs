@@ -291,8 +291,10 @@ public class MudheadControl : MonoBehaviour {
 		isDead  = true;
 		velocity = new Vector3(0,0,0);
 		controller.enabled = false;
-		// Cancels pending fireballs, init calls and sound resets so none run on a dead enemy.
+		// Cancels pending fireballs, init calls and sound resets so none run on a dead enemy, so
+		// the dizzy sound throttle is cleared here.
 		CancelInvoke();
+		dizzysoundPlaying = false;
 		
 		// Death is invoked with zero delay instead of called directly, which means it runs after
 		// the remaining steps of this method.
