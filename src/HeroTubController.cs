@@ -1116,6 +1116,7 @@ public class HeroTubController : MonoBehaviour {
 		// The car checkpoint takes effect only if one was saved in an earlier session.
 		if (PlayerPrefs.HasKey("savePointCarX")) {
 			Debug.Log("saveCARpoint");
+			savecarpoint=transform.position;
 			savecarpoint.x=PlayerPrefs.GetFloat("savePointCarX");
 			savecarpoint.y=PlayerPrefs.GetFloat("savePointCarY");
 			transform.position = savecarpoint;

@@ -231,11 +231,12 @@ public class RideTests : GameTest
 		MainCamera(new Vector3(0f, 10f, 50f));
 		Box("Ground", "Ground", new Vector3(0f, -5f, 0f), new Vector3(2000f, 10f, 50f));
 		ControlIos();
-		GameObject hero = Hero<HeroController>(new Vector3(40f, 4f, 0f));
-		GameObject tub = Tub(hero, Vector3.zero);
+		GameObject hero = Hero<HeroController>(new Vector3(40f, 4f, 10f));
+		GameObject tub = Tub(hero, new Vector3(0f, 0f, 10f));
 		Frames(1);
-		// The saved car checkpoint puts the tub back where it was.
+		// The saved car checkpoint puts the tub back where it was, on its own depth.
 		Assert.Equal(40f, tub.transform.position.x, 3);
+		Assert.Equal(10f, tub.transform.position.z, 3);
 		Seconds(0.5f);
 		GameObject check = Box("Check", "SaveCarPoint", tub.transform.position + new Vector3(-10f, 2f, 0f), new Vector3(2f, 10f, 50f), true);
 		Box("Pit", "DeathArea", tub.transform.position + new Vector3(-40f, 2f, 0f), new Vector3(2f, 10f, 50f), true);
