@@ -745,7 +745,8 @@ public class HeroTubController : MonoBehaviour {
 		{
 			m_vec3PlatformVelocity = Vector3.zero;
 		}
-		// Cleared each frame. Only code that sets it again before ApplyGo keeps the carry going.
+		// Cleared each frame. OnControllerColliderHit sets it again during ApplyGo's move while the
+		// tub stands on the platform.
 		m_tfPlatformStandOn = null;
 
 	}
@@ -884,6 +885,14 @@ public class HeroTubController : MonoBehaviour {
 			if (_hit.normal.y > 0.0f)
 			{
 				m_vec3HitNormal = _hit.normal;
+			}
+		}
+		else if (_hit.collider.gameObject.CompareTag("MovePlatform"))
+		{
+			// Standing on top of a moving platform: ApplyMovePlatform carries the tub by it next frame.
+			if (_hit.normal.y > 0.9f)
+			{
+				m_tfPlatformStandOn = _hit.collider.transform;
 			}
 		}
 		else if (_hit.collider.gameObject.CompareTag("SupperEnemy"))

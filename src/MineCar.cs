@@ -516,6 +516,8 @@ public class MineCar : MonoBehaviour {
 			if(_hit.normal.y > 0)
 				m_vec3HitNormal = _hit.normal;
 		}//if
+		else if ( _hit.collider.gameObject.CompareTag( "MovePlatform" ) && _hit.normal.y > 0.9f )
+			m_tfPlatformStandOn = _hit.collider.transform;	// ApplyMovePlatform carries the cart by it next step
     }
 	
 	//====================================================================

@@ -452,6 +452,9 @@ public class MineCarHead : MonoBehaviour {
 				// 角色撞到物體，反彈
 				m_vec3HitNormal = _hit.normal;
 			}
+		}else if( _hit.collider.gameObject.CompareTag("MovePlatform") && _hit.normal.y > 0.9f ){
+			// Standing on a moving platform: ApplyMovePlatform carries the cart by it next frame.
+			m_tfPlatformStandOn = _hit.collider.transform;
 		}
 	}
 }

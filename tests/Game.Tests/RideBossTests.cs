@@ -254,6 +254,10 @@ public class RideBossTests : GameTest
 		Assert.Equal(150f, cart.m_fWalkSpeed);
 		Assert.True(boss.Moles[0].m_bCanGetOut);
 		Assert.Equal(2, boss.Stage.m_iNowStage);
+		// It lands on a moving platform that keeps pace with the head and carries it back into line within 1.5 s.
+		GameObject lift = Box("Lift", "MovePlatform", Vector3.zero, new Vector3(180f, 1f, 100f));
+		for (int i = 0; i < 45; i++) { lift.transform.position = boss.Head.transform.position + new Vector3(170f, -0.5f, 0f); Frames(1); }
+		Assert.Equal(100f, cart.m_fWalkSpeed);
 		Seconds(4f);
 		Assert.Equal(88.5f, boss.Carts[0].transform.position.x - boss.Head.transform.position.x, 2);
 		Assert.Equal(100f, cart.m_fWalkSpeed);

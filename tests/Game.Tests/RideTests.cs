@@ -215,6 +215,11 @@ public class RideTests : GameTest
 		Assert.True(tub.animation.IsPlaying("act_brinono_tub_grovel_1"));
 		Input.SetKey(KeyCode.LeftControl, false);
 
+		// A platform moving 60 a second under it carries it on top of its own 75: 65.5 in 0.5 s.
+		x = tub.transform.position.x;
+		GameObject lift = Box("Lift", "MovePlatform", tub.transform.position + new Vector3(0f, -0.5f, 0f), new Vector3(100f, 1f, 50f));
+		for (int i = 0; i < 15; i++) { lift.transform.position += new Vector3(-2f, 0f, 0f); Frames(1); }
+		Assert.Equal(65.5f, x - tub.transform.position.x, 1);
 		Box("Out", "Untagged", tub.transform.position + new Vector3(-20f, 2f, 0f), new Vector3(4f, 10f, 50f), true).AddComponent<OutCarDetect>();
 		Seconds(1f);
 		Assert.False(tub.activeSelf);
@@ -491,6 +496,12 @@ public class RideTests : GameTest
 		// The second throw asks the stage for a speed-up, placed one screen width behind mole 0.
 		Transform props = boss.Stage.transform.Find("SpeedUpProps");
 		Assert.Equal(1, props.childCount);
+
+		// A platform moving 60 a second under the head carries it on top of its own 100: 78 in 0.5 s.
+		headX = boss.Head.transform.position.x;
+		GameObject lift = Box("Lift", "MovePlatform", boss.Head.transform.position + new Vector3(0f, -0.5f, 0f), new Vector3(100f, 1f, 100f));
+		for (int i = 0; i < 15; i++) { lift.transform.position += new Vector3(-2f, 0f, 0f); Frames(1); }
+		Assert.Equal(78f, headX - boss.Head.transform.position.x, 1);
 		NoErrors();
 	}
 
