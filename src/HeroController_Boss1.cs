@@ -625,7 +625,7 @@ public class HeroController_Boss1 : MonoBehaviour
 		}
 		else
 		{
-			moveDistance = m_vec3Direcion * m_fHorizontalSpeed + new Vector3(-GetDirectPadPos().x, m_fVerticalSpeed, 0);
+			moveDistance = m_vec3Direcion * m_fHorizontalSpeed + new Vector3(-GetDirectPadPos().x * m_fInAirAcceleration, m_fVerticalSpeed, 0);
 		}
 		
 		moveDistance *= Time.deltaTime;

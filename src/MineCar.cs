@@ -120,7 +120,7 @@ public class MineCar : MonoBehaviour {
 	// crouch
 	private bool					m_bCrouched = false;
 	/// <summary>
-	/// Capsule sizes for the two crouch states; SetCrouchState(true) applies the taller "before"
+	/// Capsule sizes for the two crouch states; SetCrouchState(true) applies the lower "after"
 	/// shape.
 	/// </summary>
 	private float 					m_fBeforeCrouchHeight = 20.0f;
@@ -165,7 +165,7 @@ public class MineCar : MonoBehaviour {
 
 	private void SetCrouchState(bool _bFlag)
 	{
-		if(_bFlag)
+		if(!_bFlag)
 		{
 			m_Controller.height = m_fBeforeCrouchHeight;
 			m_Controller.center = m_vec3BefroeCrouchCenter;	
@@ -471,7 +471,7 @@ public class MineCar : MonoBehaviour {
 		// Requires a child named "EffectPos"; the effect object is removed after 3 s.
 		Vector3 vec3EffectPos = transform.FindChild("EffectPos").position;
 		
-		GameObject newEffect = Instantiate(m_gDestroyEffect , vec3EffectPos , new Quaternion(0,0,0,0)) as GameObject;
+		GameObject newEffect = Instantiate(m_gDestroyEffect , vec3EffectPos , Quaternion.identity) as GameObject;
 		
 		Destroy(newEffect , 3);
 			

@@ -141,9 +141,9 @@ public class MineCarHead : MonoBehaviour {
 	/// </param>
 	void SetCrouchState(bool _bFlag)
 	{
-		// True gives the taller capsule (height 20, centre y 10); false gives the lower one
-		// (height 14.38, centre y 7).
-		if( _bFlag ){
+		// True (crouched) gives the lower capsule (height 14.38, centre y 7); false gives the
+		// taller one (height 20, centre y 10).
+		if( !_bFlag ){
 			m_Controller.height = m_fBeforeCrouchHeight;
 			m_Controller.center = m_vec3BefroeCrouchCenter;
 		}else{
