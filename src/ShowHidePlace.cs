@@ -33,6 +33,7 @@ public class ShowHidePlace : MonoBehaviour
 	{
 		CancelInvoke();
 		GetComponent<BoxCollider>().enabled = true;
+		m_gObjToHide.SetActiveRecursively(true);
 		m_gObjToHide.transform.position = m_v3ObjToHideInitPos;
 		iTween.FadeTo(m_gObjToHide, 1, 0.1f);
 	}

@@ -33,7 +33,7 @@ public class StoneFallDown : MonoBehaviour
 	{
 		animation.Play("Standby");
 		GetComponent<BoxCollider>().enabled = true;
-		// isFalled stays true, so after a reset SetTrggierFalse no longer changes the blocker.
+		isFalled = false;
 		m_gSetTrggierFalse.GetComponent<BoxCollider>().isTrigger = true;
 		m_gSetTrggierFalse.transform.tag = "SupperEnemy";
 	}

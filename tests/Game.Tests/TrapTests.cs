@@ -552,6 +552,11 @@ public class TrapTests : GameTest
 		Assert.True(Col(stone).enabled);
 		Assert.True(Col(hurt).isTrigger);
 		Assert.Equal("SupperEnemy", hurt.tag);
+		// Triggered again, the stone lands again and the blocker turns solid again.
+		At(hero, V(5, 0));
+		Seconds(2.2f);
+		Assert.False(Col(hurt).isTrigger);
+		Assert.Equal("Untagged", hurt.tag);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -843,14 +848,21 @@ public class TrapTests : GameTest
 	[Fact]
 	public void ShowHidePlaceSlidesAway()
 	{
-		GameObject cover = Build("Cover", g => At(g, V(0, 5)));
-		Build("HidePlace", g => { g.AddComponent<MeshRenderer>(); Box(g, true); g.AddComponent<ShowHidePlace>().m_gObjToHide = cover; });
-		Hero(V(0, 0));
+		GameObject map = Build("Map", g => g.AddComponent<ReInstallTest>());
+		GameObject cover = Build("Cover", g => At(g, V(0, 5)), map.transform);
+		Build("HidePlace", g => { g.AddComponent<MeshRenderer>(); Box(g, true); g.AddComponent<ShowHidePlace>().m_gObjToHide = cover; }, map.transform);
+		GameObject hero = Hero(V(0, 0));
 		Seconds(0.5f);
 		Assert.InRange(Pos(cover).x, -15f, -8f);
 		Seconds(0.6f);
 		Assert.False(cover.activeSelf);
 		Assert.Equal(-23f, Pos(cover).x, 1);
+		// A respawn puts the object back, shown, where it was.
+		At(hero, V(-50, 0));
+		Key(KeyCode.R);
+		Assert.True(cover.activeSelf);
+		Assert.Equal(V(0, 5), Pos(cover));
+		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
