@@ -23,7 +23,7 @@ public class seesawController : MonoBehaviour {
 		
 		if(!isCollided)
 		{
-			if(curRotate == 0.0f)
+			if(curRotate == 0.0f && anchor.rotation == Quaternion.identity)
 				enabled = false;
 			else
 				reset();
@@ -52,11 +52,12 @@ public class seesawController : MonoBehaviour {
 	
 	void reset()
 	{
-		// Within ±0.01 it snaps to 0, so Update can then disable the component.
+		// Steps toward 0 without passing it, and within ±0.01 snaps to 0, so Update can disable the
+		// component once the board is level.
 		if(curRotate < -0.01f)
-			curRotate += rotateSpeed * Time.deltaTime;
+			curRotate = Mathf.Min(curRotate + rotateSpeed * Time.deltaTime, 0);
 		else if(curRotate > 0.01f)
-			curRotate -= rotateSpeed * Time.deltaTime;
+			curRotate = Mathf.Max(curRotate - rotateSpeed * Time.deltaTime, 0);
 		else
 			curRotate = 0;
 	}

@@ -428,7 +428,7 @@ public class HeroTests : GameTest
 	{
 		Level();
 		GameObject anchor = Build("Anchor", go => go.transform.position = new Vector3(100, 1, 0));
-		Box("Seesaw", new Vector3(100, 1, 0), new Vector3(12, 1, 40), "MovePlatform", parent: anchor.transform).AddComponent<seesawController>();
+		seesawController seesaw = Box("Seesaw", new Vector3(100, 1, 0), new Vector3(12, 1, 40), "MovePlatform", parent: anchor.transform).AddComponent<seesawController>();
 		float Tilt() => Mathf.DeltaAngle(0f, anchor.transform.eulerAngles.z);
 		float Stand(float x, float seconds = 2f)
 		{
@@ -443,6 +443,10 @@ public class HeroTests : GameTest
 		float left = Stand(-2f);
 		Assert.True(left > 3f, "tilt " + left);
 		Assert.InRange(Stand(-50f, 3f), -1f, left / 2f);
+		// Off an end that tilts it by a part degree, the board comes back level and then rests.
+		Stand(1.25f);
+		Assert.InRange(Stand(-50f, 8f), -0.2f, 0.2f);
+		Assert.False(seesaw.enabled);
 		Assert.Empty(Engine.Errors);
 	}
 
