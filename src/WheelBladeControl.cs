@@ -31,11 +31,11 @@ public class WheelBladeControl : MonoBehaviour {
 				if(centerPoint.y==0){
 					originalAngle=0;
 				}else{
-					originalAngle=180;
+					originalAngle=centerPoint.y>0?0:180;
 				}
 			}else{
-				// Atan returns radians, while Update treats angle as degrees.
-				originalAngle=Mathf.Atan(centerPoint.y/centerPoint.x);
+				// Update puts Sin on x (negated when CCW is off) and Cos on y, in degrees.
+				originalAngle=Mathf.Atan2(CCW?centerPoint.x:-centerPoint.x,centerPoint.y)*Mathf.Rad2Deg;
 			}
 			angle=originalAngle;
 			

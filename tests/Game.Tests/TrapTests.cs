@@ -439,9 +439,21 @@ public class TrapTests : GameTest
 			g.AddComponent<WheelBladeControl>().isCircle = true;
 			Child(g, "MoveLimitPoint01", V(0, 16));
 		});
+		GameObject slant = Build("WheelBladeCircle", g =>
+		{
+			At(g, V(23, 12));
+			WheelBladeControl blade = g.AddComponent<WheelBladeControl>();
+			(blade.isCircle, blade.CCW) = (true, false);
+			Child(g, "MoveLimitPoint01", V(20, 16));
+		});
 		Frames(1);
-		shuttle.SendMessage("setActive", true);
 		orbit.SendMessage("setActive", true);
+		slant.SendMessage("setActive", true);
+		// Each circling blade sets off from where it stands.
+		Frames(1);
+		Near(V(0, 20), Pos(orbit));
+		Near(V(23, 12), Pos(slant));
+		shuttle.SendMessage("setActive", true);
 		Seconds(1.05f);
 		Near(V(10, 0), Pos(shuttle), 0.5f);
 		Seconds(1f);
