@@ -224,11 +224,11 @@ public class PlatFormMove : MonoBehaviour
 		}
 
 		// Amount taken off the step on each frame of slowing. A step of 0.2 over distance 2 gives
-		// 0.2 / 10 * 0.5 = 0.01, so the step reaches zero after 20 frames. It is not scaled by
-		// deltaTime, so the slowdown counts frames. An axis with a zero step gets a zero slow
-		// step.
-		m_v2SlowStep = new Vector2( m_v3MoveStep.x/(fSlowTimeDistance/m_v3MoveStep.x) * 0.5f, 
-		                           m_v3MoveStep.y/(fSlowTimeDistance/m_v3MoveStep.y) * 0.5f);
+		// 0.2 * 0.2 / 2 * 0.5 = 0.01, so the step reaches zero after 20 frames. It is not scaled by
+		// deltaTime, so the slowdown counts frames. Both axes slow in proportion to their steps, so
+		// a diagonal keeps its line; an axis with a zero step gets a zero slow step.
+		m_v2SlowStep = new Vector2( m_v3MoveStep.x*m_v3MoveStep.magnitude/fSlowTimeDistance * 0.5f, 
+		                           m_v3MoveStep.y*m_v3MoveStep.magnitude/fSlowTimeDistance * 0.5f);
 
 
 		m_fStopTimeStep = m_fStopTime;

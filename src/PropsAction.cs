@@ -54,7 +54,7 @@ public class PropsAction : MonoBehaviour
 			for (int i = 0; i < _numProps; i++)
 			{
 				// Angle 0 is straight above the centre: sine feeds x, cosine feeds y.
-				_v3 = new Vector3(Mathf.Sin(_arcfactor * i) * _r, Mathf.Cos(_arcfactor * i) * _r, _center.z) + _center;
+				_v3 = new Vector3(Mathf.Sin(_arcfactor * i) * _r, Mathf.Cos(_arcfactor * i) * _r, 0) + _center;
 				m_gProps[i].transform.position = _v3;
 				RotateItem _rotateItem = m_gProps[i].AddComponent<RotateItem>();
 				_rotateItem.m_RotateAxis = m_rotateAxis;
