@@ -439,9 +439,21 @@ public class TrapTests : GameTest
 			g.AddComponent<WheelBladeControl>().isCircle = true;
 			Child(g, "MoveLimitPoint01", V(0, 16));
 		});
+		GameObject slant = Build("WheelBladeCircle", g =>
+		{
+			At(g, V(23, 12));
+			WheelBladeControl blade = g.AddComponent<WheelBladeControl>();
+			(blade.isCircle, blade.CCW) = (true, false);
+			Child(g, "MoveLimitPoint01", V(20, 16));
+		});
 		Frames(1);
-		shuttle.SendMessage("setActive", true);
 		orbit.SendMessage("setActive", true);
+		slant.SendMessage("setActive", true);
+		// Each circling blade sets off from where it stands.
+		Frames(1);
+		Near(V(0, 20), Pos(orbit));
+		Near(V(23, 12), Pos(slant));
+		shuttle.SendMessage("setActive", true);
 		Seconds(1.05f);
 		Near(V(10, 0), Pos(shuttle), 0.5f);
 		Seconds(1f);
@@ -552,6 +564,11 @@ public class TrapTests : GameTest
 		Assert.True(Col(stone).enabled);
 		Assert.True(Col(hurt).isTrigger);
 		Assert.Equal("SupperEnemy", hurt.tag);
+		// Triggered again, the stone lands again and the blocker turns solid again.
+		At(hero, V(5, 0));
+		Seconds(2.2f);
+		Assert.False(Col(hurt).isTrigger);
+		Assert.Equal("Untagged", hurt.tag);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -856,14 +873,21 @@ public class TrapTests : GameTest
 	[Fact]
 	public void ShowHidePlaceSlidesAway()
 	{
-		GameObject cover = Build("Cover", g => At(g, V(0, 5)));
-		Build("HidePlace", g => { g.AddComponent<MeshRenderer>(); Box(g, true); g.AddComponent<ShowHidePlace>().m_gObjToHide = cover; });
-		Hero(V(0, 0));
+		GameObject map = Build("Map", g => g.AddComponent<ReInstallTest>());
+		GameObject cover = Build("Cover", g => At(g, V(0, 5)), map.transform);
+		Build("HidePlace", g => { g.AddComponent<MeshRenderer>(); Box(g, true); g.AddComponent<ShowHidePlace>().m_gObjToHide = cover; }, map.transform);
+		GameObject hero = Hero(V(0, 0));
 		Seconds(0.5f);
 		Assert.InRange(Pos(cover).x, -15f, -8f);
 		Seconds(0.6f);
 		Assert.False(cover.activeSelf);
 		Assert.Equal(-23f, Pos(cover).x, 1);
+		// A respawn puts the object back, shown, where it was.
+		At(hero, V(-50, 0));
+		Key(KeyCode.R);
+		Assert.True(cover.activeSelf);
+		Assert.Equal(V(0, 5), Pos(cover));
+		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
