@@ -66,12 +66,18 @@ public class FiregunControl : MonoBehaviour {
 	}
 	
 	void setActive(bool isEnabled){
-		if(enabled==false && isEnabled==true)
+		if(enabled!=isEnabled)
 		{
 			// Backdating by interval makes the first flare come startTime seconds after
 			// activation. Example: at t=10 with interval 3 and startTime 5, startNextTime=12, so
 			// it fires at 15.
 			startNextTime=Time.time- interval + startTime;
+			// Switched off mid-flare: the flare ends here, as Update would end it.
+			if(startDelayTime>0)
+			{
+				transform.parent.animation["Take 001"].speed=-1;
+				transform.parent.animation.Play("Take 001");
+			}
 			startDelayTime=-100;
 			emitter1.emit=false;
 			emitter2.emit=false;

@@ -473,7 +473,7 @@ public class TrapTests : GameTest
 				ActiveArea(c);
 			}, g.transform);
 		});
-		Hero(V(0, 0));
+		GameObject hero = Hero(V(0, 0));
 		var flames = gun.GetComponentsInChildren<ParticleEmitter>();
 		BoxCollider hurt = Col(gun);
 		Seconds(4.9f);
@@ -490,6 +490,12 @@ public class TrapTests : GameTest
 		Assert.False(hurt.enabled);
 		Seconds(0.2f);
 		Assert.True(hurt.enabled);
+		// The hero leaves the area mid-flare: the flare ends with the trap.
+		At(hero, V(100, 0));
+		Frames(2);
+		Assert.False(hurt.enabled);
+		Assert.All(flames, f => Assert.False(f.emit));
+		Assert.Equal(-1f, gun.transform.parent.animation["Take 001"].speed);
 	}
 
 	[Fact]
