@@ -49,7 +49,7 @@ public class StoneFallDown_02 : MonoBehaviour
 	}
 
 	void Update () {
-		// There is a one-second wait from the first enabled frame. ReInstanll does not restore it.
+		// There is a one-second wait from the first enabled frame. ReInstanll restores it.
 		if (startDropTime > 0) {
 			startDropTime -= Time.deltaTime;
 		}
@@ -69,6 +69,9 @@ public class StoneFallDown_02 : MonoBehaviour
 
 	void ReInstanll()
 	{
+		startDropTime = 1.0f;
+		dropHeight = isUpperLayer ? dropMaxHeight1 : dropMaxHeight2;
+		transform.position = pos - new Vector3(0, dropHeight, 0);
 		animation.Play("Standby");
 		GetComponent<BoxCollider>().enabled = true;
 		m_gSetTrggierFalse.GetComponent<BoxCollider>().isTrigger = true;

@@ -585,6 +585,12 @@ public class TrapTests : GameTest
 		stone.SendMessage("ReInstanll");
 		Assert.True(Col(hurt).isTrigger);
 		Assert.Equal("SupperEnemy", hurt.tag);
+		// Back in place, the hero wakes it again and it drops again.
+		Frames(2);
+		Assert.Equal(10f, Pos(stone).y, 3);
+		Assert.True(Playing(stone, "FallDown"));
+		Seconds(1.2f);
+		Assert.Equal(3.5f, Pos(stone).y, 3);
 	}
 
 	[Fact]
