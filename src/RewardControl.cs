@@ -48,7 +48,9 @@ public class RewardControl : MonoBehaviour {
 		CancelInvoke();
 		GetComponent<BoxCollider>().enabled = true;
 		m_bIsCreating = false;
+		m_bHadGet = false;
 		transform.position = m_v3InitPos;
+		transform.localScale = m_v3InitScale;
 		gameObject.SetActiveRecursively(true);
 		if(transform.FindChild("ParticleEffect"))
 		{

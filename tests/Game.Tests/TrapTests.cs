@@ -1057,12 +1057,19 @@ public class TrapTests : GameTest
 			}
 		});
 		GameObject candy = Reward("Candy", V(0, 0));
-		Hero(V(0, 0));
+		candy.transform.parent = Build("Map", g => g.AddComponent<ReInstallTest>()).transform;
+		GameObject hero = Hero(V(0, 0));
 		Seconds(0.5f);
 		Assert.False(Col(candy).enabled);
 		Assert.InRange(Vector3.Distance(Pos(candy), V(5, 20)), 5f, 15f);
 		Assert.True(candy.transform.localScale.x < 0.5f);
-		Seconds(1f);
+		// A reset mid-flight puts it back whole, to be taken again.
+		At(hero, V(-50, 0));
+		Key(KeyCode.R);
+		Near(V(0, 0), Pos(candy));
+		Assert.Equal(1f, candy.transform.localScale.x, 3);
+		At(hero, V(0, 0));
+		Seconds(1.5f);
 		Assert.False(candy.activeSelf);
 		Assert.Empty(Engine.Errors);
 	}
