@@ -86,7 +86,7 @@ public class Props : MonoBehaviour
 			}
 			if (g_effect)
 			{
-				GameObject _go = Instantiate(g_effect, transform.position, new Quaternion(0, 0, 0, 0)) as GameObject;
+				GameObject _go = Instantiate(g_effect, transform.position, Quaternion.identity) as GameObject;
 				Destroy(_go, 5.0f);
 			}
 			if (transform.FindChild("ParticleEffect"))

@@ -30,7 +30,7 @@ public class Rocket : MonoBehaviour {
 	{
 		Vector3 l_v3Pos = transform.Find("propStartPos").position;
 		GameObject l_gProps 
-			= Instantiate(m_gPorpsPre, l_v3Pos, new Quaternion(0,0,0,0)) as GameObject;
+			= Instantiate(m_gPorpsPre, l_v3Pos, Quaternion.identity) as GameObject;
 		l_v3Pos.y += m_fRiseUpHeight;
 		l_v3Pos.z = 0f;
 		//Move To

@@ -39,7 +39,7 @@ public class Rockets : MonoBehaviour
 		m_bHadCreated = true;
 		// Needs a child named "propStartPos".
 		Vector3 _v3 = transform.Find("propStartPos").position;
-		GameObject _go = Instantiate(m_gPorpsPre, _v3, new Quaternion(0, 0, 0, 0)) as GameObject;
+		GameObject _go = Instantiate(m_gPorpsPre, _v3, Quaternion.identity) as GameObject;
 		
 		_v3.y += m_fRiseUpHeight;
 		_v3.z = m_fPos_Z;

@@ -64,7 +64,7 @@ public class StabballControl_Perpetual : MonoBehaviour
 		// 0,1,0) gives pure sideways speed direction*speed.
 		if (startFixedSpeed + 0.1f < Time.time)
 		{
-			velocity.y = normal.x * speed;
+			velocity.y = -direction * normal.x * speed;
 			velocity.x = direction * normal.y * speed; 
 			startFixedSpeed = Time.time;
 		}
