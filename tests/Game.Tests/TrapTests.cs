@@ -485,7 +485,7 @@ public class TrapTests : GameTest
 				ActiveArea(c);
 			}, g.transform);
 		});
-		Hero(V(0, 0));
+		GameObject hero = Hero(V(0, 0));
 		var flames = gun.GetComponentsInChildren<ParticleEmitter>();
 		BoxCollider hurt = Col(gun);
 		Seconds(4.9f);
@@ -502,6 +502,12 @@ public class TrapTests : GameTest
 		Assert.False(hurt.enabled);
 		Seconds(0.2f);
 		Assert.True(hurt.enabled);
+		// The hero leaves the area mid-flare: the flare ends with the trap.
+		At(hero, V(100, 0));
+		Frames(2);
+		Assert.False(hurt.enabled);
+		Assert.All(flames, f => Assert.False(f.emit));
+		Assert.Equal(-1f, gun.transform.parent.animation["Take 001"].speed);
 	}
 
 	[Fact]
@@ -596,6 +602,12 @@ public class TrapTests : GameTest
 		stone.SendMessage("ReInstanll");
 		Assert.True(Col(hurt).isTrigger);
 		Assert.Equal("SupperEnemy", hurt.tag);
+		// Back in place, the hero wakes it again and it drops again.
+		Frames(2);
+		Assert.Equal(10f, Pos(stone).y, 3);
+		Assert.True(Playing(stone, "FallDown"));
+		Seconds(1.2f);
+		Assert.Equal(3.5f, Pos(stone).y, 3);
 	}
 
 	[Fact]
@@ -1082,12 +1094,19 @@ public class TrapTests : GameTest
 			}
 		});
 		GameObject candy = Reward("Candy", V(0, 0));
-		Hero(V(0, 0));
+		candy.transform.parent = Build("Map", g => g.AddComponent<ReInstallTest>()).transform;
+		GameObject hero = Hero(V(0, 0));
 		Seconds(0.5f);
 		Assert.False(Col(candy).enabled);
 		Assert.InRange(Vector3.Distance(Pos(candy), V(5, 20)), 5f, 15f);
 		Assert.True(candy.transform.localScale.x < 0.5f);
-		Seconds(1f);
+		// A reset mid-flight puts it back whole, to be taken again.
+		At(hero, V(-50, 0));
+		Key(KeyCode.R);
+		Near(V(0, 0), Pos(candy));
+		Assert.Equal(1f, candy.transform.localScale.x, 3);
+		At(hero, V(0, 0));
+		Seconds(1.5f);
 		Assert.False(candy.activeSelf);
 		Assert.Empty(Engine.Errors);
 	}
