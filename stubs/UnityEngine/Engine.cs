@@ -379,7 +379,7 @@ namespace UnityEngine
 
 		internal static void SendMessage(GameObject go, string method, object arg, bool hasArg, SendMessageOptions options)
 		{
-			if (go.m_Destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
+			if (go.m_Destroyed) throw new MissingReferenceException();
 			if (!(go.activeInHierarchy && Deliver(go, method, arg, hasArg)) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + method + " has no receiver!");
 		}

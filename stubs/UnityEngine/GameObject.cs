@@ -87,7 +87,7 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type)
 		{
-			if (m_Destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
+			if (m_Destroyed) throw new MissingReferenceException();
 			foreach (Component c in m_Components)
 				if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
 			return null;

@@ -90,6 +90,6 @@ namespace UnityEngine
 
 	public class MissingReferenceException : Exception
 	{
-		public MissingReferenceException(string message) : base(message) { }
+		public MissingReferenceException() : base("The object of type 'GameObject' has been destroyed but you are still trying to access it.") { }
 	}
 }
