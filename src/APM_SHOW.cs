@@ -87,7 +87,7 @@ public class APM_SHOW :MonoBehaviour
     	GUILayout.BeginHorizontal("APM");
     	//--一般變數顯示--
 	GUILayout.Label("Click:"+m_iTouchCount+
-		" Click APM:"+(m_iTouchCount/(float)(m_fTime)*60));
+		" Click APM:"+(m_iTouchCount/m_fTime*60));
     	//--特別變數顯示--
 	GUILayout.Label("*"+m_bSpecialAPMOn+
 		"*ExClick:"+m_iSpecialTouchCount+

@@ -192,9 +192,7 @@ public class ArchiveManager : MonoBehaviour {
 		if(!isCreated)
 			return ;
 			
-		XmlDocument xmlDoc;
-		
-		xmlDoc = new XmlDocument();
+		XmlDocument xmlDoc = new XmlDocument();
 		xmlDoc.XmlResolver=null;
 		
 		Debug.Log("get:"+filename);

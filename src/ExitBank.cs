@@ -13,8 +13,7 @@ public class ExitBank : MonoBehaviour {
 	}
 	
 	public void enterBank(){
-		int index;
-		index = PlayerPrefs.GetInt("SelectedArchive");
+		int index = PlayerPrefs.GetInt("SelectedArchive");
 		archiveManager = GetComponent<ArchiveManager>();
 		archiveManager.setIndex( index);
 		string num = archiveManager.GetXMLData(5);
