@@ -28,7 +28,7 @@ public class EquipItems : MonoBehaviour
 			if (eq == null) eq = gameObject.AddComponent<InvEquipment>();
 
 			// How many item qualities are there? (Normal, Magic, etc.)
-			int counter = 12;
+			int qualityLevels = 12;
 
 			for (int i = 0, imax = itemIDs.Length; i < imax; ++i)
 			{
@@ -38,14 +38,14 @@ public class EquipItems : MonoBehaviour
 				InvBaseItem bi = InvDatabase.FindByID(itemID);
 	            
 				// Unknown IDs are logged and skipped. Random.Range with ints excludes its upper
-				// bound, so a counter of 12 yields qualities 0 to 11.
+				// bound, so a qualityLevels value of 12 yields qualities 0 to 11.
 				if (bi != null)
 				{
 					// Create the game item
 					InvGameItem gi = new InvGameItem(itemID, bi);
 
 					// Give it a random quality
-					gi.quality = (InvGameItem.Quality)Random.Range(0, counter);
+					gi.quality = (InvGameItem.Quality)Random.Range(0, qualityLevels);
 
 					// Random item level
 					gi.itemLevel = NGUITools.RandomRange(bi.minItemLevel, bi.maxItemLevel);

@@ -98,52 +98,52 @@ public class InputNameGUI : MonoBehaviour {
 		// input background
 		GUI.Label(m_rInputStrBgPos, m_picInputStrBg);
 		
-		Rect tmp;
+		Rect keyRect;
 		// 0 ~ 9
 		for(int a=0; a<10; a++) {
 			// set picture position
-			tmp = new Rect(a * m_rBtnNumberSize.x + m_vNumberOffset.x + m_v2ScreenOffset.x, m_rBtnNumberSize.y + m_vNumberOffset.y + m_v2ScreenOffset.y, m_rBtnNumberSize.width, m_rBtnNumberSize.height);
+			keyRect = new Rect(a * m_rBtnNumberSize.x + m_vNumberOffset.x + m_v2ScreenOffset.x, m_rBtnNumberSize.y + m_vNumberOffset.y + m_v2ScreenOffset.y, m_rBtnNumberSize.width, m_rBtnNumberSize.height);
 			// Presses beyond m_iMaxInputCharNumber (15) are ignored rather than trimmed later.
-			if(GUI.Button(tmp, string.Empty, m_btnNumber))
+			if(GUI.Button(keyRect, string.Empty, m_btnNumber))
 				if(m_sInputStr.Length < m_iMaxInputCharNumber)
 					m_sInputStr += m_cNumber[a];
 			// The key glyph is a dark red label drawn over a blank button. The colour is reset so
 			// later controls are drawn normally.
 			GUI.color = new Color(0.35f, 0.0f, 0.0f);
-			GUI.Label(new Rect(tmp.x + 15.0f, tmp.y + 1.0f, tmp.width, tmp.height), m_cNumber[a].ToString(), m_skInput.label);
+			GUI.Label(new Rect(keyRect.x + 15.0f, keyRect.y + 1.0f, keyRect.width, keyRect.height), m_cNumber[a].ToString(), m_skInput.label);
 			GUI.color = Color.white;
 		}
 		// q ~ p
 		for(int a=0; a<10; a++) {
 			// set picture position
-			tmp = new Rect(a * m_rBtnLetterSize.x + m_v2LetterOffset[0].x + m_v2ScreenOffset.x, m_rBtnLetterSize.y + m_v2LetterOffset[0].y + m_v2ScreenOffset.y, m_rBtnLetterSize.width, m_rBtnLetterSize.height);
-			if(GUI.Button(tmp, string.Empty, m_btnLetter))
+			keyRect = new Rect(a * m_rBtnLetterSize.x + m_v2LetterOffset[0].x + m_v2ScreenOffset.x, m_rBtnLetterSize.y + m_v2LetterOffset[0].y + m_v2ScreenOffset.y, m_rBtnLetterSize.width, m_rBtnLetterSize.height);
+			if(GUI.Button(keyRect, string.Empty, m_btnLetter))
 				if(m_sInputStr.Length < m_iMaxInputCharNumber)
 					m_sInputStr += m_bCapsLock ? m_cLetter_A[a] : m_cLetter_a[a];
 			GUI.color = new Color(0.35f, 0.0f, 0.0f);
-			GUI.Label(new Rect(tmp.x + 20.0f, tmp.y + 1.0f, tmp.width, tmp.height), (m_bCapsLock ? m_cLetter_A[a] : m_cLetter_a[a]).ToString(), m_skInput.label);
+			GUI.Label(new Rect(keyRect.x + 20.0f, keyRect.y + 1.0f, keyRect.width, keyRect.height), (m_bCapsLock ? m_cLetter_A[a] : m_cLetter_a[a]).ToString(), m_skInput.label);
 			GUI.color = Color.white;
 		}
 		// a ~ l
 		for(int a=10; a<19; a++) {
 			// set picture position
-			tmp = new Rect((a - 10) * m_rBtnLetterSize.x + m_v2LetterOffset[1].x + m_v2ScreenOffset.x, m_rBtnLetterSize.y + m_v2LetterOffset[1].y + m_v2ScreenOffset.y, m_rBtnLetterSize.width, m_rBtnLetterSize.height);
-			if(GUI.Button(tmp, string.Empty, m_btnLetter))
+			keyRect = new Rect((a - 10) * m_rBtnLetterSize.x + m_v2LetterOffset[1].x + m_v2ScreenOffset.x, m_rBtnLetterSize.y + m_v2LetterOffset[1].y + m_v2ScreenOffset.y, m_rBtnLetterSize.width, m_rBtnLetterSize.height);
+			if(GUI.Button(keyRect, string.Empty, m_btnLetter))
 				if(m_sInputStr.Length < m_iMaxInputCharNumber)
 					m_sInputStr += m_bCapsLock ? m_cLetter_A[a] : m_cLetter_a[a];
 			GUI.color = new Color(0.35f, 0.0f, 0.0f);
-			GUI.Label(new Rect(tmp.x + 20.0f, tmp.y + 1.0f, tmp.width, tmp.height), (m_bCapsLock ? m_cLetter_A[a] : m_cLetter_a[a]).ToString(), m_skInput.label);
+			GUI.Label(new Rect(keyRect.x + 20.0f, keyRect.y + 1.0f, keyRect.width, keyRect.height), (m_bCapsLock ? m_cLetter_A[a] : m_cLetter_a[a]).ToString(), m_skInput.label);
 			GUI.color = Color.white;
 		}
 		// z ~ m
 		for(int a=19; a<26; a++) {
 			// set picture position
-			tmp = new Rect((a - 19) * m_rBtnLetterSize.x + m_v2LetterOffset[2].x + m_v2ScreenOffset.x, m_rBtnLetterSize.y + m_v2LetterOffset[2].y + m_v2ScreenOffset.y, m_rBtnLetterSize.width, m_rBtnLetterSize.height);
-			if(GUI.Button(tmp, string.Empty, m_btnLetter))
+			keyRect = new Rect((a - 19) * m_rBtnLetterSize.x + m_v2LetterOffset[2].x + m_v2ScreenOffset.x, m_rBtnLetterSize.y + m_v2LetterOffset[2].y + m_v2ScreenOffset.y, m_rBtnLetterSize.width, m_rBtnLetterSize.height);
+			if(GUI.Button(keyRect, string.Empty, m_btnLetter))
 				if(m_sInputStr.Length < m_iMaxInputCharNumber)
 					m_sInputStr += m_bCapsLock ? m_cLetter_A[a] : m_cLetter_a[a];
 			GUI.color = new Color(0.35f, 0.0f, 0.0f);
-			GUI.Label(new Rect(tmp.x + 20.0f, tmp.y + 1.0f, tmp.width, tmp.height), (m_bCapsLock ? m_cLetter_A[a] : m_cLetter_a[a]).ToString(), m_skInput.label);
+			GUI.Label(new Rect(keyRect.x + 20.0f, keyRect.y + 1.0f, keyRect.width, keyRect.height), (m_bCapsLock ? m_cLetter_A[a] : m_cLetter_a[a]).ToString(), m_skInput.label);
 			GUI.color = Color.white;
 		}
 		
