@@ -160,9 +160,9 @@ public class GameUI : MonoBehaviour {
             // rewardCount[2] unchanged from Awake.
             if (puzzleStr.Length > startIndex)
             {
-                if (puzzleStr.Length >= startIndex + 10)
+                if (puzzleStr.Length >= startIndex + puzzleTotalNum)
                 {
-                    puzzleStr = puzzleStr.Substring(startIndex, 10);
+                    puzzleStr = puzzleStr.Substring(startIndex, puzzleTotalNum);
                 }
                 else
                 {
@@ -382,16 +382,16 @@ public class GameUI : MonoBehaviour {
 		archiveManager.SetXmlData(3,rewardCount[1].ToString());
 		archiveManager.SetXmlData(4,rewardCount[3].ToString());
         // Builds this level's 10-character flag string, one '0' or '1' per puzzle slot.
-        string S = string.Empty;
+        string levelPuzzleStr = string.Empty;
         for (int i = 0; i < puzzles.Length; i++)
         {
             if (puzzles[i])
             {
-                S += "1";
+                levelPuzzleStr += "1";
             }
             else
             {
-                S += "0";
+                levelPuzzleStr += "0";
             }
         }
         string str = Application.loadedLevelName;
@@ -404,9 +404,9 @@ public class GameUI : MonoBehaviour {
         // Only the current level's 10 characters are replaced; other levels' flags are kept.
         if (puzzleStr.Length >= startIndex && puzzleStr.Length>1)
         {
-            if (puzzleStr.Length > startIndex + 10)
+            if (puzzleStr.Length > startIndex + puzzleTotalNum)
             {
-                puzzleStr = puzzleStr.Substring(0, startIndex) + S + puzzleStr.Substring(startIndex + 10, puzzleStr.Length - startIndex - 10);
+                puzzleStr = puzzleStr.Substring(0, startIndex) + levelPuzzleStr + puzzleStr.Substring(startIndex + puzzleTotalNum, puzzleStr.Length - startIndex - puzzleTotalNum);
                 archiveManager.SetXmlData(6, puzzleStr);
                 Debug.Log("newPuzzle:" + puzzleStr);
             }
@@ -414,7 +414,7 @@ public class GameUI : MonoBehaviour {
             {
                 // When the stored string ends inside or at this slot, the new flags become its
                 // tail.
-                puzzleStr = puzzleStr.Substring(0, startIndex) + S;
+                puzzleStr = puzzleStr.Substring(0, startIndex) + levelPuzzleStr;
                 archiveManager.SetXmlData(6, puzzleStr);
                 Debug.Log("newPuzzle:" + puzzleStr);
             }
@@ -423,8 +423,8 @@ public class GameUI : MonoBehaviour {
         {
             // A save string too short to reach this slot is replaced by this level's flags alone,
             // losing other levels' data.
-            archiveManager.SetXmlData(6, S);
-            Debug.Log("newPuzzle:" + S);
+            archiveManager.SetXmlData(6, levelPuzzleStr);
+            Debug.Log("newPuzzle:" + levelPuzzleStr);
         }
 		
 	}
