@@ -108,11 +108,11 @@ public class LevelSelectCheck : MonoBehaviour
 			
 			// Field 2 is the highest unlocked flat index; maps unlocked = index/6+1, e.g. 7 gives
 			// 2, at most the three maps.
-			int MapIndex = int.Parse(archiveManager.GetXMLData(2));
-			LevelNum = Mathf.Min(MapIndex / 6 + 1, 3);
+			int highestUnlockedIndex = int.Parse(archiveManager.GetXMLData(2));
+			LevelNum = Mathf.Min(highestUnlockedIndex / 6 + 1, 3);
 			
 			// Unlocked buttons: root active with children hidden; locked ones the reverse.
-			for(int i = 0; i < MapIndex + 1;i++)
+			for(int i = 0; i < highestUnlockedIndex + 1;i++)
 			{
 				if(m_gLevelButtons[i])
 				{
@@ -121,7 +121,7 @@ public class LevelSelectCheck : MonoBehaviour
 					m_gLevelButtons[i].active = true;
 				}
 			}
-			for(int i = MapIndex + 1;i < 18;i++)
+			for(int i = highestUnlockedIndex + 1;i < 18;i++)
 			{
 				if(m_gLevelButtons[i])
 				{
@@ -149,7 +149,7 @@ public class LevelSelectCheck : MonoBehaviour
 			
 			
 			string puzzleData = archiveManager.GetXMLData(6);
-			char[] foo = puzzleData.ToCharArray();
+			char[] puzzleFlags = puzzleData.ToCharArray();
 			
 			for(int i = 0;i < 18;i++)
 			{
@@ -159,7 +159,7 @@ public class LevelSelectCheck : MonoBehaviour
 			// i/10, so shorter data throws.
 			for(int i = 0;i < 180;i++)
 			{
-				if(foo[i] == '1')
+				if(puzzleFlags[i] == '1')
 				{
 					puzzleNum[i/10]++;
 				}
