@@ -35,7 +35,7 @@ public class SelectMissionUI : MonoBehaviour {
 	void Start () {
 		// Clears the chosen tool on entry, so no tool stays chosen until one of the tool buttons
 		// is pressed.
-		GameCollection.s_eShopTool.Encrypt(0);
+		GameCollection.s_eShopTool.Encrypt((int)GameCollection.eShopTool.e_ShopTool_NULL);
 		// The scroll viewport sits 20 and 30 px inside the board and is 80 and 40 px smaller than
 		// the board texture.
 		m_rectScrollSize	= new Rect(
@@ -112,7 +112,7 @@ public class SelectMissionUI : MonoBehaviour {
 				// The index passed to SwapStyleIcon must match the style index used for that
 				// button, or the wrong icon gets highlighted.
 				if(GUI.Button(_Btnrect, GameCollection.s_iExternSlot.ToString(), m_SelectMissionSkin.customStyles[0])){
-					GameCollection.s_eShopTool.Encrypt(1);
+					GameCollection.s_eShopTool.Encrypt((int)GameCollection.eShopTool.e_ShopTool_ExternSlot);
 					SwapStyleIcon(0);
 				}
 				_GUIrect.x	+= m_fShopToolsOffset + m_SelectMissionSkin.box.normal.background.width;
@@ -124,7 +124,7 @@ public class SelectMissionUI : MonoBehaviour {
 			if(_bPaint){
 				GUI.Box(_GUIrect, string.Empty);
 				if(GUI.Button(_Btnrect, GameCollection.s_iOil3.ToString(), m_SelectMissionSkin.customStyles[1])){
-					GameCollection.s_eShopTool.Encrypt(48);
+					GameCollection.s_eShopTool.Encrypt((int)GameCollection.eShopTool.e_ShopTool_Oil_03);
 					SwapStyleIcon(1);
 				}
 				_GUIrect.x	+= m_fShopToolsOffset + m_SelectMissionSkin.box.normal.background.width;
@@ -136,7 +136,7 @@ public class SelectMissionUI : MonoBehaviour {
 			if(_bPaint){
 				GUI.Box(_GUIrect, string.Empty);
 				if(GUI.Button(_Btnrect, GameCollection.s_iOil5.ToString(), m_SelectMissionSkin.customStyles[2])){
-					GameCollection.s_eShopTool.Encrypt(80);
+					GameCollection.s_eShopTool.Encrypt((int)GameCollection.eShopTool.e_ShopTool_Oil_05);
 					SwapStyleIcon(2);
 				}
 				_GUIrect.x	+= m_fShopToolsOffset + m_SelectMissionSkin.box.normal.background.width;
@@ -148,7 +148,7 @@ public class SelectMissionUI : MonoBehaviour {
 			if(_bPaint){
 				GUI.Box(_GUIrect, string.Empty);
 				if(GUI.Button(_Btnrect, GameCollection.s_iOil9.ToString(), m_SelectMissionSkin.customStyles[3])){
-					GameCollection.s_eShopTool.Encrypt(144);
+					GameCollection.s_eShopTool.Encrypt((int)GameCollection.eShopTool.e_ShopTool_Oil_09);
 					SwapStyleIcon(3);
 				}
 				_GUIrect.x	+= m_fShopToolsOffset + m_SelectMissionSkin.box.normal.background.width;
@@ -229,7 +229,7 @@ public class SelectMissionUI : MonoBehaviour {
 		);
 		
 		if(GUI.Button(_GUIrect, string.Empty, m_modeStyle[1])){
-			GameCollection.s_eGameMode.Encrypt(1);
+			GameCollection.s_eGameMode.Encrypt((int)GameCollection.eGameMode.e_GameMode_Normal);
 			GameCollection.LoadLevelLoadingNow();
 		}
 
