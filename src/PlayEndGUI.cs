@@ -36,14 +36,14 @@ public class PlayEndGUI : MonoBehaviour
 		SetFontUnvisible(m_fontPuzzle);
 		SetTransformUnvisible(m_BrinonoBroad);
 		
-		foreach(Transform m_temp in m_Brinono)
+		foreach(Transform part in m_Brinono)
 		{
-			SetTransformUnvisible(m_temp);	
+			SetTransformUnvisible(part);	
 		}
 		
-		foreach(Transform m_temp in m_Puzzle)
+		foreach(Transform piece in m_Puzzle)
 		{
-			SetTransformUnvisible(m_temp);	
+			SetTransformUnvisible(piece);	
 		}
 		
 		float m_InvokeTime = 0;
@@ -68,31 +68,31 @@ public class PlayEndGUI : MonoBehaviour
 		iTween.FadeTo(m_BrinonoBroad.gameObject, 1, 0.5f);
 		// Each character part uses its own hex digit as a flag (0x1, 0x10, 0x100, 0x1000), and
 		// every revealed part fades one second slower than the one before.
-		if ((m_NowMission.m_eBrinono.Decrypt() & 0x00000001) != 0)
+		if ((m_NowMission.m_eBrinono.Decrypt() & (int)GameCollection.eLetterBrinono.e_LetterBrinono_K) != 0)
 		{
 			iTween.FadeTo(m_Brinono[0].gameObject, 1, m_InvokeTime);	
 			++m_InvokeTime;
 		}
-		if((m_NowMission.m_eBrinono.Decrypt() & 0x00000010) != 0)
+		if((m_NowMission.m_eBrinono.Decrypt() & (int)GameCollection.eLetterBrinono.e_LetterBrinono_U) != 0)
 		{
 			iTween.FadeTo(m_Brinono[1].gameObject, 1, m_InvokeTime);	
 			++m_InvokeTime;
 		}
-		if((m_NowMission.m_eBrinono.Decrypt() & 0x00000100) != 0)
+		if((m_NowMission.m_eBrinono.Decrypt() & (int)GameCollection.eLetterBrinono.e_LetterBrinono_M) != 0)
 		{
 			iTween.FadeTo(m_Brinono[2].gameObject, 1, m_InvokeTime);	
 			++m_InvokeTime;
 		}
-		if((m_NowMission.m_eBrinono.Decrypt() & 0x00001000) != 0)
+		if((m_NowMission.m_eBrinono.Decrypt() & (int)GameCollection.eLetterBrinono.e_LetterBrinono_A) != 0)
 		{
 			iTween.FadeTo(m_Brinono[3].gameObject, 1, m_InvokeTime);	
 			++m_InvokeTime;
 		}
 		
 		//分离四块熊猫单位就不能有完整图了
-		if((m_NowMission.m_eBrinono.Decrypt() & 0x00010000) == 0)
+		if((m_NowMission.m_eBrinono.Decrypt() & (int)GameCollection.eLetterBrinono.e_LetterBrinono_EverGet) == 0)
 		{
-			if(m_NowMission.m_eBrinono.Decrypt() == 0x00000001 + 0x00000010 +0x00000100 +0x00001000)
+			if(m_NowMission.m_eBrinono.Decrypt() == (int)GameCollection.eLetterBrinono.e_LetterBrinono_BRINONO)
 			{
 				GameCollection.AddLetter(GameCollection.eLetterBrinono.e_LetterBrinono_EverGet);
 			}
@@ -110,7 +110,7 @@ public class PlayEndGUI : MonoBehaviour
 		m_iPuzzleCount = 0;
 		
 		iTween.FadeTo(m_PuzzleBroad.gameObject, 1, 0.5f);
-		if ((m_NowMission.m_ePuzzle.Decrypt() & 0x00000001) != 0)
+		if ((m_NowMission.m_ePuzzle.Decrypt() & (int)GameCollection.ePuzzle.e_Puzzle_Up) != 0)
 		{
 			iTween.FadeTo(m_Puzzle[0].gameObject, 1, m_InvokeTime);
 
@@ -119,27 +119,27 @@ public class PlayEndGUI : MonoBehaviour
 		}
 		// Pieces 1 and 2 check the 0x100 and 0x10 flags in that order, so the array order does not
 		// follow the flag order.
-		if((m_NowMission.m_ePuzzle.Decrypt() & 0x00000100) != 0)
+		if((m_NowMission.m_ePuzzle.Decrypt() & (int)GameCollection.ePuzzle.e_Puzzle_Left) != 0)
 		{
 			iTween.FadeTo(m_Puzzle[1].gameObject, 1, m_InvokeTime);//(火鸡)
 
 			++m_InvokeTime;
 			++m_iPuzzleCount;
 		}
-		if((m_NowMission.m_ePuzzle.Decrypt() & 0x00000010) != 0)
+		if((m_NowMission.m_ePuzzle.Decrypt() & (int)GameCollection.ePuzzle.e_Puzzle_Down) != 0)
 		{
 			iTween.FadeTo(m_Puzzle[2].gameObject, 1, m_InvokeTime);//(老瓦)
 		 	++m_InvokeTime;
 			++m_iPuzzleCount;
 		}
-		if((m_NowMission.m_ePuzzle.Decrypt() & 0x00001000) != 0)
+		if((m_NowMission.m_ePuzzle.Decrypt() & (int)GameCollection.ePuzzle.e_Puzzle_Right) != 0)
 		{
 			iTween.FadeTo(m_Puzzle[3].gameObject, 1, m_InvokeTime);//(青苹果)
 
 			++m_InvokeTime;
 			++m_iPuzzleCount;
 		}
-		if((m_NowMission.m_ePuzzle.Decrypt() & 0x00010000) != 0)
+		if((m_NowMission.m_ePuzzle.Decrypt() & (int)GameCollection.ePuzzle.e_Puzzle_Middle) != 0)
 		{
 			iTween.FadeTo(m_Puzzle[4].gameObject, 1, m_InvokeTime);//(玉米)
 			++m_InvokeTime;
@@ -160,9 +160,9 @@ public class PlayEndGUI : MonoBehaviour
 		GameCollection.sMissionLittleInfo m_NowMission =  GameCollection.GetNowMissionInfo();
 		// The 0x100000 flag blocks the puzzle reward; otherwise it is granted only when exactly
 		// the five piece flags are set.
-		if((m_NowMission.m_ePuzzle.Decrypt() & 0x00100000)==0)
+		if((m_NowMission.m_ePuzzle.Decrypt() & (int)GameCollection.ePuzzle.e_Puzzle_EverGet)==0)
 		{
-			if(m_NowMission.m_ePuzzle.Decrypt() == 0x00000001 + 0x00000010 + 0x00000100 + 0x00001000 + 0x00010000)
+			if(m_NowMission.m_ePuzzle.Decrypt() == (int)GameCollection.ePuzzle.e_Puzzle_ALL)
 			{
 				GameCollection.AddPuzzle(GameCollection.ePuzzle.e_Puzzle_EverGet);
 			}
