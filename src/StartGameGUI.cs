@@ -284,8 +284,8 @@ public class StartGameGUI : MonoBehaviour
         // this component disables itself.
         if(GUI.Button(new Rect(m_v2BtnBackPos.x, m_v2BtnBackPos.y, m_btnBack.normal.background.width, m_btnBack.normal.background.height), string.Empty, m_btnBack) || Input.GetKey(KeyCode.Escape))
 		{
-			MainMenuGUI mm =  this.GetComponent<MainMenuGUI>() as MainMenuGUI;
-			mm.enabled = true;
+			MainMenuGUI mainMenuGUI =  this.GetComponent<MainMenuGUI>();
+			mainMenuGUI.enabled = true;
 			this.enabled = false;
 		}
 	}
@@ -294,7 +294,7 @@ public class StartGameGUI : MonoBehaviour
     {
         // The flag stays set here and is not cleared anywhere in this class.
         m_bConfirmingDeletePlayerFile = true;
-        ConfirmGUI confirmGUI = this.GetComponent<ConfirmGUI>() as ConfirmGUI;
+        ConfirmGUI confirmGUI = this.GetComponent<ConfirmGUI>();
         confirmGUI.m_confirmWhat = ConfirmGUI.ConfirmWhat.e_confirmDeletePlayerFile;
         confirmGUI.enabled = true;
     }
@@ -338,7 +338,7 @@ public class StartGameGUI : MonoBehaviour
         // This GUI stops drawing while InputNameGUI is active. FinishInput receives the name
         // afterwards.
         enabled = false;
-        InputNameGUI inputName = this.GetComponent<InputNameGUI>() as InputNameGUI;
+        InputNameGUI inputName = this.GetComponent<InputNameGUI>();
         inputName.enabled = true;
     }
 
@@ -418,7 +418,7 @@ public class StartGameGUI : MonoBehaviour
                 }
             }
             // Progress is settled missions over the mission count, e.g. 3 of 12 gives 0.25.
-            m_LoadSaveData[_iSlot].fGamePercent = (float)settleNum / (float)GameCollection.s_iMissionLittle.Decrypt();
+            m_LoadSaveData[_iSlot].fGamePercent = (float)settleNum / GameCollection.s_iMissionLittle.Decrypt();
 
             m_LoadSaveData[_iSlot].bInit = true;
 
