@@ -71,28 +71,28 @@ public class Shop : MonoBehaviour {
 	void Start () {
 		// Scale factors from the 800x480 layout to the real screen. For example, a 1600x960 screen
 		// gives 2.0 on both axes.
-		float fScreenWidth = (float)Screen.width/800.0f;
-		float fScreenHeight = (float)Screen.height/480.0f;
+		float fScreenWidth = Screen.width/800.0f;
+		float fScreenHeight = Screen.height/480.0f;
 		//main background
 		GUITexture backGround = transform.FindChild("MainBg").GetComponent<GUITexture>();
 		// Centre the main background by offsetting it by half its texture size.
-		backGround.pixelInset = new Rect(-((int)backGround.texture.width)/2, -((int)backGround.texture.height)/2, backGround.texture.width, backGround.texture.height);
+		backGround.pixelInset = new Rect(-backGround.texture.width/2, -backGround.texture.height/2, backGround.texture.width, backGround.texture.height);
 
 		//exit button, right-top corner
-		m_rBtnExitPos = new Rect(Screen.width-((int)m_btnExit.normal.background.width)-4, 
+		m_rBtnExitPos = new Rect(Screen.width-m_btnExit.normal.background.width-4, 
 								 -4,
-								((int)m_btnExit.normal.background.width), 
-								((int)m_btnExit.normal.background.height));
+								m_btnExit.normal.background.width, 
+								m_btnExit.normal.background.height);
 
 		//center props background
 		Vector2 v2BgCenter = Vector2.zero;	
 
 		//props background
-		GUITexture tempTexture = transform.FindChild("PropsBg").GetComponent<GUITexture>();
+		GUITexture propsBackGround = transform.FindChild("PropsBg").GetComponent<GUITexture>();
 		// The inspector insets are authored for 800x480, so they are scaled here before being
 		// applied.
-		m_v2PropsBlackBg = new Vector2((tempTexture.pixelInset.x*fScreenWidth), (tempTexture.pixelInset.y*fScreenHeight));
-		tempTexture.pixelInset = new Rect(m_v2PropsBlackBg.x, m_v2PropsBlackBg.y, tempTexture.texture.width, tempTexture.texture.height);
+		m_v2PropsBlackBg = new Vector2((propsBackGround.pixelInset.x*fScreenWidth), (propsBackGround.pixelInset.y*fScreenHeight));
+		propsBackGround.pixelInset = new Rect(m_v2PropsBlackBg.x, m_v2PropsBlackBg.y, propsBackGround.texture.width, propsBackGround.texture.height);
 
 		m_guiPlayerGoldBg = transform.FindChild("PlayerGoldBg").GetComponent<GUITexture>();
 		m_guiPlayerGoldBg.pixelInset = new Rect(m_v2PropsBlackBg.x+180, 
@@ -109,7 +109,7 @@ public class Shop : MonoBehaviour {
 		// Convert the GUITexture inset (centre origin, y up) into IMGUI coordinates (top-left
 		// origin, y down). For example, on 800x480 with inset (-300,-200) and a texture 150 high:
 		// x = -300+400 = 100, y = 480-(240-200)-150 = 290.
-		m_v2PropsBlackBg = new Vector2(m_v2PropsBlackBg.x+Screen.width/2, Screen.height-(Screen.height/2+m_v2PropsBlackBg.y)-tempTexture.texture.height);
+		m_v2PropsBlackBg = new Vector2(m_v2PropsBlackBg.x+Screen.width/2, Screen.height-(Screen.height/2+m_v2PropsBlackBg.y)-propsBackGround.texture.height);
 
 		//info background
 		GUITexture infoBackGround = transform.FindChild("InfoBg").GetComponent<GUITexture>();
@@ -303,7 +303,7 @@ public class Shop : MonoBehaviour {
 			GUI.Label(rPlayerPropsImage, m_PicPlayerProps[i]);
 
 			// The owned counts are drawn in dark red.
-			GUI.color = new Color32((byte)40,(byte)0,(byte)0,(byte)255);
+			GUI.color = new Color32(40,0,0,255);
 			GUI.Label(new Rect(v2ButtonOffset.x+m_v2PlayerPropsNumOffset.x, v2ButtonOffset.y+m_v2PlayerPropsNumOffset.y, 200, 50), m_magPlayerProp[i].ToString(), m_guiShopSkin.label);
 		}
 		GUI.EndScrollView();
