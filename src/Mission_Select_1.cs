@@ -38,17 +38,17 @@ public class Mission_Select_1 : MonoBehaviour
         
         for (int i = 0; i < TouchCount; i++)
 		{
-			Touch TouchTemp = Input.GetTouch(i);
+			Touch TouchNow = Input.GetTouch(i);
 			
 			// Acts on touch release, so a drag that ends on a step still counts.
-			if (TouchTemp.phase == TouchPhase.Ended)
+			if (TouchNow.phase == TouchPhase.Ended)
 			{
-				Ray TouchRay = (Camera.main.ScreenPointToRay(TouchTemp.position));
+				Ray TouchRay = (Camera.main.ScreenPointToRay(TouchNow.position));
                 if (Physics.Raycast(TouchRay, out hit, Mathf.Infinity, this.m_iStepLayerMask))
 				{
-                    Mission_Step temp_Step = hit.collider.gameObject.GetComponent<Mission_Step>();
+                    Mission_Step step = hit.collider.gameObject.GetComponent<Mission_Step>();
                     // A hit on layer 10 is expected to have Mission_Step.
-                    if (temp_Step.IsClickAble())
+                    if (step.IsClickAble())
                     {
                         // First tap selects a level; a second tap on the same one starts it.
                         if (this.m_tfMouseOnNow != hit.transform)
@@ -56,7 +56,7 @@ public class Mission_Select_1 : MonoBehaviour
                             this.m_tfMouseOnNow = hit.transform;
 
                             // 更換目前選擇的關卡
-                            temp_Step.SetMissionNow();
+                            step.SetMissionNow();
 
                             this.m_SeleteMissionUI.SendMessage("SetIconState", SendMessageOptions.DontRequireReceiver);
 
@@ -65,7 +65,7 @@ public class Mission_Select_1 : MonoBehaviour
                         }
                         else
                         {
-                            temp_Step.GotoMission();
+                            step.GotoMission();
                         }
                     }
 				}

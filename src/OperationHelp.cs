@@ -63,8 +63,8 @@ public class OperationHelp : MonoBehaviour
 				// Hands control back to HelpGUI on the same object; the panel slides in again the
 				// next time this component is enabled.
 				enabled = false;
-				HelpGUI m_temp = GetComponent<HelpGUI>();
-				m_temp.enabled = true;
+				HelpGUI helpGUI = GetComponent<HelpGUI>();
+				helpGUI.enabled = true;
 			}
 		}
 	}
@@ -83,35 +83,35 @@ public class OperationHelp : MonoBehaviour
 				}
 				else if (Input.GetTouch(0).phase == TouchPhase.Moved)
 				{
-					float m_temp = m_fTouchStartPos_X - Input.mousePosition.x;
-					if(m_v2ScrollView.x + m_temp <= 0)
+					float moveX = m_fTouchStartPos_X - Input.mousePosition.x;
+					if(m_v2ScrollView.x + moveX <= 0)
 					{
 						m_v2ScrollView.x = 0;	
 					}
-					else if(m_v2ScrollView.x + m_temp >= m_fMaxMove)
+					else if(m_v2ScrollView.x + moveX >= m_fMaxMove)
 					{
 						m_v2ScrollView.x = m_fMaxMove;
 					}
 					else
 					{
-						m_v2ScrollView.x += m_temp;	
+						m_v2ScrollView.x += moveX;	
 					}
 					
 					// Records the last drag direction so the release snaps forward for a leftward
 					// swipe and back otherwise.
-					m_bMoveWay = (m_temp > 0);
+					m_bMoveWay = (moveX > 0);
 					m_fTouchStartPos_X = Input.mousePosition.x;
 				}
 			}
 			if (Input.GetTouch(0).phase == TouchPhase.Ended)
 			{
-				float m_temp = m_v2ScrollView.x;
+				float snapX = m_v2ScrollView.x;
 				// Snaps to a page edge: with 400-pixel pages, x = 950 rounds down to 800, then
 				// 1200 when moving forward, clamped to m_fMaxMove.
-				m_temp = ((int)(m_temp/m_PicHelp[0].width))*m_PicHelp[0].width;
-				m_temp += m_bMoveWay?m_PicHelp[0].width:0;
-				m_temp = m_temp>m_fMaxMove?m_fMaxMove:m_temp;
-				iTween.ValueTo(gameObject, iTween.Hash("from", m_v2ScrollView.x, "to", m_temp, "onupdate", "MoveView", "onupdateparams", "float", "time", 0.5, "easetype", "spring"));
+				snapX = ((int)(snapX/m_PicHelp[0].width))*m_PicHelp[0].width;
+				snapX += m_bMoveWay?m_PicHelp[0].width:0;
+				snapX = snapX>m_fMaxMove?m_fMaxMove:snapX;
+				iTween.ValueTo(gameObject, iTween.Hash("from", m_v2ScrollView.x, "to", snapX, "onupdate", "MoveView", "onupdateparams", "float", "time", 0.5, "easetype", "spring"));
 				// The direction belongs to this touch, so a later tap does not snap forward.
 				m_bMoveWay = false;
 			}
