@@ -109,9 +109,9 @@ public class Enemy_shader : MonoBehaviour {
 		transform.position = m_v3AwakePos;
 		m_EnemyState = EnemyState.e_EnemyStatSleep;
 		
-		((Collider)m_characterCtrl).enabled = true;
-		((Collider)gameObject.GetComponent<BoxCollider>()).enabled = true;
-		((Collider)GetComponent<SphereCollider>()).enabled = true;
+		m_characterCtrl.enabled = true;
+		gameObject.GetComponent<BoxCollider>().enabled = true;
+		GetComponent<SphereCollider>().enabled = true;
 		
 		iTween.FadeTo(gameObject , 1.0f , 0.1f);
 		iTween.ColorTo(m_gObjToChangColor , Color.black , 0.2f);
@@ -182,7 +182,7 @@ public class Enemy_shader : MonoBehaviour {
 		{
 			// Horizontal speed is set only while airborne and cleared on the ground, so the enemy
 			// moves sideways only during a hop.
-			m_v3MoveDirection = new Vector3((float)(m_iDirection) , m_v3MoveDirection.y , 0.0f);
+			m_v3MoveDirection = new Vector3(m_iDirection , m_v3MoveDirection.y , 0.0f);
 			m_v3MoveDirection = transform.TransformDirection(m_v3MoveDirection);
 			m_v3MoveDirection.x *= m_fMoveSpeed;
 		}
@@ -200,7 +200,7 @@ public class Enemy_shader : MonoBehaviour {
 			}
 		}
 		
-		if(((Collider)m_characterCtrl).enabled)
+		if(m_characterCtrl.enabled)
 		{
 			m_characterCtrl.Move(m_v3MoveDirection * Time.deltaTime);
 			// Pins z to the value read in Awake so the enemy stays on the play plane.
@@ -296,7 +296,7 @@ public class Enemy_shader : MonoBehaviour {
 	{
 		if(m_EnemyState == EnemyState.e_EnemyStatSleep)
 		{
-			((Collider)gameObject.GetComponent<SphereCollider>()).enabled = false;
+			gameObject.GetComponent<SphereCollider>().enabled = false;
 			animation.CrossFade("WakeUp");
 			
 			animation.CrossFadeQueued("Standby" , 0.2f , QueueMode.CompleteOthers);
@@ -389,8 +389,8 @@ public class Enemy_shader : MonoBehaviour {
 			// Both colliders stay off for the 0.6 s hit window, and the enemy is not moved during
 			// it.
 			BoxCollider _boxCollider = GetComponent<BoxCollider>();
-			((Collider)_boxCollider).enabled = false;
-			((Collider)m_characterCtrl).enabled = false;
+			_boxCollider.enabled = false;
+			m_characterCtrl.enabled = false;
 			
 			m_iCurrentHealth -= _subBlood;
 			// Only one hit effect is spawned per hit window. The flag is reset in FinishBeAttack,
@@ -398,8 +398,8 @@ public class Enemy_shader : MonoBehaviour {
 			if(m_gBeAttackEffect && !m_bHasPlayBeAttackEffect)
 			{
 				m_bHasPlayBeAttackEffect = true;
-				Vector3 _v3 = transform.FindChild("EffectPos").position;
-				GameObject _gEffect = Instantiate(m_gBeAttackEffect , _v3 , new Quaternion(0,0,0,0)) as GameObject;
+				Vector3 _effectPos = transform.FindChild("EffectPos").position;
+				GameObject _gEffect = Instantiate(m_gBeAttackEffect , _effectPos , new Quaternion(0,0,0,0)) as GameObject;
 				_gEffect.transform.Rotate(90,0,0);
 				
 				Destroy(_gEffect , 2);
@@ -429,8 +429,8 @@ public class Enemy_shader : MonoBehaviour {
 			m_bHasPlayBeAttackEffect = false;
 			m_EnemyState = EnemyState.e_EnemyStateJump;
 			BoxCollider _boxCollider = GetComponent<BoxCollider>();
-			((Collider)_boxCollider).enabled = true;
-			((Collider)m_characterCtrl).enabled = true;
+			_boxCollider.enabled = true;
+			m_characterCtrl.enabled = true;
 		}
 	}
 	
@@ -449,8 +449,8 @@ public class Enemy_shader : MonoBehaviour {
 		iTween.FadeTo(gameObject , 0.0f , 1.0f);
 		if(m_gDeathEffect)
 		{
-			Vector3 _v3 = new Vector3(transform.position.x , transform.position.y + 4.0f , transform.position.z);
-			GameObject _gEffect = Instantiate(m_gDeathEffect , _v3, new Quaternion(0,0,0,0)) as GameObject;
+			Vector3 _effectPos = new Vector3(transform.position.x , transform.position.y + 4.0f , transform.position.z);
+			GameObject _gEffect = Instantiate(m_gDeathEffect , _effectPos, new Quaternion(0,0,0,0)) as GameObject;
 			
 			Destroy(_gEffect , 10);
 		}
