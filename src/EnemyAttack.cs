@@ -68,11 +68,9 @@ public class EnemyAttack : MonoBehaviour
 
 	public int GetAttackMask()
 	{
-		int Mask = 0;
-
 		// The three zones occupy separate bit ranges, so OR-ing them loses nothing; mask each
 		// range to read it back.
-		Mask = (int)m_eAttackMaskUp | (int)m_eAttackMaskCenter | (int)m_eAttackMaskDown;
+		int Mask = (int)m_eAttackMaskUp | (int)m_eAttackMaskCenter | (int)m_eAttackMaskDown;
 		
 		return Mask;
 	}

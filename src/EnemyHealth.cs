@@ -55,7 +55,7 @@ public class EnemyHealth : MonoBehaviour {
 
 			m_iCurrentHealth -= _subBlood;
 
-			if((bool)m_gBeAttackEffect && !m_bHasPlayBeAttackEffect)
+			if(m_gBeAttackEffect && !m_bHasPlayBeAttackEffect)
 			{
 				m_bHasPlayBeAttackEffect = true;
 				Vector3 thisPosition = new Vector3(transform.position.x,transform.position.y+3,transform.position.z+3);
@@ -116,7 +116,7 @@ public class EnemyHealth : MonoBehaviour {
 
 	void DeathEffect()
 	{
-		if((bool)m_gDeathEffect)
+		if(m_gDeathEffect)
 		{
 			Vector3 posTmp = new Vector3(transform.position.x,transform.position.y+4,transform.position.z);
 			if( m_gEffectPos )
