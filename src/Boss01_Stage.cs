@@ -151,8 +151,7 @@ public class Boss01_Stage : MonoBehaviour
 			//Connect MineCar
 			if ( m_bConnecting == true && m_iDestroyMineCarIndex >= 0 )
 			{
-				Vector3 oldPos = Vector3.zero;
-				oldPos = m_molelittle[m_iDestroyMineCarIndex].m_gMineCar.transform.position;
+				Vector3 oldPos = m_molelittle[m_iDestroyMineCarIndex].m_gMineCar.transform.position;
 
 				// The tail cart rejoins against the head car; any other cart rejoins against the
 				// next-higher-index cart.
@@ -207,7 +206,7 @@ public class Boss01_Stage : MonoBehaviour
 		{
 			var props = Instantiate( m_gHeartPre, initPos, m_gHeartPre.transform.rotation ) as GameObject;
 			props.transform.parent = m_tHearts;
-			DestroyObjInvisible tmp = props.AddComponent<DestroyObjInvisible>();
+			props.AddComponent<DestroyObjInvisible>();
 		}
 	}
 
@@ -298,8 +297,8 @@ public class Boss01_Stage : MonoBehaviour
 		if ( getOutCount < 3 && randomList.Count > 0 )
 		{
 			int r = Random.Range( 0, randomList.Count );
-			Enemy_Molelittle tmp = (Enemy_Molelittle)randomList[r];
-			tmp.GetOutMineCar( RandomStandbyTime() );
+			Enemy_Molelittle molelittle = (Enemy_Molelittle)randomList[r];
+			molelittle.GetOutMineCar( RandomStandbyTime() );
 		}
 
 		// Reschedules itself every 2 s until the stage passes 4.
