@@ -34,16 +34,16 @@ public class BirdCreater : MonoBehaviour {
 		// Int Range excludes the max, so any prefab index is valid; an empty array throws.
 		int index = Random.Range(0,birdPrefab.Length);
 		
-		GameObject tempBullet = Instantiate(birdPrefab[index]) as GameObject;
+		GameObject bird = Instantiate(birdPrefab[index]) as GameObject;
 
-		tempBullet.transform.position=transform.position + new Vector3(0,Random.Range(randY_min,randY_max),0);
+		bird.transform.position=transform.position + new Vector3(0,Random.Range(randY_min,randY_max),0);
 		
 		// Adds to the prefab's scale, so with default prefab scale 1 the result is 0.8 to 1.2.
-		tempBullet.transform.localScale += Vector3.one * Random.Range(randScale_min,randScael_max);
-		tempBullet.transform.rotation= transform.rotation;
+		bird.transform.localScale += Vector3.one * Random.Range(randScale_min,randScael_max);
+		bird.transform.rotation= transform.rotation;
 		
 		// Each bird is removed after lifeTime seconds whether or not it has left the screen.
-		Destroy(tempBullet,lifeTime);
+		Destroy(bird,lifeTime);
 	}
 	public float randY_min;
 	public float randY_max = 0.2f;

@@ -46,11 +46,11 @@ public class Enemy_Balloonbird : MonoBehaviour
     void Start()
     {
         //初始化移动行为
-        Transform a = transform.FindChild("MoveLimitPoint_01");
-        Transform b = transform.FindChild("MoveLimitPoint_02");
+        Transform limitPoint1 = transform.FindChild("MoveLimitPoint_01");
+        Transform limitPoint2 = transform.FindChild("MoveLimitPoint_02");
         // Movement box spanned by the two child limit points, whichever order they sit in; only
         // its y range drives the motion.
-        m_rMoveSpace = new Rect(Mathf.Min(a.position.x, b.position.x), Mathf.Min(a.position.y, b.position.y), Mathf.Abs(b.position.x - a.position.x), Mathf.Abs(b.position.y - a.position.y));
+        m_rMoveSpace = new Rect(Mathf.Min(limitPoint1.position.x, limitPoint2.position.x), Mathf.Min(limitPoint1.position.y, limitPoint2.position.y), Mathf.Abs(limitPoint2.position.x - limitPoint1.position.x), Mathf.Abs(limitPoint2.position.y - limitPoint1.position.y));
         // Speed in units per second; Move scales it by each frame's deltaTime.
         m_v3MoveStep = new Vector3(0, m_fSpeed, 0);
         // The top quarter of the range is the braking zone; with height 40 the slowdown starts 10
