@@ -313,43 +313,43 @@ public class Enemy_Mole : MonoBehaviour
 		}
 		
 		// the 3 cars will power up.
-		int iCnt = Random.Range (1, 5);
-		bCar[iCnt] = true;
-		m_tfTargets[iCnt].SendMessage ("FlashLight", true, SendMessageOptions.DontRequireReceiver);
+		int iCarIndex = Random.Range (1, 5);
+		bCar[iCarIndex] = true;
+		m_tfTargets[iCarIndex].SendMessage ("FlashLight", true, SendMessageOptions.DontRequireReceiver);
 		yield return new WaitForSeconds (0.2f);
 		
-		iCnt = Random.Range (1, 5);
+		iCarIndex = Random.Range (1, 5);
 		// Probes upward and wraps from 5 to 1. At most two of five carts are taken, so the loop
 		// always finds one.
-		while (bCar[iCnt] == true)
+		while (bCar[iCarIndex] == true)
 		{
-			if (iCnt < 5)
+			if (iCarIndex < 5)
 			{
-				++iCnt;
+				++iCarIndex;
 			}
 			else
 			{
-				iCnt = 1;
+				iCarIndex = 1;
 			}
 		}
-		bCar[iCnt] = true;
-		m_tfTargets[iCnt].SendMessage ("FlashLight", true, SendMessageOptions.DontRequireReceiver);
+		bCar[iCarIndex] = true;
+		m_tfTargets[iCarIndex].SendMessage ("FlashLight", true, SendMessageOptions.DontRequireReceiver);
 		yield return new WaitForSeconds (0.2f);
 		
-		iCnt = Random.Range (1, 5);
-		while (bCar[iCnt] == true)
+		iCarIndex = Random.Range (1, 5);
+		while (bCar[iCarIndex] == true)
 		{
-			if (iCnt < 5)
+			if (iCarIndex < 5)
 			{
-				++iCnt;
+				++iCarIndex;
 			}
 			else
 			{
-				iCnt = 1;
+				iCarIndex = 1;
 			}
 		}
-		bCar[iCnt] = true;
-		m_tfTargets[iCnt].SendMessage ("FlashLight", true, SendMessageOptions.DontRequireReceiver);
+		bCar[iCarIndex] = true;
+		m_tfTargets[iCarIndex].SendMessage ("FlashLight", true, SendMessageOptions.DontRequireReceiver);
 		yield return new WaitForSeconds (0.2f);
 		yield return new WaitForSeconds (1.5f);
 		
@@ -360,7 +360,7 @@ public class Enemy_Mole : MonoBehaviour
 				m_tfTargets[iIndex].SendMessage ("StopFlashLight", SendMessageOptions.DontRequireReceiver);
 			}
 		}
-		m_tfAIControl = m_tfTargets[iCnt];
+		m_tfAIControl = m_tfTargets[iCarIndex];
 		
 		// come up, and let transform appear
 		transform.localScale = Vector3.one;

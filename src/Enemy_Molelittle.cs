@@ -299,14 +299,14 @@ public class Enemy_Molelittle : MonoBehaviour
 			
 			animation.CrossFade("Attack");
 			
-			float tempPos = 0;
+			float posOffset = 0;
 			if (Random.Range(0,2) == 0)
-				tempPos = m_fHightPos;
+				posOffset = m_fHightPos;
 			else
-				tempPos = m_fLowPos;
+				posOffset = m_fLowPos;
 			
 			WeaponShovel weaponShovel = shovel.GetComponent<WeaponShovel>();
-			weaponShovel.InitShovel(animation["Attack"].length-0.3f,0,tempPos);
+			weaponShovel.InitShovel(animation["Attack"].length-0.3f,0,posOffset);
 			
 			Invoke("FinishAttack",animation["Attack"].length);
 		}	
@@ -471,10 +471,10 @@ public class Enemy_Molelittle : MonoBehaviour
 	{
 		// The mole is a child of the cart, so the 180-degree yaw is set while the cart's rotation
 		// is swapped out, then the cart's rotation is restored.
-		Quaternion q = m_gMineCar.transform.rotation;
+		Quaternion mineCarRotation = m_gMineCar.transform.rotation;
 		m_gMineCar.transform.rotation = Quaternion.identity;			
 		transform.eulerAngles = new Vector3(0.0f,180.0f,0.0f);
-		m_gMineCar.transform.rotation = q;
+		m_gMineCar.transform.rotation = mineCarRotation;
 	}
 	
 	/// <summary>
