@@ -40,7 +40,7 @@ public class MineCar : MonoBehaviour {
 	
 	[System.NonSerialized]
 	public eGroundMove				m_eGroundMove = eGroundMove.e_GroundMove_None;
-	private eGroundMove				m_eLastGroundMove	= 0;
+	private eGroundMove				m_eLastGroundMove	= eGroundMove.e_GroundMove_None;
 		
 	//====================================================================
 	// Move
