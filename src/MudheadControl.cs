@@ -313,8 +313,8 @@ public class MudheadControl : MonoBehaviour {
 			}
 			NGUITools.PlaySound(audioClipBeTread,volumeBeTread);
 		}
-		BoxCollider w = GetComponent<BoxCollider>();
-		if(w)w.enabled = false;
+		BoxCollider boxCollider = GetComponent<BoxCollider>();
+		if(boxCollider)boxCollider.enabled = false;
 		selfTf.FindChild("EnemyAttack").GetComponent<BoxCollider>().enabled = false;
 
 		Renderer[] renders = GetComponentsInChildren<Renderer>();
