@@ -289,10 +289,10 @@ public class SpiderControl : MonoBehaviour {
 			Invoke("Broke" , animation["act_spiderDead"].length - 0.5f);
 			velocity.y = 8f;
 			if(m_gBeAttackEffect != null) {
-	            Vector3 t_spiderPos = new Vector3(transform.position.x,transform.position.y + 3f,transform.position.z);
-	            GameObject t_spider = (GameObject)Instantiate(m_gBeAttackEffect, t_spiderPos, Quaternion.identity);
-	            t_spider.transform.Rotate(90.0f, 0, 0);
-	            Destroy(t_spider, 0.5f);
+	            Vector3 t_effectPos = new Vector3(transform.position.x,transform.position.y + 3f,transform.position.z);
+	            GameObject t_effect = (GameObject)Instantiate(m_gBeAttackEffect, t_effectPos, Quaternion.identity);
+	            t_effect.transform.Rotate(90.0f, 0, 0);
+	            Destroy(t_effect, 0.5f);
 	        }
 			NGUITools.PlaySound(audioClipBeTread, volumeBeTread);
 		}
@@ -315,10 +315,10 @@ public class SpiderControl : MonoBehaviour {
 			int t_len = t_backPoints.Length;
 			Vector3[] t_points = new Vector3[t_len+1];
 			t_points[0] = this.transform.position;
-			float xTemp = transform.position.x - t_backPoints[0].x;
-			float yTemp = transform.position.y - t_backPoints[0].y;
+			float xOffset = transform.position.x - t_backPoints[0].x;
+			float yOffset = transform.position.y - t_backPoints[0].y;
 			for(int i = 0;i < t_len; i++){
-				t_points[i+1] =new Vector3(t_backPoints[i].x + xTemp,t_backPoints[i].y + yTemp,t_backPoints[i].z);	
+				t_points[i+1] =new Vector3(t_backPoints[i].x + xOffset,t_backPoints[i].y + yOffset,t_backPoints[i].z);	
 			}	
 			iTween.MoveTo(this.gameObject,iTween.Hash("path",t_points,"time", m_fDeathFlyOutTime ,"movetopath",false,"easetype", iTween.EaseType.linear));
 		Invoke("FinishDeath" , (m_fDeathFlyOutTime + 0.5f));
@@ -345,8 +345,8 @@ public class SpiderControl : MonoBehaviour {
 		{
 			//隐藏
 			Renderer[] _rendersTemp = GetComponentsInChildren<Renderer>();
-			foreach(Renderer temp in _rendersTemp){
-			temp.enabled = false;
+			foreach(Renderer render in _rendersTemp){
+			render.enabled = false;
 			}
 			init();
 			Invoke ("SetCanReInstall",rebirthTime);
@@ -379,9 +379,9 @@ public class SpiderControl : MonoBehaviour {
 			isDead = false;
 			//显现
 			Renderer[] _rendersTemp = GetComponentsInChildren<Renderer>();
-			foreach(Renderer temp in _rendersTemp)
+			foreach(Renderer render in _rendersTemp)
 			{
-				temp.enabled = true;
+				render.enabled = true;
 			}
 			BoxCollider t_collider = GetComponent<BoxCollider>();
 			t_collider.enabled = true;
