@@ -248,17 +248,17 @@ public class ZombieControl : MonoBehaviour {
 			if(animation["act_zombieDie"] != null){
 				animation.CrossFade("act_zombieDie");
 				Invoke("FinishDeath" , animation["act_zombieDie"].length + 0.3f);
-				Invoke("Broke" , animation["act_zombieDie"].length + 0);
+				Invoke("Broke" , animation["act_zombieDie"].length);
 			}else {
-				Invoke("Broke" , 0f + 0.5f);
+				Invoke("Broke" , 0.5f);
 				Invoke("FinishDeath",1f);
 			}
 			
 			if(m_gBeAttackEffect != null) {
-	            Vector3 t_zombiePos = new Vector3(transform.position.x,transform.position.y + 3f,transform.position.z);
-	            GameObject t_zombie = (GameObject)Instantiate(m_gBeAttackEffect, t_zombiePos, Quaternion.identity);
-				t_zombie.transform.Rotate(90.0f, 0, 0);
-	            Destroy(t_zombie, 0.5f);
+	            Vector3 t_effectPos = new Vector3(transform.position.x,transform.position.y + 3f,transform.position.z);
+	            GameObject t_effect = (GameObject)Instantiate(m_gBeAttackEffect, t_effectPos, Quaternion.identity);
+				t_effect.transform.Rotate(90.0f, 0, 0);
+	            Destroy(t_effect, 0.5f);
 	        }
 			NGUITools.PlaySound(audioClipBeTread, volumeBeTread);
 		}
@@ -281,12 +281,12 @@ public class ZombieControl : MonoBehaviour {
 	private void Broke(){
 		if (deadEffPrefab)
 		{
-			Vector3 temp =  new Vector3(1,-1,1);
+			Vector3 offset =  new Vector3(1,-1,1);
 			// Puts the break effect one unit toward the side it was facing.
 			if(moveDir == MoveDir.moveRight){
-				temp = new Vector3(-1,-1,1);
+				offset = new Vector3(-1,-1,1);
 			}
-			GameObject effect = Instantiate(deadEffPrefab, selfTf.position + temp, Quaternion.Euler(0,0,0))as GameObject;
+			GameObject effect = Instantiate(deadEffPrefab, selfTf.position + offset, Quaternion.Euler(0,0,0))as GameObject;
 			Destroy(effect,2f);
 		}
 	}
@@ -296,10 +296,10 @@ public class ZombieControl : MonoBehaviour {
 			int t_len = t_backPoints.Length;
 			Vector3[] t_points = new Vector3[t_len+1];
 			t_points[0] = this.transform.position;
-			float xTemp = transform.position.x - t_backPoints[0].x;
-			float yTemp = transform.position.y - t_backPoints[0].y;
+			float xOffset = transform.position.x - t_backPoints[0].x;
+			float yOffset = transform.position.y - t_backPoints[0].y;
 			for(int i = 0;i < t_len; i++){
-				t_points[i+1] =new Vector3(t_backPoints[i].x + xTemp,t_backPoints[i].y + yTemp,t_backPoints[i].z);	
+				t_points[i+1] =new Vector3(t_backPoints[i].x + xOffset,t_backPoints[i].y + yOffset,t_backPoints[i].z);	
 			}	
 			iTween.MoveTo(this.gameObject,iTween.Hash("path",t_points,"time", m_fDeathFlyOutTime ,"movetopath",false,"easetype", iTween.EaseType.linear));
 		if(animation["rot"] != null){
@@ -318,9 +318,9 @@ public class ZombieControl : MonoBehaviour {
 		{
 			//隐藏
 			Renderer[] _rendersTemp = GetComponentsInChildren<Renderer>();
-			foreach(Renderer temp in _rendersTemp)
+			foreach(Renderer render in _rendersTemp)
 			{
-				temp.enabled = false;
+				render.enabled = false;
 			}
 			init();
 			Invoke ("SetCanReInstall",rebirthTime);
@@ -352,9 +352,9 @@ public class ZombieControl : MonoBehaviour {
 			isAttack = false;
 			//显现
 			Renderer[] _rendersTemp = GetComponentsInChildren<Renderer>();
-			foreach(Renderer temp in _rendersTemp)
+			foreach(Renderer render in _rendersTemp)
 			{
-				temp.enabled = true;
+				render.enabled = true;
 			}
 			BoxCollider t_collider = GetComponent<BoxCollider>();
 			if(t_collider) {
