@@ -31,20 +31,20 @@ public class WeaponBomb : MonoBehaviour
         Vector3[] _vec3Path = iTweenPath.GetPath("Path_Bomb");
         float easeoff = 20;
         int count = _vec3Path.Length;
-        Vector3[] t = new Vector3[count+1];
-        t[0] = transform.position;
+        Vector3[] newPath = new Vector3[count+1];
+        newPath[0] = transform.position;
         // The shared "Path_Bomb" is re-anchored at the bomb and shifted 20 units further toward
         // negative X.
         float xoff = transform.position.x-_vec3Path[0].x-easeoff;
         float yoff = transform.position.y-_vec3Path[0].y;
         for(int i=0;i<count;i++)
         {
-            t[i+1] = new Vector3(_vec3Path[i].x+xoff,_vec3Path[i].y+yoff,_vec3Path[i].z);
+            newPath[i+1] = new Vector3(_vec3Path[i].x+xoff,_vec3Path[i].y+yoff,_vec3Path[i].z);
         }
         
         // The "OnCompleteDeath" callback has no receiver in this class, so only contact or going
         // off screen removes the bomb.
-        iTween.MoveTo( gameObject,  iTween.Hash("path"   ,t ,"time",m_fMoveTime,"movetopath",false,
+        iTween.MoveTo( gameObject,  iTween.Hash("path"   ,newPath ,"time",m_fMoveTime,"movetopath",false,
                                                 "easetype", iTween.EaseType.linear, "looktarget",transform.position,"looktime",0,
                                                 "oncomplete","OnCompleteDeath","oncompletetarget",gameObject));
     }
@@ -71,8 +71,8 @@ public class WeaponBomb : MonoBehaviour
             // during the 0.1 s before removal.
             GetComponent<SphereCollider>().enabled = false;
             iTween.Stop(gameObject);
-            GameObject a = (GameObject)Instantiate(m_gBombExplosionEffect,transform.position, new Quaternion(0,0,0,0));
-            Destroy(a, 5);
+            GameObject explosion = (GameObject)Instantiate(m_gBombExplosionEffect,transform.position, new Quaternion(0,0,0,0));
+            Destroy(explosion, 5);
             Destroy(gameObject,0.1f);
         }
     }
