@@ -110,7 +110,7 @@ public class HeroController : MonoBehaviour
 
 	private float m_fGrabLeaveSpeed = 70f;
 
-	private float m_fGrabRotationSmooth = (float)0.2;
+	private float m_fGrabRotationSmooth = 0.2f;
 
 	[System.NonSerialized]
 	public float m_fFlyTimeCounter = 0f;	// 飞行时计剩下的时间.
@@ -217,7 +217,7 @@ public class HeroController : MonoBehaviour
 
 	public float m_fFlyTimeLimit = 1f;
 
-	public float m_fTurnRoundTimeLimit = (float)0.5;
+	public float m_fTurnRoundTimeLimit = 0.5f;
 
 	public float m_fWalkSpeed = 25f;	// 行走速度.
 	public float m_fWalkSmooth = 50f;	// 行走速度变化平滑度.
@@ -821,7 +821,7 @@ public class HeroController : MonoBehaviour
 			// controller as a landing and cancelling the upward speed.
 			ActionBeforeJump(m_fPushUpHeight);
 			m_fPushUpHeight = 0;
-			m_fPushUpHeightProtect = (float)0.3;
+			m_fPushUpHeightProtect = 0.3f;
 		}
 	}
 
@@ -849,7 +849,7 @@ public class HeroController : MonoBehaviour
 		// point and not touching a ceiling, gravity is skipped, so holding the button gives a
 		// higher jump. The early return also skips the fall-speed clamp below.
 		if (m_TouchKeys.m_touchJump.IsFingerDown() && m_fVerticalSpeed > 0f && transform.position.y < m_fMaxHeight + m_fLastJumpHeight
-			&& ((int)(m_CollisionFlag & CollisionFlags.Above)!=(int)CollisionFlags.Above))
+			&& ((m_CollisionFlag & CollisionFlags.Above)!=CollisionFlags.Above))
 		{
 			// 跳跃(长按)。如果碰到上面碰撞区域，就停止(p3d里叫做跳跳车，ry3d里无法取配置参数，默认是停止).
 			if (m_eJump == eJump.e_Jump_Up_Low)
@@ -1007,10 +1007,10 @@ public class HeroController : MonoBehaviour
 		if (m_Controller.isGrounded)
 		{
 			m_vec3InAirVelocity = Vector3.zero;
-			Vector3 test = m_vec3Direcion * m_fHorizontalSpeed;
-			if (test.sqrMagnitude > 0f)
+			Vector3 vec3HorizontalVelocity = m_vec3Direcion * m_fHorizontalSpeed;
+			if (vec3HorizontalVelocity.sqrMagnitude > 0f)
 			{
-				m_vec3Direcion = test.normalized;
+				m_vec3Direcion = vec3HorizontalVelocity.normalized;
 			}
 		}
 	}
@@ -1227,8 +1227,7 @@ public class HeroController : MonoBehaviour
 				Boolean bHasPath = false;
 
 				// Analysis whether the Raycast is touch the wall
-				RaycastHit hit;
-				hit = new RaycastHit();
+				RaycastHit hit = new RaycastHit();
 
 				// Left right than up down than down up.
 				// Not support left right up down together.
@@ -1317,8 +1316,7 @@ public class HeroController : MonoBehaviour
 			m_vec3Direcion = new Vector3(-GetDirectPadPos().x, 0, 0);
 
 			// Reset hero to grab pos.
-			RaycastHit hit;
-			hit = new RaycastHit();
+			RaycastHit hit = new RaycastHit();
 
 			Vector2 vec2DiretPos = m_TouchKeys.m_touchDirect.m_vec2Position;
 			// The pad x is negated to match the hero's flipped movement axis.
@@ -1823,7 +1821,7 @@ public class HeroController : MonoBehaviour
 						if (m_fFallHeight - transform.position.y > 40)
 						{
 							animation.Play("act_brinono_jump_07");
-							m_fLocationLock = (float)0.3;
+							m_fLocationLock = 0.3f;
 						}
 						m_fFallHeight = transform.position.y;
 						break;
@@ -1868,7 +1866,7 @@ public class HeroController : MonoBehaviour
 						{
 							animation.Play("act_brinono_jump_07");
 							m_fHorizontalSpeed = m_fWalkSpeed / 2f;	// v1.1.48
-							m_fLocationLock = (float)0.3;
+							m_fLocationLock = 0.3f;
 						}
 						else
 						{
