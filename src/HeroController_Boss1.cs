@@ -154,7 +154,7 @@ public class HeroController_Boss1 : MonoBehaviour
 		m_TouchKeys = GameObject.Find("ControlPad").GetComponent<PlayerTouchKeys>();
 		m_Controller = GetComponent<CharacterController>();
 		m_GameCollection = GameObject.Find("PlayingGUI").GetComponent<GameCollection>();
-		m_vec3Direcion = this.transform.InverseTransformDirection((Vector3.zero));
+		m_vec3Direcion = this.transform.InverseTransformDirection(Vector3.zero);
 		SetAllAnimationParams();
 		m_HeroFade = new SHFade(gameObject);
 		m_vec3GrabDetectPoint = new Vector3[5];
@@ -299,12 +299,12 @@ public class HeroController_Boss1 : MonoBehaviour
 				m_fVerticalSpeed -= m_fGravity * Time.deltaTime;
 				if (m_fVerticalSpeed > -200.0f)
 				{
-					Vector3 v = transform.position;
-					v.y += m_fVerticalSpeed * Time.deltaTime;
+					Vector3 vec3Pos = transform.position;
+					vec3Pos.y += m_fVerticalSpeed * Time.deltaTime;
 					// Drifting the shared z-order moves the dying body toward the camera. Once
 					// speed passes -200 the fall stops.
 					s_fFixZorder += 10f * Time.deltaTime;
-					transform.position = v;
+					transform.position = vec3Pos;
 				}
 				else
 				{
@@ -589,11 +589,11 @@ public class HeroController_Boss1 : MonoBehaviour
 	{
 		if (null != m_tfPlatformStandOn)
 		{
-			Vector3 v = m_tfPlatformStandOn.TransformPoint(m_vec3PlatformStandOnLocalPoint);
+			Vector3 vec3StandOnPoint = m_tfPlatformStandOn.TransformPoint(m_vec3PlatformStandOnLocalPoint);
 			
 			// Only the platform's horizontal displacement is carried. Vertical contact is left to
 			// the controller and gravity.
-			m_vec3MoveDistance = v - m_vec3PlatformStandOnGlobalPoint;
+			m_vec3MoveDistance = vec3StandOnPoint - m_vec3PlatformStandOnGlobalPoint;
 			m_vec3MoveDistance.y = 0;
 			
 			transform.position += m_vec3MoveDistance;
@@ -666,12 +666,12 @@ public class HeroController_Boss1 : MonoBehaviour
 		if (m_Controller.isGrounded)
 		{
 			m_vec3InAirVelocity = Vector3.zero;
-			Vector3 vec3 = m_vec3Direcion * m_fHorizontalSpeed;
+			Vector3 vec3HorizontalVelocity = m_vec3Direcion * m_fHorizontalSpeed;
 			// A zero vector has no normal, so the direction is only re-normalized when there is
 			// speed.
-			if (vec3.sqrMagnitude > 0f)
+			if (vec3HorizontalVelocity.sqrMagnitude > 0f)
 			{
-				m_vec3Direcion = vec3.normalized;
+				m_vec3Direcion = vec3HorizontalVelocity.normalized;
 			}
 		}
 	}
@@ -1073,7 +1073,7 @@ public class HeroController_Boss1 : MonoBehaviour
 		else if (_hit.gameObject.CompareTag("Enemy"))
 		{
 			//現行撞擊物不同時,偵測撞擊物的相對角度來判斷受到的造成傷害.
-			if (!(bool)m_objLastHitEnemy || !m_objLastHitEnemy.Equals(_hit.gameObject))
+			if (!m_objLastHitEnemy || !m_objLastHitEnemy.Equals(_hit.gameObject))
 			{
 				m_objLastHitEnemy = _hit.gameObject;
 				// This lookup is cached per enemy and used below without a null check, so every
