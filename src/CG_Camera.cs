@@ -31,7 +31,7 @@ public class CG_Camera : MonoBehaviour {
 	/// </summary>
 	public void CGSetTarget(Transform _tfTarget)
 	{
-		CG_CameraStep cameraStep = _tfTarget.GetComponent<CG_CameraStep>() as CG_CameraStep;
+		CG_CameraStep cameraStep = _tfTarget.GetComponent<CG_CameraStep>();
 
 		if( cameraStep ) {
 			m_eCameraType = cameraStep.m_eCameraType;

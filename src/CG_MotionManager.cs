@@ -67,7 +67,7 @@ public class CG_MotionManager : MonoBehaviour
 		Debug.Log("[" + transform.name + "]Motion Start!");
 
 		foreach(Transform tf in m_tfMoveToPos) {
-			m_tempMotionStep = tf.GetComponent<CG_MotionStep>() as CG_MotionStep;
+			m_tempMotionStep = tf.GetComponent<CG_MotionStep>();
 			
 			if( m_tempMotionStep ) {
 				Debug.Log("Set [" + transform.name + 

@@ -44,7 +44,7 @@ public class PlayerTouchKeys2 : MonoBehaviour
         scaleY = Screen.height / 320.0f;
 
         bool isiPad=false;
-        float ScreenRate = (float)Screen.width/ (float)Screen.height;
+        float ScreenRate = (float)Screen.width/ Screen.height;
         float ipadRate=1024.0f/768.0f;
         Debug.Log("ScreenRate:"+ScreenRate);
         Debug.Log("ipadRate:"+ipadRate);

@@ -246,7 +246,7 @@ public class PlayerTouchPad : MonoBehaviour
                     vy = 0;
                 }
                 
-                m_vec2Position = new Vector2((float)(vy), 0);
+                m_vec2Position = new Vector2(vy, 0);
         }else{
            m_iIndexCount = Input.touchCount;
            

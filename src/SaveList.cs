@@ -12,7 +12,7 @@ public class SaveList : MonoBehaviour {
 		m_SaveList = new BornLimit[m_ObjSavePoint.Length];
 
 		for(int i = 0; i < m_ObjSavePoint.Length; i++) {
-			m_SaveList[i] = m_ObjSavePoint[i].GetComponent<BornLimit>() as BornLimit;
+			m_SaveList[i] = m_ObjSavePoint[i].GetComponent<BornLimit>();
 		}
 	}
 
