@@ -224,8 +224,8 @@ public class CameraScrolling : MonoBehaviour {
         transform.position = vecGoal;
 
         // Pushing back to the right side
-        Vector3 vecTempLeftBottomORUp = camera.WorldToViewportPoint(m_tfTarget.position);
-        Vector3 vecTempRightBottom = camera.ViewportToWorldPoint(new Vector3(1.0f, 0.0f, vecTempLeftBottomORUp.z));
+        Vector3 vecTargetViewportPoint = camera.WorldToViewportPoint(m_tfTarget.position);
+        Vector3 vecTempRightBottom = camera.ViewportToWorldPoint(new Vector3(1.0f, 0.0f, vecTargetViewportPoint.z));
 
         // Min with 0 only pushes left or down. A right edge at 12 against xMax 10 gives -2.
         vecPushBackOffset.x = Mathf.Min(m_rectViewBounds.xMax - vecTempRightBottom.x, 0.0f);
@@ -235,12 +235,12 @@ public class CameraScrolling : MonoBehaviour {
         transform.position = vecGoal;
 
         // Pushing back to the left side
-        Vector3 vecTempRightUp = camera.ViewportToWorldPoint(new Vector3(0.0f, 1.0f, vecTempLeftBottomORUp.z));
+        Vector3 vecTempLeftUp = camera.ViewportToWorldPoint(new Vector3(0.0f, 1.0f, vecTargetViewportPoint.z));
 
         // Max with 0 only pushes right or up. Because it runs last, the min edge wins when the
         // view is larger than the bounds.
-        vecPushBackOffset.x = Mathf.Max(m_rectViewBounds.xMin - vecTempRightUp.x, 0.0f);
-        vecPushBackOffset.y = Mathf.Max(m_rectViewBounds.yMin - vecTempRightUp.y, 0.0f);
+        vecPushBackOffset.x = Mathf.Max(m_rectViewBounds.xMin - vecTempLeftUp.x, 0.0f);
+        vecPushBackOffset.y = Mathf.Max(m_rectViewBounds.yMin - vecTempLeftUp.y, 0.0f);
         vecGoal += vecPushBackOffset;
         transform.position = vecPushBackOldPosition;
 

@@ -65,7 +65,7 @@ public class HeroCamera : MonoBehaviour
 			{
 				// Reads from this object while the first lookup uses target; both are transform
 				// here.
-				controller2 = GetComponent<HeroTubController>();
+				tubController = GetComponent<HeroTubController>();
 			}
 		}
 	}
@@ -114,7 +114,7 @@ public class HeroCamera : MonoBehaviour
 	
 	//照相机控制
 	playerController controller;
-	HeroTubController controller2;
+	HeroTubController tubController;
 	
 	//视线跟随
 	void setFollow() 
