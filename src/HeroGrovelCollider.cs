@@ -5,15 +5,15 @@ using UnityEngine;
 /// </summary>
 public class HeroGrovelCollider : MonoBehaviour 
 {
-	private playerController selfTf;				//自己引用
+	private playerController selfController;				//自己引用
 	
 	void Start() 
 	{
-		selfTf = transform.parent.GetComponent<playerController>();
+		selfController = transform.parent.GetComponent<playerController>();
 		
-		// Without a playerController on the parent the trigger is turned off, so selfTf is never
+		// Without a playerController on the parent the trigger is turned off, so selfController is never
 		// null below.
-		if (!selfTf)
+		if (!selfController)
 		{
 			transform.GetComponent<BoxCollider>().enabled = false;
 		}
@@ -29,18 +29,18 @@ public class HeroGrovelCollider : MonoBehaviour
 		
 		if(_collider.CompareTag("SupperEnemy"))
 		{	
-			selfTf.DidInjury(1);   
+			selfController.DidInjury(1);   
 		}else if (_collider.CompareTag("Enemy")){
-			selfTf.DidInjury(1);   
+			selfController.DidInjury(1);   
 		
 		}else if (_collider.CompareTag("EatFlower")){
-			selfTf.DidInjury(1);
+			selfController.DidInjury(1);
 		}else if(_collider.gameObject.CompareTag("BirdBody")){
-			selfTf.DidInjury(1);
+			selfController.DidInjury(1);
 		}else if(_collider.gameObject.CompareTag("BirdHead")){
-			selfTf.DidInjury(1);
+			selfController.DidInjury(1);
 		}else if(_collider.gameObject.CompareTag("BirdTail")){
-			selfTf.DidInjury(1);
+			selfController.DidInjury(1);
 		}
 	}
 }

@@ -9,9 +9,9 @@ public class HeroNewStlye : MonoBehaviour
 	public void Start()
 	{
 		// Only direct children are tinted; the body's own renderer keeps its colour.
-		foreach( Transform Link in m_tfBody )
+		foreach( Transform Child in m_tfBody )
 		{
-			if( Link.gameObject.renderer ) foreach( Material Grid in Link.gameObject.renderer.materials ) Grid.color = Color.black;
+			if( Child.gameObject.renderer ) foreach( Material Mat in Child.gameObject.renderer.materials ) Mat.color = Color.black;
 		}
 		foreach( Transform Eye in m_tfEye ) Eye.renderer.material.color = Color.red;
 		m_tfMouth.renderer.material.color = Color.black;

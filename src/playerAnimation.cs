@@ -150,11 +150,11 @@ public class playerAnimation : MonoBehaviour {
 		throwevent2.time = animation["act_heroThrow_walking"].clip.length;
 		animation["act_heroThrow_walking"].clip.AddEvent(throwevent2);
 		
-		AnimationEvent fallevent2 = new AnimationEvent();
-		fallevent2.functionName = "fallFinish";
-		fallevent2.floatParameter = 1.0f;
-		fallevent2.time = animation["act_heroFall_ground"].clip.length;
-		animation["act_heroFall_ground"].clip.AddEvent(fallevent2);
+		AnimationEvent fallgroundevent = new AnimationEvent();
+		fallgroundevent.functionName = "fallFinish";
+		fallgroundevent.floatParameter = 1.0f;
+		fallgroundevent.time = animation["act_heroFall_ground"].clip.length;
+		animation["act_heroFall_ground"].clip.AddEvent(fallgroundevent);
 		
 		// Nothing plays until the first LateUpdate chooses a clip.
 		animation.Stop();
