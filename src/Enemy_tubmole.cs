@@ -205,10 +205,10 @@ public class Enemy_tubmole: MonoBehaviour
         m_EnemyState = EnemyState.e_EnemyStatMove;
         m_Controller.enabled = true;
         gameObject.GetComponent<BoxCollider>().enabled = true;
-        Renderer[] r  = GetComponentsInChildren<Renderer>();
-        foreach(Renderer t in r)
+        Renderer[] renderers  = GetComponentsInChildren<Renderer>();
+        foreach(Renderer rend in renderers)
         {
-            t.enabled = true;
+            rend.enabled = true;
         }
         animation.Play("Take 001");
     }
@@ -308,15 +308,15 @@ public class Enemy_tubmole: MonoBehaviour
     {
         // Direction is negated, so m_iDirection 1 moves toward negative X. The lock forces -1
         // whatever the direction is.
-        float fYvelocity = -m_iDirection;
+        float fXDirection = -m_iDirection;
         float fYvelocityOffset = 0.0f;
         if(m_bLockHorizonalSpeed)
         {
-            fYvelocity = -1;
+            fXDirection = -1;
         }
         if(m_eMotion == eMotion.e_Motion_Stand || m_eMotion == eMotion.e_Motion_Move)
         {
-            m_vec3Direcion = new Vector3(fYvelocity, 0 , 0);
+            m_vec3Direcion = new Vector3(fXDirection, 0 , 0);
             if(m_Controller.isGrounded)
             {
                 m_eJump = eJump.e_Jump_Ground;
@@ -330,7 +330,7 @@ public class Enemy_tubmole: MonoBehaviour
                     m_fHorizontalSpeed -= m_fWalkSpeed;
                     if(m_fHorizontalSpeed < m_fWalkSpeed)
                     {
-                        m_fHorizontalSpeed = Mathf.Lerp(m_fHorizontalSpeed, Mathf.Min(Mathf.Abs(fYvelocity), 1) * m_fWalkSpeed, m_fWalkSmooth * Time.time);
+                        m_fHorizontalSpeed = Mathf.Lerp(m_fHorizontalSpeed, Mathf.Min(Mathf.Abs(fXDirection), 1) * m_fWalkSpeed, m_fWalkSmooth * Time.time);
                     }
                 }
                 else
@@ -571,33 +571,33 @@ public class Enemy_tubmole: MonoBehaviour
             // Shifts the shared "carFallDwon" path so its first point lands on the car, and
             // prepends the car's current position. For example, car at (10,5) and path start (2,1)
             // gives an offset of (8,4). Z values are kept from the path.
-            Vector3[] tvvg = iTweenPath.GetPath("carFallDwon");
-            int tCount = tvvg.Length;
-            Vector3[] t = new Vector3[tCount+1];
-            t[0] = m_gObjCar.transform.position;
-            float xoff = m_gObjCar.transform.position.x-tvvg[0].x;
-            float yoff = m_gObjCar.transform.position.y-tvvg[0].y;
+            Vector3[] carPath = iTweenPath.GetPath("carFallDwon");
+            int tCount = carPath.Length;
+            Vector3[] pathPoints = new Vector3[tCount+1];
+            pathPoints[0] = m_gObjCar.transform.position;
+            float xoff = m_gObjCar.transform.position.x-carPath[0].x;
+            float yoff = m_gObjCar.transform.position.y-carPath[0].y;
             for(int i=0;i<tCount;i++)
             {
-                t[i+1] = new Vector3(tvvg[i].x+xoff,tvvg[i].y+yoff,tvvg[i].z);
+                pathPoints[i+1] = new Vector3(carPath[i].x+xoff,carPath[i].y+yoff,carPath[i].z);
             }
-            iTween.MoveTo(m_gObjCar,iTween.Hash("path",t,"time",m_fDeathFallDownTime,"movetopath",false,"easetype",iTween.EaseType.linear));
+            iTween.MoveTo(m_gObjCar,iTween.Hash("path",pathPoints,"time",m_fDeathFallDownTime,"movetopath",false,"easetype",iTween.EaseType.linear));
         }
         if(m_gObjTubomle)
         {
-            Vector3[] tvvgTu = iTweenPath.GetPath("tubmoleFallDown");
-            int tCount = tvvgTu.Length;
-            Vector3[] t = new Vector3[tCount+1];
-            t[0] = m_gObjTubomle.transform.position;
-            float xoff = m_gObjTubomle.transform.position.x-tvvgTu[0].x;
-            float yoff = m_gObjTubomle.transform.position.y-tvvgTu[0].y;
+            Vector3[] tubmolePath = iTweenPath.GetPath("tubmoleFallDown");
+            int tCount = tubmolePath.Length;
+            Vector3[] pathPoints = new Vector3[tCount+1];
+            pathPoints[0] = m_gObjTubomle.transform.position;
+            float xoff = m_gObjTubomle.transform.position.x-tubmolePath[0].x;
+            float yoff = m_gObjTubomle.transform.position.y-tubmolePath[0].y;
             for(int i=0;i<tCount;i++)
             {
-                t[i+1] = new Vector3(tvvgTu[i].x+xoff,tvvgTu[i].y+yoff,tvvgTu[i].z);
+                pathPoints[i+1] = new Vector3(tubmolePath[i].x+xoff,tubmolePath[i].y+yoff,tubmolePath[i].z);
             }
             // Only the rider tween calls OnCompleteDeath, so both paths should share
             // m_fDeathFallDownTime to finish together.
-            iTween.MoveTo(m_gObjTubomle,iTween.Hash("path",t,"time",m_fDeathFallDownTime,"movetopath",false,"easetype",iTween.EaseType.linear,
+            iTween.MoveTo(m_gObjTubomle,iTween.Hash("path",pathPoints,"time",m_fDeathFallDownTime,"movetopath",false,"easetype",iTween.EaseType.linear,
                                                     "looktarget",transform.position,"looktime",0,"oncomplete","OnCompleteDeath","oncompletetarget",gameObject));
         }
     }
@@ -608,10 +608,10 @@ public class Enemy_tubmole: MonoBehaviour
     /// </summary>
     void OnCompleteDeath()
     {
-        Renderer[] r  = GetComponentsInChildren<Renderer>();
-        foreach(Renderer t in r)
+        Renderer[] renderers  = GetComponentsInChildren<Renderer>();
+        foreach(Renderer rend in renderers)
         {
-            t.enabled = false;
+            rend.enabled = false;
         }
         if(m_bCanRebirth)
         {
