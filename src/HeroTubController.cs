@@ -620,7 +620,7 @@ public class HeroTubController : MonoBehaviour {
 		}
 
 		
-		bool m_bCrouchUp = m_TouchKeys.m_touchAssist.IsFingerDown();
+		bool bCrouchDown = m_TouchKeys.m_touchAssist.IsFingerDown();
 		if (m_eMotion == eMotion.e_Motion_Stand || m_eMotion == eMotion.e_Motion_Move)
 		{
 			m_vec3Direcion = new Vector3(Xdir,0f,0f);
@@ -628,7 +628,7 @@ public class HeroTubController : MonoBehaviour {
 			if(m_Controller.isGrounded)
 			{
 				m_eJump=eJump.e_Jump_Ground;
-				if(!m_bCrouchUp)
+				if(!bCrouchDown)
 				{
 					m_eGroundMove=eGroundMove.e_GroundMove_Running;
 					//Acceleration Start
@@ -735,11 +735,11 @@ public class HeroTubController : MonoBehaviour {
 	{
 		if(null != m_tfPlatformStandOn)
 		{
-			Vector3 tfGlobalPos = m_tfPlatformStandOn.TransformPoint(m_vec3PlatformStandOnLocalPoint);
-			Vector3 tfDelta = tfGlobalPos - m_vec3PlatformStandOnGlobalPoint;
-			transform.position = transform.position + tfDelta;
-			m_vec3LastPosition += tfDelta;
-			m_vec3PlatformVelocity = tfDelta / Time.deltaTime;
+			Vector3 vec3GlobalPos = m_tfPlatformStandOn.TransformPoint(m_vec3PlatformStandOnLocalPoint);
+			Vector3 vec3Delta = vec3GlobalPos - m_vec3PlatformStandOnGlobalPoint;
+			transform.position = transform.position + vec3Delta;
+			m_vec3LastPosition += vec3Delta;
+			m_vec3PlatformVelocity = vec3Delta / Time.deltaTime;
 		}
 		else
 		{
@@ -863,8 +863,8 @@ public class HeroTubController : MonoBehaviour {
 		// so DidDeath still runs.
 		gameObject.SetActiveRecursively(false);
 		if(m_gDieEffect){
-			GameObject m_objEffect = GameObject.Instantiate(m_gDieEffect,transform.position+new Vector3(0,0,1.0f),new Quaternion(0,0,0,0)) as GameObject;
-			Destroy(m_objEffect,2.0f);
+			GameObject objEffect = GameObject.Instantiate(m_gDieEffect,transform.position+new Vector3(0,0,1.0f),new Quaternion(0,0,0,0)) as GameObject;
+			Destroy(objEffect,2.0f);
 		}
 		Invoke("DidDeath",1.0f);
 	}
@@ -1198,8 +1198,8 @@ public class HeroTubController : MonoBehaviour {
 		NGUITools.stop();
 		NGUITools.PlaySound(audioClipCarBroken,volumeCarBroken);
 		if(m_gDieEffect){
-			GameObject m_objEffect = GameObject.Instantiate(m_gDieEffect,transform.position+new Vector3(0,0,1.0f),new Quaternion(0,0,0,0)) as GameObject;
-			Destroy(m_objEffect,2.0f);
+			GameObject objEffect = GameObject.Instantiate(m_gDieEffect,transform.position+new Vector3(0,0,1.0f),new Quaternion(0,0,0,0)) as GameObject;
+			Destroy(objEffect,2.0f);
 		}		
 	}
 }
