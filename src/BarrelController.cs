@@ -170,7 +170,7 @@ public class BarrelController : MonoBehaviour {
 				m_iMinTurnRang = 5;
 				m_iMaxTurnRang = 7;
 				m_iNowPointTo = (_iStartPointTo >= m_iMinTurnRang && _iStartPointTo <= m_iMaxTurnRang) ? _iStartPointTo : m_iMinTurnRang;
-			}else if((int)m_faceTo == (int)FaceTo.e_FaceToTop){
+			}else if(m_faceTo == FaceTo.e_FaceToTop){
 				m_iMinTurnRang = 7;
 				m_iMaxTurnRang = 9;
 				
@@ -200,7 +200,7 @@ public class BarrelController : MonoBehaviour {
 				m_iNowPointTo = m_iNowPointTo == 0 ? 8 : m_iNowPointTo;
 				m_iNowPointTo = ((m_iNowPointTo >= m_iMinTurnRang) && (m_iNowPointTo <= m_iMaxTurnRang)) ? m_iNowPointTo : m_iMinTurnRang;
 				
-			}else if((int)m_faceTo == (int)FaceTo.e_FaceToTop){
+			}else if(m_faceTo == FaceTo.e_FaceToTop){
 				m_iMinTurnRang = 6;
 				m_iMaxTurnRang = 6 + (int)PointTo.e_PointToDown + (int)PointTo.e_PointToUp;
 				

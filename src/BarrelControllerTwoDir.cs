@@ -124,8 +124,8 @@ public class BarrelControllerTwoDir : MonoBehaviour {
 				if(m_bAutoFire){
 					effect.transform.Rotate(90f,0,0);
 				}
-				Transform fun_barrel_01 = effect.transform.FindChild("light");
-				fun_barrel_01.rotation = new Quaternion(fun_barrel_01.rotation.x, fun_barrel_01.rotation.y, 0f, 0f);
+				Transform effectLight = effect.transform.FindChild("light");
+				effectLight.rotation = new Quaternion(effectLight.rotation.x, effectLight.rotation.y, 0f, 0f);
 				Destroy(effect, 5f);
 			}
 			
@@ -196,8 +196,8 @@ public class BarrelControllerTwoDir : MonoBehaviour {
 			if(m_gBarrelFireEffect){
 				GameObject explosion = Instantiate(m_gBarrelFireEffect, m_barre.position, m_barre.rotation) as GameObject;
 				if(m_bAutoFire){
-					Transform fun_barrel_01 = explosion.transform.FindChild("light");
-					fun_barrel_01.rotation = new Quaternion(fun_barrel_01.rotation.x, fun_barrel_01.rotation.y, 0f, 0f);
+					Transform explosionLight = explosion.transform.FindChild("light");
+					explosionLight.rotation = new Quaternion(explosionLight.rotation.x, explosionLight.rotation.y, 0f, 0f);
 					explosion.transform.Rotate(90f,0,0);
 				}
 				Destroy(explosion, 5f);
