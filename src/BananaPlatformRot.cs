@@ -72,9 +72,9 @@ public class BananaPlatformRot : MonoBehaviour {
 	void showProps(){
 		Debug.Log("add puzzle");
 		if(rewardPrefab){
-			GameObject tGameObject = Instantiate(rewardPrefab,rewardPoint.position, Quaternion.identity)as GameObject;
-			if(tGameObject.GetComponent<PuzzleIndex>()){
-				tGameObject.GetComponent<PuzzleIndex>().index=puzzleIndex;
+			GameObject reward = Instantiate(rewardPrefab,rewardPoint.position, Quaternion.identity)as GameObject;
+			if(reward.GetComponent<PuzzleIndex>()){
+				reward.GetComponent<PuzzleIndex>().index=puzzleIndex;
 			}
 		}
 	}

@@ -67,8 +67,8 @@ public class BrokenStone_new : MonoBehaviour {
 			Vector3 targetPos = transform.position;
 			targetPos.z = 0;
 			
-			GameObject prefab   = Instantiate(m_gBreakEffect,targetPos,new Quaternion(0,0,0,0)) as GameObject;
-			Destroy(prefab,3);
+			GameObject effect   = Instantiate(m_gBreakEffect,targetPos,new Quaternion(0,0,0,0)) as GameObject;
+			Destroy(effect,3);
 		}
 		
 		string animationName = string.Empty;

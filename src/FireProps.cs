@@ -96,20 +96,20 @@ public class FireProps : MonoBehaviour {
 	/// Expects the same array that was filled in FireTheProps; each prop's starting angle must
 	/// match the slot it flew to, or props jump when rotation starts.
 	/// </summary>
-	private void SetPropMove(GameObject[] _obj)
+	private void SetPropMove(GameObject[] _props)
 	{
 		float distance = Vector3.Distance(m_gTargetPoint.transform.position , m_gCircleMoveCenter.transform.position);
-		float n = m_f2PI / _obj.Length;
+		float angleStep = m_f2PI / _props.Length;
 		
-		for( int i = 0 ; i < _obj.Length; ++i)
+		for( int i = 0 ; i < _props.Length; ++i)
 		{
 			// Colliders stay off during the flight and are enabled only once props are on the
 			// ring.
-			_obj[i].GetComponent<BoxCollider>().enabled = true;
+			_props[i].GetComponent<BoxCollider>().enabled = true;
 
-			RotateItem rotate = _obj[i].AddComponent<RotateItem>();
+			RotateItem rotate = _props[i].AddComponent<RotateItem>();
 			rotate.m_RotateAxis = RotateItem.RotateAxis.e_RotateAxis_Z;
-			rotate.SetNowAngle(n * i);
+			rotate.SetNowAngle(angleStep * i);
 			rotate.SetRotate(m_gCircleMoveCenter.transform.position , distance , 1);
 		}
 	}

@@ -62,29 +62,29 @@ public class FlyHyacinth : MonoBehaviour {
 		if(!m_bHadCreated)
 		{
 			m_bHadCreated = true;
-			Transform t = transform.Find("propPos");
-			m_gTheCreatedProp = Instantiate(m_gNewProp, t.position, new Quaternion(0,0,0,0)) as GameObject;
+			Transform propPos = transform.Find("propPos");
+			m_gTheCreatedProp = Instantiate(m_gNewProp, propPos.position, new Quaternion(0,0,0,0)) as GameObject;
 			m_gTheCreatedProp.transform.parent = transform;
 		}
 		
 		animation.Play("FlyUp");
 		// The shared path is shifted so its first point lands on this flower; the current position
 		// is prepended as the start.
-		Vector3[] ary = iTweenPath.GetPath("HyacinthFly") as Vector3[];
-		int total = ary.Length;
-		Vector3[] aryReady = new Vector3[total+1];
-		aryReady[0] = transform.position;
+		Vector3[] flyPath = iTweenPath.GetPath("HyacinthFly");
+		int total = flyPath.Length;
+		Vector3[] movePath = new Vector3[total+1];
+		movePath[0] = transform.position;
 
 		// Offset between this flower and the path's first point, applied to every point; z is kept
 		// from the path.
-		float xr = transform.position.x - ary[0].x;
-		float yr = transform.position.y - ary[0].y;
+		float offsetX = transform.position.x - flyPath[0].x;
+		float offsetY = transform.position.y - flyPath[0].y;
 		for(int i = 0 ; i < total ; ++i)
 		{
-			aryReady[i+1] = new Vector3(ary[i].x+xr , ary[i].y+yr , ary[i].z);
+			movePath[i+1] = new Vector3(flyPath[i].x+offsetX , flyPath[i].y+offsetY , flyPath[i].z);
 		}
 		
-		iTween.MoveTo(gameObject , iTween.Hash("path" , aryReady,
+		iTween.MoveTo(gameObject , iTween.Hash("path" , movePath,
 			"time" , m_fFinishFlyTime ,
 			"movetopath" , false,
 			"easetype" , iTween.EaseType.linear,
