@@ -141,24 +141,24 @@ public class HideMission_01 : MonoBehaviour
                     _strTimeS = "0" + _strTimeS;
 
                 // Hundredths of a second: 12.345 gives 34, shown as "12:34".
-                int _iTemp = (int)( ( m_fGameTime - (int)m_fGameTime ) * 100 );
+                int _iHundredths = (int)( ( m_fGameTime - (int)m_fGameTime ) * 100 );
 
-				string _strSmell;
+				string _strHundredths;
 
 				// Values under 10 are shown as "0" plus their single digit.
-				if(_iTemp < 10)
+				if(_iHundredths < 10)
 				{
-				    _strSmell = "0" + _iTemp.ToString().Substring(0, 1);
+				    _strHundredths = "0" + _iHundredths.ToString().Substring(0, 1);
 				}
 				else
 				{
-					_strSmell = _iTemp.ToString().Substring(0, 2);
+					_strHundredths = _iHundredths.ToString().Substring(0, 2);
 				}
                 
                               
                 
 
-                m_gGameTimeLabel.text = _strTimeS + ":" + _strSmell;
+                m_gGameTimeLabel.text = _strTimeS + ":" + _strHundredths;
             }
         }        
 	}

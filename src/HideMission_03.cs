@@ -41,13 +41,13 @@ public class HideMission_03 : MonoBehaviour {
             v3Pos = new Vector3(
 					Mathf.Sin(thetaPitch * i) * myRadius,
 					Mathf.Cos(thetaPitch * i) * myRadius, 0) + v3Start;
-            GameObject temp = Instantiate(m_gCandyPrefab, v3Pos, new Quaternion(0, 0, 0, 0)) as GameObject;
-            temp.transform.parent = transform;
+            GameObject candy = Instantiate(m_gCandyPrefab, v3Pos, new Quaternion(0, 0, 0, 0)) as GameObject;
+            candy.transform.parent = transform;
 
-            RotateItem temp_m_RotateItem = temp.GetComponent<RotateItem>();
+            RotateItem rotateItem = candy.GetComponent<RotateItem>();
             // The angle must match the spawn position, or RotateItem snaps the copy elsewhere on
             // its first frame.
-            temp_m_RotateItem.SetNowAngle(thetaPitch * i);
+            rotateItem.SetNowAngle(thetaPitch * i);
         }
 
         myRadius = Vector3.Distance(m_gGoldPrefab.transform.position, v3Start);
@@ -59,11 +59,11 @@ public class HideMission_03 : MonoBehaviour {
             v3Pos = new Vector3(
                     Mathf.Sin(thetaPitch * i) * myRadius,
                     Mathf.Cos(thetaPitch * i) * myRadius, 0) + v3Start;
-            GameObject temp = Instantiate(m_gGoldPrefab, v3Pos, new Quaternion(0, 0, 0, 0)) as GameObject;
-            temp.transform.parent = transform;
+            GameObject gold = Instantiate(m_gGoldPrefab, v3Pos, new Quaternion(0, 0, 0, 0)) as GameObject;
+            gold.transform.parent = transform;
 
-            RotateItem temp_m_RotateItem = temp.GetComponent<RotateItem>();
-            temp_m_RotateItem.SetNowAngle(thetaPitch * i);
+            RotateItem rotateItem = gold.GetComponent<RotateItem>();
+            rotateItem.SetNowAngle(thetaPitch * i);
         }
 
         m_gtGameTime.guiText.text = m_fGameTime.ToString("n");

@@ -29,34 +29,34 @@ public class MovestationControl : MonoBehaviour {
 		Vector3[] path = path1;
 		// Tilt amount for one trip. iTween RotateBy treats this as a fraction of a full turn (1/36
 		// is 10 degrees), and the sign alternates with the path.
-		float bS = -1/36f;
+		float tiltAmount = -1/36f;
 		if(pathIndex==1)
 		{
 			path = path2;
-			bS = 1/36f;
+			tiltAmount = 1/36f;
 		}
 			
 		// Paths alternate: path1 on even calls, path2 on odd calls.
 		pathIndex=(pathIndex+1)%2;
 		
 		int pathnum=path.Length;
-		Vector3[] selfpath1 = new Vector3[pathnum+1];
-		selfpath1[0]=selfTf.position;
+		Vector3[] outwardPath = new Vector3[pathnum+1];
+		outwardPath[0]=selfTf.position;
 		// The path is shifted in x and y so its first point sits on the platform's current
 		// position. Z is taken from the path.
 		float sub_x = selfTf.position.x-path[0].x;
 		float sub_y = selfTf.position.y-path[0].y;
 		for(int i=0;i<pathnum;++i)
 		{
-			selfpath1[i+1]=new Vector3(path[i].x+sub_x,path[i].y+sub_y,path[i].z);
+			outwardPath[i+1]=new Vector3(path[i].x+sub_x,path[i].y+sub_y,path[i].z);
 		}
 		
-		Vector3[] selfpath2 = new Vector3[pathnum+1];
-		selfpath2[pathnum]=selfTf.position;
+		Vector3[] returnPath = new Vector3[pathnum+1];
+		returnPath[pathnum]=selfTf.position;
 		for(int i=0;i<pathnum;++i)
 		{
 			// The return path is the outward points in reverse order, ending where the trip began.
-			selfpath2[pathnum-i-1]=selfpath1[i+1];
+			returnPath[pathnum-i-1]=outwardPath[i+1];
 		}
 		
 		Vector3[] rotateP=new Vector3[5];
@@ -66,18 +66,18 @@ public class MovestationControl : MonoBehaviour {
 			rotateP[i]=new Vector3(1.57f,0,0);
 		}
 		
-		iTween.MoveTo(gameObject,iTween.Hash("path",selfpath1,"time",moveTime
+		iTween.MoveTo(gameObject,iTween.Hash("path",outwardPath,"time",moveTime
 		,"movetopath",false ,"easetype", iTween.EaseType.linear ));
 		
-		iTween.MoveTo(gameObject,iTween.Hash("path",selfpath2,"time",moveTime
+		iTween.MoveTo(gameObject,iTween.Hash("path",returnPath,"time",moveTime
 		,"movetopath",false ,"easetype", iTween.EaseType.linear ,"delay",moveTime+0.2f
 		));
 		
-		iTween.RotateBy(gameObject,iTween.Hash("amount",new Vector3(0,0,bS),"time", moveTime
+		iTween.RotateBy(gameObject,iTween.Hash("amount",new Vector3(0,0,tiltAmount),"time", moveTime
 		,"easetype", iTween.EaseType.linear
 		));
 		// The second rotation undoes the first one right after it, so the tilt returns to level.
-		iTween.RotateBy(gameObject,iTween.Hash("amount",new Vector3(0,0,-bS),"time", moveTime
+		iTween.RotateBy(gameObject,iTween.Hash("amount",new Vector3(0,0,-tiltAmount),"time", moveTime
 		,"easetype", iTween.EaseType.linear ,"delay",moveTime));
 	}
 
