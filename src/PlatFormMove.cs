@@ -43,7 +43,7 @@ public class PlatFormMove : MonoBehaviour
 
 
 	private Vector3 m_v3OriginalPoint;	// 出生点
-	private int m_v3OriginalDir;		// 出生方向
+	private int m_iOriginalDir;		// 出生方向
 
 	private Transform platTransform;
 
@@ -81,7 +81,7 @@ public class PlatFormMove : MonoBehaviour
 		// Saved before Init, which snaps a diagonal platform onto a limit point, so
 		// setActive(false) can return the platform to where it was placed.
 		m_v3OriginalPoint = platTransform.position;
-		m_v3OriginalDir = m_iMoveDirection;
+		m_iOriginalDir = m_iMoveDirection;
 
         Init();
     }
@@ -184,14 +184,14 @@ public class PlatFormMove : MonoBehaviour
 			m_bSlashUpLeftAndDownRight = (m_v3MovePoint_01.x <= m_v3MovePoint_02.x)&&(m_v3MovePoint_01.y <= m_v3MovePoint_02.y) ||
 				(m_v3MovePoint_01.x >= m_v3MovePoint_02.x)&&(m_v3MovePoint_01.y >= m_v3MovePoint_02.y);
 
-			Vector3 v3 = m_v3MovePoint_02 - m_v3MovePoint_01;
+			Vector3 v3Delta = m_v3MovePoint_02 - m_v3MovePoint_01;
 
 			float fLen = Vector3.Distance( m_v3MovePoint_01, m_v3MovePoint_02);
 
 			// Splits the speed along the line: points (0,0) and (3,4) at speed 10 give a step of
 			// (0.12, 0.16).
-			m_v3MoveStep = new Vector3( Mathf.Abs( m_fSpeed * 0.02f * v3.x / fLen), 
-			                           Mathf.Abs( m_fSpeed * 0.02f * v3.y / fLen), 0);
+			m_v3MoveStep = new Vector3( Mathf.Abs( m_fSpeed * 0.02f * v3Delta.x / fLen), 
+			                           Mathf.Abs( m_fSpeed * 0.02f * v3Delta.y / fLen), 0);
 
 			// A diagonal platform starts at point 01 when the direction is positive, otherwise at
 			// point 02.
@@ -212,11 +212,11 @@ public class PlatFormMove : MonoBehaviour
 			// its orbit when Init runs.
 			m_fRadius = Vector3.Distance( transform.position, m_v3MovePoint_01);
 
-			Vector2 v2 = new Vector2( -m_v3MovePoint_01.x + platTransform.position.x, -m_v3MovePoint_01.y + platTransform.position.y);
+			Vector2 v2Offset = new Vector2( -m_v3MovePoint_01.x + platTransform.position.x, -m_v3MovePoint_01.y + platTransform.position.y);
 
 			// CircularMove puts Sin on x and Cos on y, so the start angle is Atan2(x, y), kept in
 			// [0, 2*PI) for the wrap checks.
-			m_fNowAngle = Mathf.Atan2( v2.x, v2.y);
+			m_fNowAngle = Mathf.Atan2( v2Offset.x, v2Offset.y);
 			if ( m_fNowAngle < 0)
 			{
 				m_fNowAngle += m_fPI2;
@@ -586,7 +586,7 @@ public class PlatFormMove : MonoBehaviour
             {
                 platTransform.position = m_v3OriginalPoint;
             }
-			m_iMoveDirection = m_v3OriginalDir;
+			m_iMoveDirection = m_iOriginalDir;
 
 			startTimeStep = Time.time;
 
