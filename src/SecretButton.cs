@@ -40,7 +40,7 @@ public class SecretButton : MonoBehaviour {
 		NGUITools.PlaySound(audioClipShow, volumeShow);
 		if(showBarrelEff)
 		{
-			GameObject showEff = (GameObject) Instantiate(showBarrelEff,barrelTransform.position+new Vector3(0,0,1), Quaternion.Euler(90.0f, 0f, 0f)) as GameObject;
+			GameObject showEff = Instantiate(showBarrelEff,barrelTransform.position+new Vector3(0,0,1), Quaternion.Euler(90.0f, 0f, 0f)) as GameObject;
 			Destroy(showEff, 1.0f);
 		}
 		barrelTransform.gameObject.SetActiveRecursively(true);
