@@ -61,8 +61,8 @@ public class RewardscaseBreak : MonoBehaviour {
         stopPos.z = m_fPos_Z;
         // Rise and fall times split m_fTime by distance. Example with defaults 25 and 1: rise =
         // 25/26 s, fall = 24/26 s.
-        float m_fRiseTime = m_fTime * m_fRiseUpHeight / (m_fRiseUpHeight + m_fStopHeight);
-        float m_fStopTime = m_fTime * (m_fRiseUpHeight - m_fStopHeight) / (m_fRiseUpHeight + m_fStopHeight);
+        float riseTime = m_fTime * m_fRiseUpHeight / (m_fRiseUpHeight + m_fStopHeight);
+        float stopTime = m_fTime * (m_fRiseUpHeight - m_fStopHeight) / (m_fRiseUpHeight + m_fStopHeight);
 
         GameObject propOpen = Instantiate(m_gPorpsPre) as GameObject;
 
@@ -74,8 +74,8 @@ public class RewardscaseBreak : MonoBehaviour {
         propOpen.transform.position = targetPosition;
         targetPosition.y += m_fStopHeight;
         targetPosition.z = m_fPos_Z;
-        iTween.MoveTo(propOpen, iTween.Hash("position", risePos, "time", m_fRiseTime, "easetype", iTween.EaseType.easeOutCirc));
+        iTween.MoveTo(propOpen, iTween.Hash("position", risePos, "time", riseTime, "easetype", iTween.EaseType.easeOutCirc));
         // The fall starts 0.1 s before the rise ends, so the two tweens overlap slightly.
-        iTween.MoveTo(propOpen, iTween.Hash("position", stopPos, "time", m_fStopTime, "easetype", iTween.EaseType.easeInSine, "delay", m_fRiseTime - 0.1f));
+        iTween.MoveTo(propOpen, iTween.Hash("position", stopPos, "time", stopTime, "easetype", iTween.EaseType.easeInSine, "delay", riseTime - 0.1f));
     }
 }
