@@ -11,7 +11,7 @@ public class TurnstabControl : MonoBehaviour
 	public float interval = 2;				//抛设道具时间间隔
 	public float height = 3;				//抛球高度
 	
-	private int num;						//抛球数量
+	private int turnstabCount;				//抛球数量
 	private float startThrowTime = -100;	//下次创建时间
 	
 	public AudioClip audioClipTurn;
@@ -22,9 +22,9 @@ public class TurnstabControl : MonoBehaviour
 	/// </summary>
 	void Start()
 	{
-		num = turnstabs.Length;
+		turnstabCount = turnstabs.Length;
 		enabled =false;
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < turnstabCount; i++)
 		{
 			turnstabs[i].height = height;
 		}
@@ -50,7 +50,7 @@ public class TurnstabControl : MonoBehaviour
 			enabled = false;
 			StopCoroutine("setActiveDelay");
 			
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < turnstabCount; i++)
 			{
 				turnstabs[i].setActive(false);
 			}
@@ -76,7 +76,7 @@ public class TurnstabControl : MonoBehaviour
 	IEnumerator setActiveDelay()
 	{
 		int i = 0;
-		while ( i < num)
+		while ( i < turnstabCount)
 		{
 			if (!enabled)
 			{
