@@ -26,16 +26,16 @@ public class WheelBladeControl : MonoBehaviour {
 		if(isCircle==true){
 			// In circle mode MoveLimitPoint01 is the centre and the start distance is the radius.
 			radiu=Vector3.Distance(point[1],point[0]);
-			var centerPoint=new Vector2(point[0].x-point[1].x,point[0].y-point[1].y);
-			if(centerPoint.x==0){
-				if(centerPoint.y==0){
+			var startOffset=new Vector2(point[0].x-point[1].x,point[0].y-point[1].y);
+			if(startOffset.x==0){
+				if(startOffset.y==0){
 					originalAngle=0;
 				}else{
-					originalAngle=centerPoint.y>0?0:180;
+					originalAngle=startOffset.y>0?0:180;
 				}
 			}else{
 				// Update puts Sin on x (negated when CCW is off) and Cos on y, in degrees.
-				originalAngle=Mathf.Atan2(CCW?centerPoint.x:-centerPoint.x,centerPoint.y)*Mathf.Rad2Deg;
+				originalAngle=Mathf.Atan2(CCW?startOffset.x:-startOffset.x,startOffset.y)*Mathf.Rad2Deg;
 			}
 			angle=originalAngle;
 			
