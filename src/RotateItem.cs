@@ -75,7 +75,7 @@ public class RotateItem : MonoBehaviour
         }
         else if (m_RotateAxis == RotateAxis.e_RotateAxis_Y)
         {
-            Vector3 v3Temp = new Vector3(
+            Vector3 v3Pos = new Vector3(
                 Mathf.Sin(m_fNowAngle) * m_fRadius,
                 0,
                 Mathf.Cos(m_fNowAngle) * m_fRadius) + m_v3MoveCenter;
@@ -83,15 +83,15 @@ public class RotateItem : MonoBehaviour
             // A slope of 0 turns the tilt off, so a truly flat line cannot be set.
             if (0 != m_fSlope01)
             {
-                v3Temp.y = m_fSlope01 * v3Temp.x + m_fLineB01;
+                v3Pos.y = m_fSlope01 * v3Pos.x + m_fLineB01;
 
                 if (0 != m_fSlope02)
                 {
                     // Averages the two line heights; for example, 2 and 4 give 3.
-                    v3Temp.y = (v3Temp.y + (m_fSlope02 * v3Temp.z + m_fLineB02)) / 2;
+                    v3Pos.y = (v3Pos.y + (m_fSlope02 * v3Pos.z + m_fLineB02)) / 2;
                 }
             }
-            transform.position = v3Temp;
+            transform.position = v3Pos;
         }
         else if (m_RotateAxis == RotateAxis.e_RotateAxis_Z)
         {

@@ -88,8 +88,8 @@ public class StabballControl_Perpetual : MonoBehaviour
 		//滚动
 		if (Mathf.Abs( Vector3.Distance(selfTf.position , originalPosition)) >= 0.02f)
 		{	
-			Vector3 v = new Vector3(0, 0, -rotateSpeed * velocity.normalized.x);
-			selfTf.Rotate(v);
+			Vector3 rotStep = new Vector3(0, 0, -rotateSpeed * velocity.normalized.x);
+			selfTf.Rotate(rotStep);
 		}
 		
 		//确定方向

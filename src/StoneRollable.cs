@@ -37,14 +37,14 @@ public class StoneRollable : MonoBehaviour
 			{
 				if (m_fSlowingStep == 0)
 				{
-					float _temp = m_fArgs;
+					float _fraction = m_fArgs;
 					// Strips whole turns. For example, 3.4 leaves 0.4, and the step becomes
 					// (1-0.4)/5 = 0.12.
-					for (; _temp > 1; _temp--)
+					for (; _fraction > 1; _fraction--)
 					{
 						
 					}
-					m_fSlowingStep = (1 - _temp) / m_iSlowingStep;
+					m_fSlowingStep = (1 - _fraction) / m_iSlowingStep;
 				}
 				// Five frames each add one step, so m_fArgs ends on a whole turn, a multiple of
 				// 360°. Speed 0 means the line after adds nothing.
